@@ -1,0 +1,24 @@
+using UnityEngine;
+
+namespace CalbeVio.Logging
+{
+	public static class Logging
+	{
+		/// <summary>
+		/// Callers test this before building messages, so string concatenation is skipped while it
+		/// is false.
+		/// </summary>
+		public static bool IsDebugging = false;
+		
+		/// <summary>
+		/// Both methods discard their message.
+		/// </summary>
+		public static void Log(object theClass, string message)
+		{
+		}
+
+		public static void Info(object theClass, string message)
+		{
+		}
+	}
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Skip applies to the intro when one is running, otherwise to the outro.
+/// </summary>
+public class MyUISkipButton : MyUIPopup
+{
+    public Text text;
+
+    public override void Awake()
+    {
+        base.Awake();
+
+        text.text = GameManager.getLocalizedText("_ButtonSkipMovie");
+    }
+
+    public void Skip()
+    {
+        if (IntroManager.Instance)
+        {
+            IntroManager.Instance.Skip();
+        }
+        else if (OutroManager.Instance)
+        {
+            OutroManager.Instance.Skip();
+        }
+
+        // The sound plays even when neither manager exists.
+        GameManager.PlaySound("MenuSpitButton");
+    }
+}
