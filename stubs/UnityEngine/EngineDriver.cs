@@ -2,7 +2,7 @@
 using System;
 using System.Collections.Generic;
 namespace UnityEngine {
-public static class EngineDriver {
+public static partial class EngineDriver {
   // every object destroyed, scenes, resources, WWW handlers, inputs, time and settings back to their defaults
   public static void Reset() {}
   public static void RegisterScene(string name, Action build) {}
@@ -14,10 +14,6 @@ public static class EngineDriver {
   public static void Step() {}
   public static void RunFrames(int count) {}
   public static void RunSeconds(float seconds) {}
-  // message: OnCollisionEnter2D / OnCollisionStay2D / OnCollisionExit2D, sent to both objects
-  public static void DeliverCollision(string message, GameObject a, GameObject b, Vector2 point, Vector2 normal) {}
-  // message: OnTriggerEnter2D / OnTriggerStay2D / OnTriggerExit2D, each side gets the other's collider
-  public static void DeliverTrigger(string message, Collider2D a, Collider2D b) {}
   // GUI.Button(rect, label) answers true for this label in the next frame's OnGUI
   public static void PressGuiButton(string label) {}
   public static void SetKey(KeyCode key, bool down) {}
@@ -34,6 +30,8 @@ public static class EngineDriver {
   public static string LastOpenedUrl { get; }
   // texts GUI.Label/GUI.Button drew in the last frame, and of active UI.Text components
   public static List<string> DrawnTexts { get; }
+  // sends a Unity message by name to every enabled MonoBehaviour on target that implements it (any access, most-derived; a parameterless form too)
+  internal static void SendMessage(GameObject target, string methodName, object argument) {}
 }
 public enum KeyCode { None = 0, Escape = 27 }
 }
