@@ -10,15 +10,14 @@ namespace CalbeVio.Logging
 		/// </summary>
 		public static bool IsDebugging = false;
 		
-		/// <summary>
-		/// Both methods discard their message.
-		/// </summary>
 		public static void Log(object theClass, string message)
 		{
+			Debug.Log(theClass + ": " + message);
 		}
 
 		public static void Info(object theClass, string message)
 		{
+			Debug.Log(theClass + ": " + message);
 		}
 	}
 }
