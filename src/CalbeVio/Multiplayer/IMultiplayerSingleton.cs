@@ -5,6 +5,18 @@ using CalbeVio.Multiplayer.Game;
 
 namespace CalbeVio.Multiplayer
 {
+	public interface IMultiplayerSingleton
+	{
+		void RegisterSettings(MultiplayerSettings settings);
+		/// <summary>
+		/// LogIn has two outcomes: its bool return and the callback's bool and string.
+		/// </summary>
+		bool LogIn(Action<bool, string> callback);
+		bool LogOut();
+		bool IsLoggedIn();
+		IMultiplayerGame StartMultiplayerGame(MultiplayerGameSettings multiplayerGameSettings);
+	}
+
 	/// <summary>
 	/// Holds backend settings and the message factory; StatusMessage is registered last, so it
 	/// always wins type 0 version 0.
@@ -67,6 +79,14 @@ namespace CalbeVio.Multiplayer
 
 		private IMultiplayerSingleton GetMultiplayerInternal()
 		{
+			if (Target.BuildTarget.IsEditor())
+			{
+				return EditorDummy.EditorMultiplayerSingleton.Instance;
+			}
+			if (Target.BuildTarget.IsAndroidGooglePlay())
+			{
+				return GooglePlayGames.GooglePlayGamesMultiplayerSingleton.Instance;
+			}
 			return null;
 		}
 

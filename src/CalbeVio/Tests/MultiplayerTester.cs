@@ -14,6 +14,7 @@ using CalbeVio.Tanks;
 using CalbeVio.Text;
 
 namespace CalbeVio.Tests {
+  using Logging = CalbeVio.Logging.Logging;
 
   /// <summary>
   /// Test screen for the multiplayer layer. Each button runs one call, and the latest result or
@@ -122,10 +123,10 @@ namespace CalbeVio.Tests {
             1,
             1,
             0,
-            playerTimeout: 15,
-            playerWarningTimeout: 15,
-            minTimeout: 5,
-            minWarningTimeout: 5,
+            timeoutMatchmakeInSeconds: 15,
+            considerAbnormalExitIfNoMessageArrivedInSeconds: 15,
+            checkAbnormalExitInSeconds: 5,
+            sendStatusMessageIfRequiredInSeconds: 5,
             messageSentWithExceptionDelegate:     (message, exception) => {
               if (Logging.IsDebugging) {
                 Logging.Log(this, "messageSentWithException: " + exception.Message);
@@ -180,7 +181,7 @@ namespace CalbeVio.Tests {
               }
               LastMessage = "peersDisconnected: " + tmp;
             },
-            allOthersOfflineDelegate:             () => {
+            allPlayersOfflineDelegate:             () => {
               if (Logging.IsDebugging) {
                 Logging.Log(this, "allOthersOffline: ");
               }
@@ -189,25 +190,25 @@ namespace CalbeVio.Tests {
               LastGame.Leave();
               LastMessage = "allOthersOffline";
             },
-            messageWithWrongReliabilityDelegate:  (sender, message) => {
+            messageReceivedWithWrongReliabilityDelegate:  (sender, message) => {
               if (Logging.IsDebugging) {
                 Logging.Log(this, "messageWithWrongReliability: ");
               }
               LastMessage = "messageWithWrongReliability";
             },
-            progressDelegate:                     (message, progress) => {
+            setupProgressDelegate:                     (message, progress) => {
               if (Logging.IsDebugging) {
                 Logging.Log(this, "matchMake progress: " + message + "/" + progress);
               }
               LastMessage = "matchMake progress: " + message + "/" + progress;
             },
-            resultDelegate:                       (success) => {
+            setupResultDelegate:                       (success) => {
               if (Logging.IsDebugging) {
                 Logging.Log(this, "matchMake result: " + success);
               }
               LastMessage = "matchMake result: " + success;
             },
-            timeoutDelegate:                      () => {
+            setupTimeoutDelegate:                      () => {
               if (Logging.IsDebugging) {
                 Logging.Log(this, "matchMake timout ");
               }

@@ -6,6 +6,7 @@ using CalbeVio.SpitAndRun;
 using UnityEngine;
 
 namespace CalbeVio.Tests {
+  using Logging = CalbeVio.Logging.Logging;
 
   /// <summary>
   /// Test screen for opening offerwalls and logging the reward, open and close callbacks.

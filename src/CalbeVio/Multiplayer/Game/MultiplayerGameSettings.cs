@@ -5,21 +5,6 @@ using UnityEngine;
 
 namespace CalbeVio.Multiplayer.Game
 {
-	public delegate void OnMessageReceivedWithWrongReliabilityDelegate(Participant sender, IMessage message);
-	public delegate void OnMessageReceivedDelegate(Participant sender, IMessage message, bool inOrder, bool playerOnline);
-	public delegate void OnUnknownMessageReceivedDelegate(Participant sender, byte[] message);
-	public delegate void OnMessageSentWithExceptionDelegate(IMessage message, Exception exception);
-	public delegate void OnMessageReceivedWithExceptionDelegate(Participant sender, byte[] message, Exception exception);
-	public delegate void OnRoomLeftDelegate();
-	public delegate void OnAllPlayersOfflineDelegate();
-	public delegate void OnPeersConnectedDelegate(List<Participant> peers);
-	public delegate void OnPeersDisconnectedDelegate(List<Participant> peers);
-	
-	// Setup
-	public delegate void OnMultiplayerSetupProgressDelegate(string message, float progress);
-	public delegate void OnMultiplayerSetupResultDelegate(bool success);
-	public delegate void OnMultiplayerSetupTimeoutDelegate();
-	
 	/// <summary>
 	/// Holds matchmaking limits, timing intervals in seconds and the event callbacks; every Invoke
 	/// method does nothing when no handler is attached.
