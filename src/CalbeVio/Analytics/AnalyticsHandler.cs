@@ -112,7 +112,7 @@ namespace CalbeVio.Analytics
                 AnalyticsObject.LogScreen(screenName);
         }
 
-        public void LogEvent(string category, string action, string label, long value)
+        public void LogEvent(string category, string action, string label, long value = 0)
         {
             if (AnalyticsObject != null)
                 AnalyticsObject.LogEvent(category, action, label, value);

@@ -149,7 +149,7 @@ namespace CalbeVio.Persistence
                     {
                         try
                         {
-                            item.Load(null);
+                            item.Load((ES2Reader)null);
                         }
                         catch (System.Exception ex)
                         {

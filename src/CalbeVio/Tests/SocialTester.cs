@@ -41,7 +41,7 @@ namespace CalbeVio.Tests
                 Logging.Logging.Log(this, "Start");
             }
 
-            // The first lambda receives the auto log in result, since autoLogIn is true below.
+            // The first lambda receives the auto log in result, since auto sign-in is on below.
             this.Settings = Helper.GetSocialSettings(
                 (obj, message) => { // data/message
                     if (Logging.Logging.IsDebugging)
@@ -51,56 +51,56 @@ namespace CalbeVio.Tests
                 },
 
                 // all settings
-                available: true,
-                ios: true,
-                android: true,
-                amazon: false,
-                autoLogIn: true,
-                idToAchievementsIdIos: new Dictionary<string, string>()
+                autoSignInLoudlyFacebook: true,
+                autoSignInGameCenter: true,
+                autoSignInLoudlyGooglePlay: true,
+                autoSignInLoudlyGameCircle: false,
+                autoSignInEditorDummy: true,
+                mappingAchievementsGameCenter: new Dictionary<string, string>()
                 {
                     {TEST_ACHIEVEMENT1, "1_2"},
                     {TEST_ACHIEVEMENT2, "2_2"}
 								},
-                idToLeaderboardIdIos: new Dictionary<string, string>()
+                mappingLeaderboardsGameCenter: new Dictionary<string, string>()
                 {
                     {TEST_LEADERBOARD1, "XP"},
                     {TEST_LEADERBOARD2, "XP2"}
                 },
-                achievementsAliasToIdIos: new Dictionary<string, string>()
+                mappingAchievementsGameCircle: new Dictionary<string, string>()
                 {
                     {TEST_ACHIEVEMENT1, "collector_novice"},
                     {TEST_ACHIEVEMENT2, "collector_apprentice"}
                 },
-                leaderboardAliasToIdIos: new Dictionary<string, string>()
+                mappingLeaderboardsGameCircle: new Dictionary<string, string>()
                 {
                     {TEST_LEADERBOARD1, "TODO"},
                     {TEST_LEADERBOARD2, "XP"}
                 },
-                idToAchievementsIdAndroid: new Dictionary<string, string>()
+                mappingAchievementsGooglePlay: new Dictionary<string, string>()
                 {
                     {TEST_ACHIEVEMENT1, "ANDROID_ACHIEVEMENT_ID_1"},
                     {TEST_ACHIEVEMENT2, "ANDROID_ACHIEVEMENT_ID_2"}
                 },
-                idToLeaderboardIdAndroid: new Dictionary<string, string>()
+                mappingLeaderboardsGooglePlay: new Dictionary<string, string>()
                 {
                     {TEST_LEADERBOARD1, "ANDROID_LEADERBOARD_ID_1"},
                     {TEST_LEADERBOARD2, "ANDROID_LEADERBOARD_ID_2"}
                 },
-                achievementsAliasToIdAndroid: new Dictionary<string, string>()
+                mappingAchievementsEditorDummy: new Dictionary<string, string>()
                 {
                     {TEST_ACHIEVEMENT1, "1_2"},
                     {TEST_ACHIEVEMENT2, "2_2"}
                 },
-                leaderboardAliasToIdAndroid: new Dictionary<string, string>()
+                mappingLeaderboardsEditorDummy: new Dictionary<string, string>()
                 {
                     {TEST_LEADERBOARD1, "XP"},
                     {TEST_LEADERBOARD2, "XP2"}
                 },
-                features: new Dictionary<SocialFeatures, ISocialSingleton> {
+                socialMapping: new Dictionary<SocialFeatures, ISocialSingleton> {
                    {SocialFeatures.Achievements, Singleton<EditorSocialSingleton>.Instance}
                 },
-                shareLink: "http://www.studio-games.example/app/spitnrun",
-                shareImage: "http://www.studio-games.example/wp-content/uploads/2015/04/Icon120_round-120x120.png"
+                postMessageLink: "http://www.studio-games.example/app/spitnrun",
+                postMessagePicture: "http://www.studio-games.example/wp-content/uploads/2015/04/Icon120_round-120x120.png"
             );
 
             // Only the first scene to start installs the quit handler, so moving between test

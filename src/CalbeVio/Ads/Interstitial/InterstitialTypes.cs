@@ -21,6 +21,10 @@ namespace CalbeVio.Ads.Interstitial
 		void RegisterSettings(InterstitialSettings settings);
 	}
 
+	public interface IFullscreenAndMoreGamesInterstitialSingleton : IFullscreenInterstitialSingleton, IMoreGamesSingleton
+	{
+	}
+
 	public enum InterstitialTypes
 	{
 		Chartboost	= 0,

@@ -13,12 +13,6 @@ namespace CalbeVio.Ads.Video
     /// </summary>
     public class VideoSettings
     {
-        public delegate void OnVideoRewardedDelegate();
-
-        public delegate void OnVideoOpenedDelegate();
-
-        public delegate void OnVideoClosedDelegate();
-
         /// <summary>
         /// Minimum minutes between two priority recomputations; a resume within this window keeps
         /// the current order.
