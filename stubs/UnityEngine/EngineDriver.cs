@@ -9,9 +9,10 @@ namespace UnityEngine {
 public static partial class EngineDriver {
   internal static List<GameObject> sceneObjects = new List<GameObject>();
   internal static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-  internal static List<(Object obj, float due)> pendingDestroys = new List<(Object, float)>();
+  internal static List<(Object obj, double due)> pendingDestroys = new List<(Object, double)>();
+  internal const double Epsilon = 1e-6;   // a due time met within rounding is met
   internal static List<Coroutine> coroutines = new List<Coroutine>();
-  internal class Invocation { public MonoBehaviour target; public string method; public float due; }
+  internal class Invocation { public MonoBehaviour target; public string method; public double due; }
   internal static List<Invocation> invokes = new List<Invocation>();
   internal static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
   internal static List<string> buildScenes = new List<string>();
@@ -33,7 +34,7 @@ public static partial class EngineDriver {
     scenes.Clear(); buildScenes.Clear(); pendingScene = null; resources.Clear(); wwwHandlers.Clear(); requests.Clear();
     pressedNext.Clear(); pressedNow.Clear(); drawn = new List<string>(); quit = quitSent = false; openedUrl = null;
     Input.held.Clear(); Input.heldBefore.Clear(); Input.requested.Clear(); Input.axes.Clear(); Input.mouse.Clear(); Input.touchList = new Touch[0];
-    Time.timeNow = Time.delta = Time.unscaled = Time.realtime = 0; Time.frames = 0; Time.scale = 1;
+    Time.timeNow = Time.unscaled = 0; Time.delta = 0; Time.frames = 0; Time.scale = 1;
     Application.logCallback = null; Application.levelName = ""; Application.levelIndex = -1; Social.Reset();
     Platform = RuntimePlatform.WindowsPlayer; SystemLanguage = SystemLanguage.English; IsDebugBuild = false; FixedDeltaTime = 0.02f;
     PersistentDataPath = Path.Combine(Path.GetTempPath(), "unity-standin", "persistent");
@@ -55,7 +56,7 @@ public static partial class EngineDriver {
   // handler(url, postData or null, headers or null) returns the response text; an exception becomes WWW.error
   public static void RegisterWwwHandler(string hostName, Func<string, byte[], Dictionary<string, string>, string> handler) => wwwHandlers[hostName] = handler;
   public static void Step() {
-    Time.frames++; Time.delta = FixedDeltaTime * Time.scale; Time.timeNow += Time.delta; Time.unscaled += FixedDeltaTime; Time.realtime += FixedDeltaTime;
+    Time.frames++; Time.delta = FixedDeltaTime * Time.scale; Time.timeNow += (double)FixedDeltaTime * Time.scale; Time.unscaled += FixedDeltaTime;
     Input.NextFrame();
     pressedNow = pressedNext; pressedNext = new HashSet<string>();
     foreach (WWW w in requests.ToList()) if (w.doneFrame <= Time.frames) { requests.Remove(w); w.Complete(); }
@@ -64,7 +65,7 @@ public static partial class EngineDriver {
     RunStarts();
     Broadcast("Update");
     Scheduler.Tick();
-    foreach (Invocation i in invokes.Where(i => i.due <= Time.time).ToList()) {
+    foreach (Invocation i in invokes.Where(i => i.due <= Time.timeNow + Epsilon).ToList()) {
       invokes.Remove(i);
       if (Object.Alive(i.target)) {
         MethodInfo m = Messages.Find(i.target.GetType(), i.method, 0);
@@ -79,16 +80,16 @@ public static partial class EngineDriver {
     foreach (UI.Text t in Object.FindObjectsOfType<UI.Text>()) if (t.enabled && !string.IsNullOrEmpty(t.text)) drawn.Add(t.text);
     pressedNow = new HashSet<string>();
     for (bool any = true; any;) {
-      var due = pendingDestroys.Where(d => d.due <= Time.time).ToList();
+      var due = pendingDestroys.Where(d => d.due <= Time.timeNow + Epsilon).ToList();
       any = due.Count > 0;
-      pendingDestroys.RemoveAll(d => d.due <= Time.time);
+      pendingDestroys.RemoveAll(d => d.due <= Time.timeNow + Epsilon);
       foreach (var d in due) DestroyNow(d.obj);
     }
     if (pendingScene != null) LoadScene();
     if (quit && !quitSent) { quitSent = true; foreach (MonoBehaviour b in behaviours.ToList()) if (b.isActiveAndEnabled) Messages.Send(b, "OnApplicationQuit"); }
   }
   public static void RunFrames(int count) { for (int i = 0; i < count; i++) Step(); }
-  public static void RunSeconds(float seconds) { float end = Time.time + seconds - FixedDeltaTime * Time.scale / 2; while (Time.time < end) Step(); }
+  public static void RunSeconds(float seconds) => RunFrames((int)Math.Round(seconds / FixedDeltaTime));
   // GUI.Button(rect, label) answers true for this label in the next frame's OnGUI
   public static void PressGuiButton(string label) => pressedNext.Add(label);
   public static void SetKey(KeyCode key, bool down) { if (down) Input.requested.Add(key); else Input.requested.Remove(key); }
@@ -229,7 +230,7 @@ internal static class Scheduler {
       object y = c.routine.Current;
       if (y is IEnumerator nested) y = Start(c.owner, nested, null);
       c.waitFor = y; c.resumeFrame = Time.frameCount + 1;
-      if (y is WaitForSeconds w) c.resumeAt = Time.time + w.seconds;
+      if (y is WaitForSeconds w) c.resumeAt = Time.timeNow + w.seconds;
       if (y is Coroutine child) { if (!child.done) { child.parent = c; return; } continue; }
       return;
     }
@@ -238,7 +239,7 @@ internal static class Scheduler {
     if (Time.frameCount < c.resumeFrame) return false;
     switch (c.waitFor) {
       case Coroutine _: return false;
-      case WaitForSeconds _: return Time.time >= c.resumeAt;
+      case WaitForSeconds _: return Time.timeNow + EngineDriver.Epsilon >= c.resumeAt;
       case WWW www: return www.isDone;
       default: return true;
     }
