@@ -17,6 +17,8 @@ public static partial class EngineDriver {
   internal static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
   internal static List<string> buildScenes = new List<string>();
   internal static string pendingScene;
+  // the build order, or without one the order of registration
+  internal static List<string> SceneNames => buildScenes.Count > 0 ? buildScenes : scenes.Keys.ToList();
   internal static Dictionary<string, Object> resources = new Dictionary<string, Object>();
   internal static Dictionary<string, Func<string, byte[], Dictionary<string, string>, string>> wwwHandlers = new Dictionary<string, Func<string, byte[], Dictionary<string, string>, string>>();
   internal static List<WWW> requests = new List<WWW>();
@@ -41,7 +43,7 @@ public static partial class EngineDriver {
     Screen.w = 1280; Screen.h = 720;
   }
   public static void RegisterScene(string name, Action build) => scenes[name] = build;
-  // scene names in build order, for Application.LoadLevel(int)
+  // scene names in build order, for Application.LoadLevel(int) and loadedLevel (without it, the order of RegisterScene)
   public static void SetBuildScenes(params string[] names) { buildScenes = names.ToList(); }
   // a GameObject (or a component's object) registered here becomes an asset, like a prefab: out of the scene, never live itself, alive across loads
   public static void RegisterResource(string path, Object asset) {
@@ -165,7 +167,7 @@ public static partial class EngineDriver {
     string name = pendingScene; pendingScene = null;
     foreach (GameObject go in sceneObjects.Where(g => g.transform.parentRef == null && !g.keepOnLoad).ToList()) DestroyNow(go);
     List<MonoBehaviour> survivors = behaviours.ToList();
-    Application.levelName = name; Application.levelIndex = buildScenes.IndexOf(name);
+    Application.levelName = name; Application.levelIndex = SceneNames.IndexOf(name);
     scenes[name]();
     foreach (MonoBehaviour b in survivors) if (!b.destroyed && b.isActiveAndEnabled) Messages.Send(b, "OnLevelWasLoaded", Application.levelIndex);
   }
@@ -258,7 +260,12 @@ internal static class Cloner {
   public static Object Clone(Object original, Vector3? position, Quaternion rotation) {
     if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
     GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-    if (source == null) return original.CloneAsset();
+    if (source == null) {   // an asset: its own copy of each array and list
+      Object asset = original.CloneAsset();
+      for (Type t = asset.GetType(); t != typeof(Object); t = t.BaseType)
+        foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) f.SetValue(asset, Map(f.GetValue(asset), new Dictionary<object, object>()));
+      return asset;
+    }
     var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
     List<Transform> tree = source.transform.Subtree().ToList();
     foreach (Transform t in tree) {
