@@ -41,7 +41,10 @@ public static partial class EngineDriver {
     Platform = RuntimePlatform.WindowsPlayer; SystemLanguage = SystemLanguage.English; IsDebugBuild = false; FixedDeltaTime = 0.02f;
     PersistentDataPath = Path.Combine(Path.GetTempPath(), "unity-standin", "persistent");
     Screen.w = 1280; Screen.h = 720;
+    ResetParts();
   }
+  // another part of the driver (a partial file) puts its own state back here
+  static partial void ResetParts();
   public static void RegisterScene(string name, Action build) => scenes[name] = build;
   // scene names in build order, for Application.LoadLevel(int) and loadedLevel (without it, the order of RegisterScene)
   public static void SetBuildScenes(params string[] names) { buildScenes = names.ToList(); }
