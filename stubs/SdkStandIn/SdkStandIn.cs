@@ -1,0 +1,56 @@
+// Support for the outside-SDK stand-ins of stubs/ (no outside library of its own): a hidden kept object that
+// runs SDK callbacks on a later frame and holds each stand-in's state, so both go when the engine is reset.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+internal class SdkStandIn : MonoBehaviour
+{
+    private static SdkStandIn instance;
+
+    private readonly List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
+    private readonly Dictionary<Type, object> states = new Dictionary<Type, object>();
+
+    private static SdkStandIn Instance
+    {
+        get
+        {
+            if (!instance)
+            {
+                var go = new GameObject("SdkStandIn");
+                go.hideFlags = HideFlags.HideAndDontSave;
+                DontDestroyOnLoad(go);
+                instance = go.AddComponent<SdkStandIn>();
+            }
+
+            return instance;
+        }
+    }
+
+    // Runs the action in the first frame that starts after this call.
+    public static void Later(Action action)
+    {
+        Instance.pending.Add(new KeyValuePair<int, Action>(Time.frameCount, action));
+    }
+
+    public static T State<T>() where T : new()
+    {
+        object state;
+        if (!Instance.states.TryGetValue(typeof(T), out state))
+        {
+            Instance.states[typeof(T)] = state = new T();
+        }
+
+        return (T)state;
+    }
+
+    private void Update()
+    {
+        var due = pending.FindAll(p => p.Key < Time.frameCount);
+        pending.RemoveAll(p => p.Key < Time.frameCount);
+        foreach (var p in due)
+        {
+            p.Value();
+        }
+    }
+}
