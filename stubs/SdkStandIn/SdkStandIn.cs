@@ -1,7 +1,9 @@
 // Support for the outside-SDK stand-ins of stubs/ (no outside library of its own): a hidden kept object that
-// runs SDK callbacks on a later frame and holds each stand-in's state, so both go when the engine is reset.
+// runs SDK callbacks on a later frame and holds each stand-in's state, so both (and the SDKs' static
+// listeners) go when the engine is reset.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 internal class SdkStandIn : MonoBehaviour
@@ -42,6 +44,21 @@ internal class SdkStandIn : MonoBehaviour
         }
 
         return (T)state;
+    }
+
+    // Goes only with an engine reset: the SDKs' static listeners of the old objects go with it.
+    private void OnDestroy()
+    {
+        foreach (var type in new[] { typeof(ChartboostSDK.Chartboost), typeof(AmazonAdListener), typeof(TapjoyPlugin), typeof(Pollfish), typeof(AdColony) })
+        {
+            foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (typeof(Delegate).IsAssignableFrom(field.FieldType))
+                {
+                    field.SetValue(null, null);
+                }
+            }
+        }
     }
 
     private void Update()
