@@ -30,36 +30,29 @@ namespace ChartboostSDK
         NetworkFailure = 5
     }
 
+    // The app ids and secrets are taken and not used.
     public class CBSettings
     {
         public static readonly CBSettings Instance = new CBSettings();
 
-        private string iosAppId, androidAppId, iosAppSecret, androidAppSecret;
-        private int androidPlatformIndex;
-
         public void SetIOSAppId(string id)
         {
-            iosAppId = id;
         }
 
         public void SetAndroidAppId(string id)
         {
-            androidAppId = id;
         }
 
         public void SetIOSAppSecret(string secret)
         {
-            iosAppSecret = secret;
         }
 
         public void SetAndroidAppSecret(string secret)
         {
-            androidAppSecret = secret;
         }
 
         public void SetAndroidPlatformIndex(int index)
         {
-            androidPlatformIndex = index;
         }
     }
 
