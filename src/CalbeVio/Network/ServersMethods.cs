@@ -19,5 +19,10 @@ namespace CalbeVio.Network
 					return OwnServer;
 			}
 		}
+
+		public static string AsString(this Protocols protocol)
+		{
+			return protocol == Protocols.Https ? "https" : "http";
+		}
 	}
 }

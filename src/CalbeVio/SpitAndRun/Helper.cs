@@ -170,11 +170,11 @@ namespace CalbeVio.SpitAndRun {
 		#endregion
 
 		#region Networking
-		public static NetworkSettings GetNetworkSettings(Action<List<List<string>>> onPersistExternalSettings) {
+		public static NetworkSettings GetNetworkSettings(Action<List<List<string>>> onPersistExternalSettings = null) {
 			if (NetworkSettings == null) {
 				bool asia = Application.systemLanguage == SystemLanguage.Chinese;
-				var servers = asia ? Servers.PRODUCTION_ASIA : Servers.PRODUCTION;
-				var protocol = asia ? Protocols.HTTP : Protocols.HTTPS;
+				var servers = asia ? Servers.Google : Servers.Own;
+				var protocol = asia ? Protocols.Http : Protocols.Https;
 				NetworkSettings = new NetworkSettings(GetApplicationConfiguration(), GetExternalSettingsConfiguration(onPersistExternalSettings), servers, protocol);
 				NetworkSettings.Init();
 			}

@@ -9,11 +9,6 @@ using CalbeVio.Singleton;
 
 namespace CalbeVio.Network.Request
 {
-	public interface ICancellableRequest
-	{
-		void Cancel();
-	}
-
 	public abstract class Request : ICancellableRequest
 	{
 		public NetworkSettings NetworkSettings { get; private set; }
