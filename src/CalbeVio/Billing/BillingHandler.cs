@@ -212,9 +212,11 @@ namespace CalbeVio.Billing {
         if (jsonReceiptJson != null) transactionId = jsonReceiptJson.getString("orderId", string.Empty);
         if (Logging.IsDebugging) Logging.Log(this, "HandleGooglePlay: " + item.Identifier + "/" + transactionId);
         if (!Settings.DoVerification()) {
-          // With verification off, delivery happens straight away, but the entry stored as pending
-          // is never removed on this path.
+          // With verification off, delivery happens straight away, and the entry stored as pending
+          // is removed as after a verification.
           InvokePurchaseAndVerificationSucceeded(item, transactionId);
+          PersistentState.RemoveAsPending(receipt, item.Identifier);
+          SavePersistentState();
           return;
         }
         // The full receipt is both sent and used as the pending key, so removal matches what

@@ -1,6 +1,7 @@
 using UnityEngine;
 using CalbeVio.Singleton;
 using CalbeVio.Logging;
+using CalbeVio.SpitAndRun;
 
 namespace CalbeVio.Tests
 {

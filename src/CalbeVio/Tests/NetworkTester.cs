@@ -13,6 +13,7 @@ using CalbeVio.Billing;
 using CalbeVio.Network;
 
 namespace CalbeVio.Tests {
+  using Logging = CalbeVio.Logging.Logging;
 
   /// <summary>
   /// Test screen for server requests: time, backup, restore, purchase verification, remote settings
