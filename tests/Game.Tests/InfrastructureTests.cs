@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using CalbeVio.Infrastructure;
 using CalbeVio.Multiplayer.Message;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -69,6 +70,34 @@ namespace Game.Tests
             byte[] data = new TestChatMessage("abc").ToNetwork();
             data[6] = 200;
             Assert.Throws<MessageException>(() => Factory().FromNetwork(data));
+        }
+    }
+
+    public class BackKeyTests
+    {
+        [Fact]
+        public void EscapeCallsOnlyTheTopHandlerOncePerPressAndHandlersPopThemselves()
+        {
+            TestEngine.Reset(RuntimePlatform.Android);
+            var calls = new List<string>();
+            BackKeyHandler keys = BackKeyHandler.Instance;
+            OnBackKeyPressedDelegate a = null;
+            a = () => { calls.Add("A"); keys.PopDelegate(a); };
+            OnBackKeyPressedDelegate gone = () => calls.Add("gone");
+            keys.PushDelegate(a);
+            keys.PushDelegate(gone);
+            keys.PushDelegate(() => { calls.Add("B"); keys.PopDelegate(); });
+            keys.PopDelegate(gone);
+
+            EngineDriver.SetKey(KeyCode.Escape, true);
+            EngineDriver.RunFrames(2);
+            Assert.Equal(new[] { "B" }, calls);
+            Assert.Equal(1, keys.GetDelegateCount());
+
+            keys.InvokeApplicationBackKeyHandler();
+            keys.InvokeApplicationBackKeyHandler();
+            Assert.Equal(new[] { "B", "A" }, calls);
+            Assert.Equal(0, keys.GetDelegateCount());
         }
     }
 }
