@@ -28,7 +28,7 @@ public static partial class EngineDriver {
 
   // every object destroyed, scenes, resources, WWW handlers, inputs, time and settings back to their defaults
   public static void Reset() {
-    foreach (Object o in resources.Values) if (o is GameObject || o is Component) DestroyNow(o);
+    foreach (Object o in resources.Values) if (o is GameObject || o is Component) DestroyNow((o as Component)?.gameObject ?? o);
     for (int pass = 0; pass < 5 && sceneObjects.Count > 0; pass++)   // OnDestroy may make new objects
       foreach (GameObject go in sceneObjects.Where(g => g.transform.parentRef == null).ToList()) DestroyNow(go);
     foreach (GameObject go in sceneObjects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
