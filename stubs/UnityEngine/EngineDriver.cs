@@ -60,6 +60,8 @@ public static partial class EngineDriver {
   }
   // handler(url, postData or null, headers or null) returns the response text; an exception becomes WWW.error
   public static void RegisterWwwHandler(string hostName, Func<string, byte[], Dictionary<string, string>, string> handler) => wwwHandlers[hostName] = handler;
+  // one frame in Unity's order: time, inputs, finished WWWs, Start, FixedUpdate, Update, coroutines, Invoke, animations,
+  // LateUpdate, OnGUI, then the due destroys and a pending scene load
   public static void Step() {
     Time.frames++; Time.delta = FixedDeltaTime * Time.scale; Time.timeNow += (double)FixedDeltaTime * Time.scale; Time.unscaled += FixedDeltaTime;
     Input.NextFrame();
