@@ -14,8 +14,13 @@ public static partial class EngineDriver {
     SendTrigger(a, message, b);
     SendTrigger(b, message, a);
   }
-  // names a layer for LayerMask.NameToLayer (the project's own layers; Unity's built-in ones are known)
+  // names a layer for LayerMask.NameToLayer (the project's own layers, kept across Reset like its settings; Unity's built-in ones are known)
   public static void SetLayerName(int layer, string name) => LayerMask.names[layer] = name;
+  // this part's state back to its defaults on Reset
+  static partial void ResetParts() {
+    EventSystems.EventSystem.current = null; RenderTexture.active = null; RenderSettings.Reset();
+    Gizmos.color = Color.white; Gizmos.matrix = Matrix4x4.identity;
+  }
 
   static void SendTrigger(Collider2D self, string message, Collider2D other) {
     SendMessage(self.gameObject, message, other);
