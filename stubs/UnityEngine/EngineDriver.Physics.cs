@@ -18,7 +18,7 @@ public static partial class EngineDriver {
   public static void SetLayerName(int layer, string name) => LayerMask.names[layer] = name;
   // this part's state back to its defaults on Reset
   static partial void ResetParts() {
-    EventSystems.EventSystem.current = null; RenderTexture.active = null; RenderSettings.Reset();
+    RenderTexture.active = null; RenderSettings.Reset();
     Gizmos.color = Color.white; Gizmos.matrix = Matrix4x4.identity;
   }
 
