@@ -36,51 +36,54 @@ namespace Unibill {
   }
 
   public static class Unibiller {
-    public static event Action<UnibillState> onBillerReady;
-    public static event Action<PurchaseEvent> onPurchaseCompleteEvent;
-    public static event Action<PurchaseFailedEvent> onPurchaseFailed;
-    public static event Action<PurchasableItem> onPurchaseRefunded;
-    public static event Action<bool> onTransactionsRestored;
-
-    private static List<PurchasableItem> Items = new List<PurchasableItem>();
-    private static Dictionary<string, int> PurchaseCounts = new Dictionary<string, int>();
-
-    public static void Initialise(List<ProductDefinition> runtimeProducts) {
-      Items = runtimeProducts.ConvertAll(p => new PurchasableItem(p.Id, p.Type));
-      if (onBillerReady != null) onBillerReady(UnibillState.SUCCESS);
+    // Listeners, items and purchases go with an engine reset.
+    private class Store {
+      public Action<UnibillState> onBillerReady;
+      public Action<PurchaseEvent> onPurchaseCompleteEvent;
+      public Action<PurchaseFailedEvent> onPurchaseFailed;
+      public Action<PurchasableItem> onPurchaseRefunded;
+      public Action<bool> onTransactionsRestored;
+      public List<PurchasableItem> Items = new List<PurchasableItem>();
+      public Dictionary<string, int> PurchaseCounts = new Dictionary<string, int>();
     }
 
-    public static PurchasableItem[] AllConsumablePurchasableItems { get { return Items.FindAll(i => i.PurchaseType == PurchaseType.Consumable).ToArray(); } }
-    public static PurchasableItem[] AllNonConsumablePurchasableItems { get { return Items.FindAll(i => i.PurchaseType == PurchaseType.NonConsumable).ToArray(); } }
+    private static Store S { get { return SdkStandIn.State<Store>(); } }
 
-    public static PurchasableItem GetPurchasableItemById(string id) { return Items.Find(i => i.Id == id); }
+    public static event Action<UnibillState> onBillerReady { add { S.onBillerReady += value; } remove { S.onBillerReady -= value; } }
+    public static event Action<PurchaseEvent> onPurchaseCompleteEvent { add { S.onPurchaseCompleteEvent += value; } remove { S.onPurchaseCompleteEvent -= value; } }
+    public static event Action<PurchaseFailedEvent> onPurchaseFailed { add { S.onPurchaseFailed += value; } remove { S.onPurchaseFailed -= value; } }
+    public static event Action<PurchasableItem> onPurchaseRefunded { add { S.onPurchaseRefunded += value; } remove { S.onPurchaseRefunded -= value; } }
+    public static event Action<bool> onTransactionsRestored { add { S.onTransactionsRestored += value; } remove { S.onTransactionsRestored -= value; } }
 
-    public static int GetPurchaseCount(string id) { int count; PurchaseCounts.TryGetValue(id, out count); return count; }
+    public static void Initialise(List<ProductDefinition> runtimeProducts) {
+      S.Items = runtimeProducts.ConvertAll(p => new PurchasableItem(p.Id, p.Type));
+      if (S.onBillerReady != null) S.onBillerReady(UnibillState.SUCCESS);
+    }
+
+    public static PurchasableItem[] AllConsumablePurchasableItems { get { return S.Items.FindAll(i => i.PurchaseType == PurchaseType.Consumable).ToArray(); } }
+    public static PurchasableItem[] AllNonConsumablePurchasableItems { get { return S.Items.FindAll(i => i.PurchaseType == PurchaseType.NonConsumable).ToArray(); } }
+
+    public static PurchasableItem GetPurchasableItemById(string id) { return S.Items.Find(i => i.Id == id); }
+
+    public static int GetPurchaseCount(string id) { int count; S.PurchaseCounts.TryGetValue(id, out count); return count; }
 
     /// <summary>The store is unavailable: the purchase fails, nothing is paid.</summary>
     public static void initiatePurchase(string id, string developerPayload) {
-      if (onPurchaseFailed != null) onPurchaseFailed(new PurchaseFailedEvent(GetPurchasableItemById(id), PurchaseFailureReason.Unavailable));
+      if (S.onPurchaseFailed != null) S.onPurchaseFailed(new PurchaseFailedEvent(GetPurchasableItemById(id), PurchaseFailureReason.Unavailable));
     }
 
     /// <summary>Restore succeeds and finds nothing.</summary>
     public static void restoreTransactions() {
-      if (onTransactionsRestored != null) onTransactionsRestored(true);
+      if (S.onTransactionsRestored != null) S.onTransactionsRestored(true);
     }
 
-    public static void clearTransactions() { PurchaseCounts.Clear(); }
+    public static void clearTransactions() { S.PurchaseCounts.Clear(); }
 
     /// <summary>Test hook: the store reports the item bought with this receipt.</summary>
     public static void CompletePurchaseForTest(string id, string receipt) {
       PurchasableItem item = GetPurchasableItemById(id);
-      PurchaseCounts[id] = GetPurchaseCount(id) + 1;
-      if (onPurchaseCompleteEvent != null) onPurchaseCompleteEvent(new PurchaseEvent(item, receipt));
-    }
-
-    /// <summary>Test hook: no items, no purchases and no listeners, as before the first Initialise.</summary>
-    public static void ResetForTest() {
-      onBillerReady = null; onPurchaseCompleteEvent = null; onPurchaseFailed = null; onPurchaseRefunded = null; onTransactionsRestored = null;
-      Items = new List<PurchasableItem>();
-      PurchaseCounts.Clear();
+      S.PurchaseCounts[id] = GetPurchaseCount(id) + 1;
+      if (S.onPurchaseCompleteEvent != null) S.onPurchaseCompleteEvent(new PurchaseEvent(item, receipt));
     }
   }
 }
