@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 using Backend;
 using CalbeVio.Billing;
 using CalbeVio.Network;
+using CalbeVio.SpitAndRun;
 using Unibill;
 using UnityEngine;
 using Xunit;
@@ -10,7 +12,6 @@ namespace Game.Tests
 {
     public class BillingTests
     {
-        private static readonly ApplicationConfiguration App = new ApplicationConfiguration("spitrun", "APP_KEY", "APP_SECRET");
         private const string Stars = "ID1";
         private const string StarsOnGooglePlay = "com.example.starsbarrel";
         private const string Gem = "levelgem";
@@ -23,28 +24,31 @@ namespace Game.Tests
             return "{\"json\":\"{\\\"orderId\\\":\\\"" + orderId + "\\\",\\\"purchaseState\\\":0}\",\"signature\":\"S\"}";
         }
 
-        private BillingSettings Billing(int maxTries = 100, int intervalSeconds = 0, List<List<string>> injected = null, bool verify = true)
+        /// <summary>The game's billing through the Helper, with the remote settings (fresh) and billing state the last run saved.</summary>
+        private BillingSettings Billing(bool backend = true, string[] remoteSettings = null, List<List<string>> saved = null)
         {
-            var network = new NetworkSettings(App, null, Servers.Own, Protocols.Https);
-            network.Init();
+            NetworkSettings network = NetworkTests.GameNetwork(backend);
+            if (remoteSettings != null)
+            {
+                network.GetNetwork().ExternalSettingsHandler.InjectPersistentState(NetworkTests.ExternalState(DateTimeOffset.UtcNow.ToUnixTimeSeconds(), remoteSettings));
+            }
             var items = new List<ItemDefinition> {
                 new ItemDefinition { Identifier = Stars, Type = ItemType.Consumable, FallbackTitle = "T1", FallbackDescription = "D1", FallbackPrice = "P1", DeveloperSecret = "S1" },
                 new ItemDefinition { Identifier = Gem, Type = ItemType.NonConsumable, FallbackTitle = "T2", FallbackDescription = "D2", FallbackPrice = "P2", DeveloperSecret = "S2" } };
-            var settings = new BillingSettings(items, network.GetNetwork(), null, true, true, () => maxTries, () => intervalSeconds, () => verify,
-                new GooglePlayBillingSettings("KEY", new Dictionary<string, string> { { Stars, StarsOnGooglePlay } }),
-                new AmazonBillingSettings(new Dictionary<string, string>()), new IOSBillingSettings("com.example", new Dictionary<string, string>()),
+            BillingSettings settings = Helper.GetBillingSettings(network, items, new Dictionary<string, string> { { Stars, StarsOnGooglePlay } },
+                new Dictionary<string, string>(), new Dictionary<string, string>(),
                 ok => Log.Add("initialized " + ok), item => Log.Add("succeeded " + item.Identifier), (item, code) => Log.Add("cracked " + item.Identifier + " " + code),
                 item => Log.Add("cancelled " + item.Identifier), item => Log.Add("failed " + item.Identifier), item => Log.Add("refunded " + item.Identifier),
                 ok => Log.Add("restored " + ok), (item, message, first) => Log.Add("error " + item.Identifier + " " + first), state => Persisted = state);
-            if (injected != null) settings.GetBilling().InjectPersistentState(injected);
-            settings.Init();
+            if (saved != null) settings.GetBilling().InjectPersistentState(saved);
+            EngineDriver.RunFrames(2);
             return settings;
         }
 
         [Fact]
         public void StoreListsTheMappedItemsWithFallbackTextsAndEveryPurchaseFailsUnpaid()
         {
-            TestEngine.Reset(RuntimePlatform.Android);
+            NetworkTests.FreshProgram(RuntimePlatform.Android);
             BillingHandler billing = Billing().GetBilling();
 
             billing.Buy(Stars);
@@ -61,10 +65,9 @@ namespace Game.Tests
         [Fact]
         public void VerifiedConsumableIsDeliveredOnceAndAnUnverifiedOneCountsAsCracked()
         {
-            TestEngine.Reset();
-            BackendServer.Register(App);
-            BackendServer.SetVerificationResult("order1", "OK");
+            NetworkTests.FreshProgram();
             Billing();
+            BackendServer.SetVerificationResult("order1", "OK");
 
             Unibiller.CompletePurchaseForTest(Stars, Receipt("order1"));
             EngineDriver.RunFrames(5);
@@ -81,8 +84,8 @@ namespace Game.Tests
         [Fact]
         public void WithVerificationOffTheReceiptIsDeliveredAtOnceAndNoLongerPending()
         {
-            TestEngine.Reset();
-            Billing(verify: false);
+            NetworkTests.FreshProgram();
+            Billing(remoteSettings: new[] { "IAPV1VerifyGP", "0" });
 
             Unibiller.CompletePurchaseForTest(Gem, Receipt("order1"));
 
@@ -93,8 +96,8 @@ namespace Game.Tests
         [Fact]
         public void UnverifiableReceiptStaysPendingIsRetriedEachIntervalAndDroppedAfterTheMaximumTries()
         {
-            TestEngine.Reset();
-            Billing(maxTries: 3, intervalSeconds: 10);
+            NetworkTests.FreshProgram();
+            Billing(backend: false, remoteSettings: new[] { "IAPV1MaxDeliveryAttempts", "3", "IAPV1DeliveryAttemptsInterval", "10" });
 
             Unibiller.CompletePurchaseForTest(Stars, Receipt("order1"));
             EngineDriver.RunFrames(5);
@@ -111,16 +114,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void InjectedStateIsVerifiedWhenTheStoreIsReadyAndPaidOutOrdersAreNotPaidAgain()
+        public void SavedStateIsVerifiedWhenTheStoreIsReadyAndPaidOutOrdersAreNotPaidAgain()
         {
-            TestEngine.Reset();
-            BackendServer.Register(App);
-            BackendServer.SetVerificationResult("order1", "OK");
-            BackendServer.SetVerificationResult("order2", "OK");
+            NetworkTests.FreshProgram();
             var saved = new List<List<string>> {
                 new List<string> { "order1" }, new List<string> { Receipt("order2") }, new List<string> { Stars }, new List<string> { "4" } };
 
-            Billing(injected: saved);
+            NetworkTests.GameNetwork();
+            BackendServer.SetVerificationResult("order1", "OK");
+            BackendServer.SetVerificationResult("order2", "OK");
+            Billing(backend: false, saved: saved);
             EngineDriver.RunFrames(5);
             Unibiller.CompletePurchaseForTest(Stars, Receipt("order1"));
             EngineDriver.RunFrames(5);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using CalbeVio.ExpansionFiles;
+using CalbeVio.SpitAndRun;
 using UnityEngine;
 using Xunit;
 
@@ -9,18 +10,19 @@ namespace Game.Tests
     {
         private readonly List<string> Errors = new List<string>();
 
+        /// <summary>The game's expansion files through the Helper, with analytics started a frame before.</summary>
         private ExpansionFilesHandler ExpansionFiles()
         {
             EngineDriver.RegisterScene("Next", () => new GameObject("next"));
-            var settings = new ExpansionFilesSettings("Next", "LICENCE_KEY", Errors.Add, null, "Error loading asset bundle!");
-            settings.Init();
+            ExpansionFilesSettings settings = Helper.GetExpansionFilesSettings("Next", Errors.Add);
+            EngineDriver.Step();
             return settings.GetExpansionFiles();
         }
 
         [Fact]
         public void OffAndroidThereAreNoExpansionFilesAndTheNextSceneLoads()
         {
-            TestEngine.Reset();
+            NetworkTests.FreshProgram();
 
             ExpansionFiles().DoWorkInOnGUI();
             EngineDriver.Step();
@@ -32,7 +34,7 @@ namespace Game.Tests
         [Fact]
         public void OnAndroidTheRefusedDownloadIsReportedOnceAndTheGameGoesNoFurther()
         {
-            TestEngine.Reset(RuntimePlatform.Android);
+            NetworkTests.FreshProgram(RuntimePlatform.Android);
             ExpansionFilesHandler expansionFiles = ExpansionFiles();
 
             expansionFiles.DoWorkInOnGUI();
@@ -41,6 +43,7 @@ namespace Game.Tests
             EngineDriver.Step();
 
             Assert.Equal(new[] { "Error loading asset bundle!" }, Errors);
+            Assert.Contains("event: expansionFiles.error/Error loading asset bundle!/Next/0", Object.FindObjectOfType<GoogleAnalyticsV3>().hits);
             Assert.NotEqual("Next", Application.loadedLevelName);
         }
     }

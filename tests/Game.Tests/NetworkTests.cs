@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Backend;
 using CalbeVio.Network;
 using CalbeVio.Network.Request;
+using CalbeVio.SpitAndRun;
 using UnityEngine;
 using Xunit;
 
@@ -10,23 +12,42 @@ namespace Game.Tests
 {
     public class NetworkTests
     {
-        private static readonly ApplicationConfiguration App = new ApplicationConfiguration("spitrun", "APP_KEY", "APP_SECRET");
-
-        private static NetworkSettings Network(ExternalSettingsConfiguration external = null)
+        /// <summary>A fresh program: a fresh engine, and the Helper builds its settings anew.</summary>
+        internal static void FreshProgram(RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
         {
-            var settings = new NetworkSettings(App, external, Servers.Own, Protocols.Https);
-            settings.Init();
+            TestEngine.Reset(platform);
+            foreach (FieldInfo field in typeof(Helper).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            {
+                if (!field.IsLiteral && !field.FieldType.IsValueType) field.SetValue(null, null);
+            }
+        }
+
+        /// <summary>The game's network settings, with the backend registered for its application as the host does.</summary>
+        internal static NetworkSettings GameNetwork(bool backend = true, Action<List<List<string>>> onPersist = null)
+        {
+            NetworkSettings settings = Helper.GetNetworkSettings(onPersist);
+            if (backend) BackendServer.Register(settings.ApplicationConfiguration);
             return settings;
+        }
+
+        internal static List<List<string>> ExternalState(long refreshed, params string[] keysAndValues)
+        {
+            var state = new List<List<string>> { new List<string>(), new List<string>(), new List<string> { "" + refreshed } };
+            for (int i = 0; i < keysAndValues.Length; i += 2)
+            {
+                state[0].Add(keysAndValues[i]);
+                state[1].Add(keysAndValues[i + 1]);
+            }
+            return state;
         }
 
         [Fact]
         public void TimeRequestGetsTheServerTime()
         {
-            TestEngine.Reset();
-            BackendServer.Register(App);
+            FreshProgram();
             TimeRequest.Response time = null;
 
-            Network().GetNetwork().ExecuteTimeRequest(r => time = r);
+            GameNetwork().GetNetwork().ExecuteTimeRequest(r => time = r);
             EngineDriver.RunFrames(5);
 
             Assert.False(time.HasError());
@@ -36,9 +57,8 @@ namespace Game.Tests
         [Fact]
         public void BackupThenRestoreGivesTheBlobBackToThatUserOnly()
         {
-            TestEngine.Reset();
-            BackendServer.Register(App);
-            NetworkHandler network = Network().GetNetwork();
+            FreshProgram();
+            NetworkHandler network = GameNetwork().GetNetwork();
             string user = "c74d9903776e34f8user1@Ö#e/'eąé";
             BackupRequest.Response backup = null;
             RestoreRequest.Response restored = null, other = null;
@@ -60,8 +80,8 @@ namespace Game.Tests
         [Fact]
         public void WithoutBackendTheRequestEndsInItsErrorAndACancelledOneCallsNothing()
         {
-            TestEngine.Reset();
-            NetworkHandler network = Network().GetNetwork();
+            FreshProgram();
+            NetworkHandler network = GameNetwork(backend: false).GetNetwork();
             TimeRequest.Response time = null;
             bool cancelledCalled = false;
 
@@ -77,15 +97,17 @@ namespace Game.Tests
         [Fact]
         public void ReplyWithAWrongHashOrAnotherSecretIsAnError()
         {
-            TestEngine.Reset();
-            EngineDriver.RegisterWwwHandler(Servers.Own.AsString(), (url, post, headers) => "{\"result\":\"1\",\"time\":5,\"hash\":\"0\"}");
+            FreshProgram();
+            NetworkSettings settings = GameNetwork(backend: false);
+            EngineDriver.RegisterWwwHandler(settings.Server.AsString(), (url, post, headers) => "{\"result\":\"1\",\"time\":5,\"hash\":\"0\"}");
             TimeRequest.Response forged = null;
-            Network().GetNetwork().ExecuteTimeRequest(r => forged = r);
+            settings.GetNetwork().ExecuteTimeRequest(r => forged = r);
             EngineDriver.RunFrames(5);
 
-            BackendServer.Register(new ApplicationConfiguration("spitrun", "APP_KEY", "OTHER_SECRET"));
+            ApplicationConfiguration app = settings.ApplicationConfiguration;
+            BackendServer.Register(new ApplicationConfiguration(app.AppName, app.GlobalSecret, app.AppSecret + "-other"));
             RestoreRequest.Response unsigned = null;
-            Network().GetNetwork().ExecuteRestoreRequest(r => unsigned = r, "user");
+            settings.GetNetwork().ExecuteRestoreRequest(r => unsigned = r, "user");
             EngineDriver.RunFrames(5);
 
             Assert.Equal("Wrong hash", forged.Error.Message);
@@ -95,31 +117,31 @@ namespace Game.Tests
         [Fact]
         public void ExternalSettingsStartAtTheDefaultsThenTakeTheServerValuesUnlessAFreshStateIsInjected()
         {
-            TestEngine.Reset();
-            BackendServer.Register(App);
-            BackendServer.SetExternalSetting("spitrun", "AdOrder", "7");
+            FreshProgram();
             List<List<string>> persisted = null;
-            var defaults = new Dictionary<string, string> { { "AdOrder", "1" }, { "Verify", "1" } };
-            ExternalSettingsHandler external = Network(new ExternalSettingsConfiguration(defaults, s => persisted = s, 3600)).GetNetwork().GetExternalSettings();
+            NetworkSettings settings = GameNetwork(onPersist: s => persisted = s);
+            string app = settings.ApplicationConfiguration.AppName;
+            BackendServer.SetExternalSetting(app, "IAPV1MaxDeliveryAttempts", "7");
+            ExternalSettingsHandler external = settings.GetNetwork().GetExternalSettings();
 
-            Assert.Equal(1, external.GetInt("AdOrder"));
-            Assert.True(external.GetBool("Verify"));
+            Assert.Equal(100, Helper.GetIAPMaxDeliveryAttempts(external));
+            Assert.True(Helper.GetIAPVerify(external));
             Assert.Equal(0, external.GetInt("Unknown"));
             EngineDriver.RunFrames(5);
-            Assert.Equal(7, external.GetInt("AdOrder"));
-            Assert.True(external.GetBool("Verify"));
-            Assert.Equal(new List<string> { "AdOrder" }, persisted[0]);
+            Assert.Equal(7, Helper.GetIAPMaxDeliveryAttempts(external));
+            Assert.Equal(1800, Helper.GetIAPDeliveryAttemptsInterval(external));
+            Assert.Equal(new List<string> { "IAPV1MaxDeliveryAttempts" }, persisted[0]);
             Assert.Equal(new List<string> { "7" }, persisted[1]);
 
-            BackendServer.SetExternalSetting("spitrun", "AdOrder", "9");
-            string now = "" + DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            external.InjectPersistentState(new List<List<string>> { new List<string> { "AdOrder" }, new List<string> { "3" }, new List<string> { now } });
+            BackendServer.SetExternalSetting(app, "IAPV1MaxDeliveryAttempts", "9");
+            external.InjectPersistentState(ExternalState(DateTimeOffset.UtcNow.ToUnixTimeSeconds(), "IAPV1MaxDeliveryAttempts", "3", "IAPV1VerifyGP", "0"));
             EngineDriver.RunFrames(5);
-            Assert.Equal(3, external.GetInt("AdOrder"));
+            Assert.Equal(3, Helper.GetIAPMaxDeliveryAttempts(external));
+            Assert.False(Helper.GetIAPVerify(external));
 
-            external.InjectPersistentState(new List<List<string>> { new List<string> { "AdOrder" }, new List<string> { "3" }, new List<string> { "0" } });
+            external.InjectPersistentState(ExternalState(0, "IAPV1MaxDeliveryAttempts", "3"));
             EngineDriver.RunFrames(5);
-            Assert.Equal(9, external.GetInt("AdOrder"));
+            Assert.Equal(9, Helper.GetIAPMaxDeliveryAttempts(external));
         }
     }
 }
