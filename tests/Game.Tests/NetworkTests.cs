@@ -139,7 +139,7 @@ namespace Game.Tests
             Assert.Equal(3, Helper.GetIAPMaxDeliveryAttempts(external));
             Assert.False(Helper.GetIAPVerify(external));
 
-            external.InjectPersistentState(ExternalState(0, "IAPV1MaxDeliveryAttempts", "3"));
+            external.InjectPersistentState(ExternalState(DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 25 * 3600, "IAPV1MaxDeliveryAttempts", "3"));
             EngineDriver.RunFrames(5);
             Assert.Equal(9, Helper.GetIAPMaxDeliveryAttempts(external));
         }

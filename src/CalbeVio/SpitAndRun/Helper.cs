@@ -38,7 +38,7 @@ namespace CalbeVio.SpitAndRun {
 		#region Constants
 
 		private const string GOOGLEPLAY_KEY = "YOUR_GOOGLE_PLAY_LICENSE_KEY";
-		private const int ONE_DAY = 230400;
+		private const int ONE_DAY = 86400;
 		private const string THIRTY_MINUTES_STRING = "1800";
 
 		private const string ID_IOS = "YOUR_APP_STORE_ID";
