@@ -5,6 +5,7 @@ using Backend;
 using CalbeVio.Network;
 using CalbeVio.Network.Request;
 using CalbeVio.SpitAndRun;
+using CalbeVio.Tests;
 using UnityEngine;
 using Xunit;
 
@@ -142,6 +143,40 @@ namespace Game.Tests
             external.InjectPersistentState(ExternalState(DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 25 * 3600, "IAPV1MaxDeliveryAttempts", "3"));
             EngineDriver.RunFrames(5);
             Assert.Equal(9, Helper.GetIAPMaxDeliveryAttempts(external));
+        }
+    
+        [Fact]
+        public void NetworkTesterScreenBacksUpAndRestoresItsUserAndTheBackKeyPopsThenQuits()
+        {
+            FreshProgram();
+            var logs = new List<string>();
+            Application.RegisterLogCallback((text, stack, type) => logs.Add(text));
+            CalbeVio.Logging.Logging.IsDebugging = true;
+            try
+            {
+                new GameObject("tester").AddComponent<NetworkTester>();
+                EngineDriver.Step();
+                BackendServer.Register(Helper.GetNetworkSettings().ApplicationConfiguration);
+                EngineDriver.PressGuiButton("Backup");
+                EngineDriver.RunFrames(5);
+                EngineDriver.PressGuiButton("Restore");
+                EngineDriver.RunFrames(5);
+                EngineDriver.SetKey(KeyCode.Escape, true);
+                EngineDriver.Step();
+                EngineDriver.SetKey(KeyCode.Escape, false);
+                EngineDriver.Step();
+                Assert.False(EngineDriver.QuitRequested);
+                EngineDriver.SetKey(KeyCode.Escape, true);
+                EngineDriver.Step();
+            }
+            finally
+            {
+                CalbeVio.Logging.Logging.IsDebugging = false;
+            }
+
+            Assert.Contains(logs, text => text.Contains("callback backup result: True"));
+            Assert.Contains(logs, text => text.Contains("callback restore result: 3/"));
+            Assert.True(EngineDriver.QuitRequested);
         }
     }
 }

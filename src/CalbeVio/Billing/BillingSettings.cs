@@ -80,7 +80,7 @@ namespace CalbeVio.Billing
 		public bool SendSuccessWhenBuyingNonConsumableAndAlreadyKnown { get; protected set; }
 		public bool ClearDatabaseBeforeRestore { get; protected set; }
 		public GooglePlayBillingSettings GooglePlaySettings { get; protected set; }
-		public AmazonBillingSettings AmazonSettings { get; protected set; }
+		protected AmazonBillingSettings AmazonSettings { get; set; }
 		public IOSBillingSettings IOSSettings { get; protected set; }
 
 		public void Init()

@@ -29,8 +29,8 @@ namespace CalbeVio.ExpansionFiles
 
 		public string NextScene { get; protected set; }
 		public string GooglePlayLicenseKey { get; protected set; }
-		public AnalyticsHandler AnalyticsHandler { get; protected set; }
-		public string ErrorMessage { get; protected set; }
+		protected AnalyticsHandler AnalyticsHandler { get; set; }
+		protected string ErrorMessage { get; set; }
 
 		public void Init()
 		{

@@ -37,8 +37,8 @@ namespace CalbeVio.Network
 		}
 
 		/// <summary>
-		/// The engine gives no reachability here, so the network counts as reachable; a request
-		/// without a network ends in its error.
+		/// Reachability is not checked: the network counts as reachable, and a request without a
+		/// network ends in its error.
 		/// </summary>
 		public bool IsNetworkReachable()
 		{
