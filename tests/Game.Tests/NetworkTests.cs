@@ -26,9 +26,8 @@ namespace Game.Tests
         /// <summary>The game's network settings, with the backend registered for its application as the host does.</summary>
         internal static NetworkSettings GameNetwork(bool backend = true, Action<List<List<string>>> onPersist = null)
         {
-            NetworkSettings settings = Helper.GetNetworkSettings(onPersist);
-            if (backend) BackendServer.Register(settings.ApplicationConfiguration);
-            return settings;
+            if (backend) BackendServer.Register(Helper.GetApplicationConfiguration());
+            return Helper.GetNetworkSettings(onPersist);
         }
 
         internal static List<List<string>> ExternalState(long refreshed, params string[] keysAndValues)
@@ -154,9 +153,9 @@ namespace Game.Tests
             CalbeVio.Logging.Logging.IsDebugging = true;
             try
             {
+                BackendServer.Register(Helper.GetApplicationConfiguration());
                 new GameObject("tester").AddComponent<NetworkTester>();
                 EngineDriver.Step();
-                BackendServer.Register(Helper.GetNetworkSettings().ApplicationConfiguration);
                 EngineDriver.PressGuiButton("Backup");
                 EngineDriver.RunFrames(5);
                 EngineDriver.PressGuiButton("Restore");

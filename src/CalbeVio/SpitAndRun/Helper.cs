@@ -151,7 +151,7 @@ namespace CalbeVio.SpitAndRun {
 			return ExternalSettingsConfiguration;
 		}
 
-		private static ApplicationConfiguration GetApplicationConfiguration() {
+		public static ApplicationConfiguration GetApplicationConfiguration() {
 			if (ApplicationConfiguration == null) {
 				ApplicationConfiguration = new ApplicationConfiguration("spitrun", "YOUR_APPLICATION_KEY", "YOUR_APPLICATION_SECRET");
 			}
