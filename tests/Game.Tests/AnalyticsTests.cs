@@ -1,4 +1,5 @@
 using CalbeVio.Analytics;
+using CalbeVio.SpitAndRun;
 using UnityEngine;
 using Xunit;
 
@@ -18,11 +19,9 @@ namespace Game.Tests
         [Fact]
         public void ScreensEventsExceptionsPurchasesAndUnityErrorsBecomeHits()
         {
-            TestEngine.Reset();
-            var settings = new AnalyticsSettings("YOUR_ANALYTICS_TRACKING_ID", true, 15, 5, 100, false, false, 1800);
-            settings.Init();
+            NetworkTests.FreshProgram();
+            AnalyticsHandler analytics = Helper.GetAnalyticsSettings().GetAnalytics();
             EngineDriver.Step();
-            AnalyticsHandler analytics = settings.GetAnalytics();
 
             analytics.LogScreenView("TestScreen");
             analytics.LogEvent("category", "action", "label", 2);

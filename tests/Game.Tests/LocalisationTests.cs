@@ -1,4 +1,5 @@
 using CalbeVio.Localisation;
+using CalbeVio.SpitAndRun;
 using UnityEngine;
 using Xunit;
 
@@ -9,9 +10,8 @@ namespace Game.Tests
         [Fact]
         public void LooksUpAndFormatsEnglishTexts()
         {
-            TestEngine.Reset();
-            new LocalisationSettings(SystemLanguage.English, SystemLanguage.English).Init();
-            LocalisationHandler texts = LocalisationHandler.Instance;
+            NetworkTests.FreshProgram();
+            LocalisationHandler texts = Helper.GetLocalisationSettings().GetLocalisation();
 
             Assert.Equal("Keys: 3 of 5", texts.GetString("_LevelGateKeys", 3, 5));
             Assert.Equal("Test two", texts.GetString("test2"));
@@ -21,10 +21,9 @@ namespace Game.Tests
         [Fact]
         public void ALanguageWithoutTextsFallsBackToEnglishAndAnUnknownKeyGivesEmpty()
         {
-            TestEngine.Reset();
+            NetworkTests.FreshProgram();
             EngineDriver.SystemLanguage = SystemLanguage.German;
-            new LocalisationSettings().Init();
-            LocalisationHandler texts = LocalisationHandler.Instance;
+            LocalisationHandler texts = Helper.GetLocalisationSettings().GetLocalisation();
 
             Assert.Equal("Skill found: Sleep", texts.GetString("_SkillFound", texts.GetString("_SkillNameSleep")));
             Assert.Equal("", texts.GetString("_NoSuchKey"));

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
-using CalbeVio.Analytics;
 using CalbeVio.Persistence;
+using CalbeVio.SpitAndRun;
 using UnityEngine;
 using Xunit;
 
@@ -9,21 +9,11 @@ namespace Game.Tests
 {
     public class PersistenceTests
     {
-        // as SpitAndRun.Helper builds them
-        private static PersistenceSettings Settings(string password)
-        {
-            var analytics = new AnalyticsSettings("YOUR_ANALYTICS_TRACKING_ID", true, 15, 5, 100, false, false, 1800);
-            analytics.Init();
-            var settings = new PersistenceSettings(analytics.GetAnalytics(), password);
-            settings.Init();
-            return settings;
-        }
-
         [Fact]
         public void FileStoreSavesSinglesAndBatchesLoadsThemCrossedAndGivesDefaultsOnAMiss()
         {
-            TestEngine.Reset();
-            IPersistenceHandler store = Settings("").GetPersistenceFileSystem();
+            NetworkTests.FreshProgram();
+            IPersistenceHandler store = Helper.GetPersistenceSettings("").GetPersistenceFileSystem();
 
             Assert.True(store.SaveInt("F1", "i", 100).IsSuccess);
             store.SaveFloat("F1", "f", 200.5f);
@@ -62,8 +52,8 @@ namespace Game.Tests
         [Fact]
         public void AFailedLoadReturnsTheDefaultWithTheFailingPathAndReportsItToAnalytics()
         {
-            TestEngine.Reset();
-            PersistenceSettings settings = Settings("");
+            NetworkTests.FreshProgram();
+            PersistenceSettings settings = Helper.GetPersistenceSettings("");
             EngineDriver.Step();
             settings.GetPersistenceFileSystem().SaveString("F", "t", "text");
 
@@ -79,8 +69,9 @@ namespace Game.Tests
         [Fact]
         public void APasswordEncryptsTheFile()
         {
-            string dir = TestEngine.Reset();
-            IPersistenceHandler store = Settings("rtrv").GetPersistenceFileSystem();
+            NetworkTests.FreshProgram();
+            string dir = EngineDriver.PersistentDataPath;
+            IPersistenceHandler store = Helper.GetPersistenceSettings("rtrv").GetPersistenceFileSystem();
 
             store.SaveString("General.sav", "name", "plain words");
             string loaded;
@@ -96,8 +87,8 @@ namespace Game.Tests
         [Fact]
         public void ByteStoreExtractsToBytesAndInjectsThemBack()
         {
-            TestEngine.Reset();
-            PersistenceHandlerByteArray store = Settings("").GetPersistenceByteArray();
+            NetworkTests.FreshProgram();
+            PersistenceHandlerByteArray store = Helper.GetPersistenceSettings("").GetPersistenceByteArray();
             store.SaveInt("F", "i", 5);
             store.SaveBatch("G", new List<PersistentItem> { new PersistentStringsItem("s", new List<string> { "x", "y" }) });
             byte[] bytes = store.ExtractBytes();

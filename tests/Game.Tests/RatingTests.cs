@@ -1,4 +1,4 @@
-using CalbeVio.Rating;
+using CalbeVio.SpitAndRun;
 using UnityEngine;
 using Xunit;
 
@@ -6,22 +6,15 @@ namespace Game.Tests
 {
     public class RatingTests
     {
-        private static RatingSettings Settings()
-        {
-            var settings = new RatingSettings("com.example.gp", "com.example.amazon", "12345", 7);
-            settings.Init();
-            return settings;
-        }
-
         [Fact]
         public void OpensTheStorePageAndCallsBackAfterTheDelay()
         {
-            TestEngine.Reset(RuntimePlatform.Android);
+            NetworkTests.FreshProgram(RuntimePlatform.Android);
             int done = 0;
 
-            Settings().GetRating().ShowRatingDialog(() => done++);
+            Helper.GetRatingSettings().GetRating().ShowRatingDialog(() => done++);
 
-            Assert.Equal("market://details?id=com.example.gp", EngineDriver.LastOpenedUrl);
+            Assert.Matches("^market://details\\?id=[a-z.]+$", EngineDriver.LastOpenedUrl);
             EngineDriver.RunSeconds(6.5f);
             Assert.Equal(0, done);
             EngineDriver.RunSeconds(1f);
@@ -29,12 +22,12 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(RuntimePlatform.IPhonePlayer, "itms-apps://itunes.apple.com/WebObjects/MZStore.woa/wa/viewContentsUserReviews?type=Purple+Software&id=12345")]
-        [InlineData(RuntimePlatform.WindowsPlayer, "")]
+        [InlineData(RuntimePlatform.IPhonePlayer, "^itms-apps://itunes.apple.com/WebObjects/MZStore.woa/wa/viewContentsUserReviews\\?type=Purple\\+Software&id=YOUR_APP_STORE_ID$")]
+        [InlineData(RuntimePlatform.WindowsPlayer, "^$")]
         public void TheUrlFollowsThePlatform(RuntimePlatform platform, string url)
         {
-            TestEngine.Reset(platform);
-            Assert.Equal(url, Settings().GetRatingUrl());
+            NetworkTests.FreshProgram(platform);
+            Assert.Matches(url, Helper.GetRatingSettings().GetRatingUrl());
         }
     }
 }

@@ -1,11 +1,6 @@
 using System.Collections.Generic;
 using CalbeVio.Social;
-using CalbeVio.Social.EditorDummy;
-using CalbeVio.Social.Facebook;
-using CalbeVio.Social.GameCenter;
-using CalbeVio.Social.GameCircle;
-using CalbeVio.Social.GooglePlayGames;
-using CalbeVio.Threading;
+using CalbeVio.SpitAndRun;
 using GooglePlayGames;
 using UnityEngine;
 using Xunit;
@@ -16,16 +11,12 @@ namespace Game.Tests
     {
         private readonly List<string> calls = new List<string>();
 
-        // as SpitAndRun.Helper builds them: Init queued on the main thread
         private SocialSettings Settings()
         {
             System.Action<bool, string> autoSignIn = (ok, message) => calls.Add("auto " + ok);
             var achievements = new Dictionary<string, string> { { "TA1", "ANDROID_ACHIEVEMENT_ID_1" } };
-            var settings = new SocialSettings(new GameCenterSettings(null, null, true, autoSignIn),
-                new GameCircleSettings(null, null, false, autoSignIn),
-                new GooglePlayGamesSettings(achievements, new Dictionary<string, string>(), true, autoSignIn),
-                new EditorSocialSettings(null, null, true, autoSignIn), new FacebookSettings(true, autoSignIn, null, null));
-            ThreadingHandler.Instance.QueueOnMainThread(() => settings.Init());
+            SocialSettings settings = Helper.GetSocialSettings(autoSignIn, true, false, true, true, true,
+                null, null, null, null, achievements, new Dictionary<string, string>(), null, null);
             EngineDriver.RunFrames(3);
             return settings;
         }
@@ -33,7 +24,7 @@ namespace Game.Tests
         [Fact]
         public void SignInIsRefusedAndSignedOutReportsAnswerFalse()
         {
-            TestEngine.Reset(RuntimePlatform.Android);
+            NetworkTests.FreshProgram(RuntimePlatform.Android);
             ISocialSingleton social = Settings().GetSocial();
 
             Assert.True(social.LogIn((ok, message) => calls.Add("login " + ok)));
@@ -49,7 +40,7 @@ namespace Game.Tests
         [Fact]
         public void ASignedInUserGetsThePrefixedIdAndReportsGoThroughTheIdMapping()
         {
-            TestEngine.Reset(RuntimePlatform.Android);
+            NetworkTests.FreshProgram(RuntimePlatform.Android);
             PlayGamesPlatform.AcceptSignInForTest(true);
             ISocialSingleton social = Settings().GetSocial(SocialFeatures.Achievements);
 
