@@ -83,8 +83,8 @@ namespace CalbeVio.Ads.Video.AdColony
             if(Logging.Logging.IsDebugging)
                 Logging.Logging.Log(this, "OnVideoFinished: " + ad_shown);
 
-            // The reward is given on every finish, whatever the value of ad_shown.
-            if (Settings.OnVideoRewarded != null)
+            // The reward is given only when an ad was shown.
+            if (ad_shown && Settings.OnVideoRewarded != null)
                 Settings.OnVideoRewarded ();
 
             Settings.InvokeVideoClosed ();

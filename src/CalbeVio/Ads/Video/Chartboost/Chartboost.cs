@@ -72,6 +72,9 @@ namespace CalbeVio.Ads.Video.Chartboost
             // shown.
             if(IsSupportedPlatform () && Available && ChartboostSDK.Chartboost.hasRewardedVideo(Location))
             {
+                // Cleared before showing, so the shown video is not offered again and the close
+                // callbacks cache a new one.
+                Available = false;
                 //the open setting can only be determined in the callback - otherwise the app will freeze :-/
                 ChartboostSDK.Chartboost.showRewardedVideo(Location);
                 return true;

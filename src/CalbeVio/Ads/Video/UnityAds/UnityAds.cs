@@ -78,6 +78,7 @@ namespace CalbeVio.Ads.Video.UnityAds
                     }
 
                     Open = false;
+                    Settings.InvokeVideoClosed();
                     // After each show, availability is read again. If no ad is ready, a polling
                     // round starts.
                     Available = Advertisement.isReady();
@@ -96,6 +97,7 @@ namespace CalbeVio.Ads.Video.UnityAds
 
                 //somehow Open/isShowing seems not to be set correctly when 'pause = true' ...
                 Open = Advertisement.isShowing;
+                Settings.InvokeVideoOpened();
 
                 return true;
             }
@@ -146,13 +148,14 @@ namespace CalbeVio.Ads.Video.UnityAds
             if (Logging.Logging.IsDebugging)
                 Logging.Logging.Log(this, "DetermineAvailability supported: " + supported + " initialized: " + isInitialized + " available: " + isReady);
 
-            // Unsupported ends polling without clearing RetryingAvailability, so later
-            // RetryAvailability calls return early.
+            // Unsupported ends polling; RetryingAvailability is cleared so a later
+            // RetryAvailability polls again.
             if (!supported) {
                 //on mobile not supported means e.g. when there is no internet or whatsoever
                 //panic, video is not available
                 Open = false;
                 Available = false;
+                RetryingAvailability = false;
             } else if (!isInitialized) {
                 //not not supported, but also not available, -- again wait
                 Available = false;
