@@ -10,6 +10,7 @@ using CalbeVio.Ads.Survey;
 using CalbeVio.Ads.Video;
 using CalbeVio.Network;
 using CalbeVio.SpitAndRun;
+using CalbeVio.Tests;
 using UnityEngine;
 using Xunit;
 
@@ -109,6 +110,20 @@ namespace Game.Tests
 
             Assert.Equal(new[] { "closed", "finished " + reward, "opened" }, calls.OrderBy(call => call));
             Assert.Null(settings.GetNextAvailableSurvey());
+        }
+    
+        [Fact]
+        public void TheInterstitialScreenShowsTheNextAdWithLoggingOff()
+        {
+            NetworkTests.FreshProgram(RuntimePlatform.Android);
+            NetworkTests.GameNetwork();
+            new GameObject("tester").AddComponent<InterstitialTester>();
+            EngineDriver.RunSeconds(3);
+
+            EngineDriver.PressGuiButton("Next Interstitial");
+            EngineDriver.RunFrames(2);
+
+            Assert.True(AdMobSingleton.Instance.IsFullscreenOpen());
         }
     }
 }

@@ -68,9 +68,10 @@ namespace CalbeVio.Tests
             {
                 Logging.Logging.Log(this, "playBanner result: HasBanner: " + _hasBanner + "/" + (banner != null ? banner.ToString() : "null"));
             }
+            bool shown = banner != null && banner.ShowBanner();
             if (banner != null && Logging.Logging.IsDebugging)
             {
-                Logging.Logging.Log(this, "playBanner result: " + banner.ShowBanner());
+                Logging.Logging.Log(this, "playBanner result: " + shown);
             }
         }
 
@@ -87,9 +88,10 @@ namespace CalbeVio.Tests
             {
                 Logging.Logging.Log(this, "playNextBanner result: " + (banner != null ? banner.ToString() : "null"));
             }
+            bool shown = banner != null && banner.ShowBanner();
             if (banner != null && Logging.Logging.IsDebugging)
             {
-                Logging.Logging.Log(this, "playNextBanner result: " + banner.ShowBanner());
+                Logging.Logging.Log(this, "playNextBanner result: " + shown);
             }
         }
         

@@ -73,11 +73,11 @@ namespace CalbeVio.Tests
 				            hasInterstitial + "/" + (fis == null ? "null" : fis.ToString()));
 			}
 			
-			// ShowFullscreen is called only when debugging is on, because the call sits inside the
-			// log expression; with logging off, nothing is shown.
+			// ShowFullscreen runs whether or not debugging is on; only the log depends on it.
+			bool shown = fis != null && fis.ShowFullscreen();
 			if (fis != null && Logging.Logging.IsDebugging)
 			{
-				Logging.Logging.Log(this, "playInterstitial result: " + fis.ShowFullscreen());
+				Logging.Logging.Log(this, "playInterstitial result: " + shown);
 			}
 		}
 		
@@ -94,10 +94,11 @@ namespace CalbeVio.Tests
 				Logging.Logging.Log(this, "playNextInterstitial result: " + (fis == null ? "null" : fis.ToString()));
 			}
 			
-			// Same rule as above: the ad is shown only when debugging is on.
+			// ShowFullscreen runs whether or not debugging is on; only the log depends on it.
+			bool shown = fis != null && fis.ShowFullscreen();
 			if (fis != null && Logging.Logging.IsDebugging)
 			{
-				Logging.Logging.Log(this, "playInterstitial result: " + fis.ShowFullscreen());
+				Logging.Logging.Log(this, "playInterstitial result: " + shown);
 			}
 		}
 		
@@ -114,10 +115,11 @@ namespace CalbeVio.Tests
 				Logging.Logging.Log(this, "playNextMoreGames result: " + (mgs == null ? "null" : mgs.ToString()));
 			}
 			
-			// ShowMoreGames likewise runs only when debugging is on.
+			// ShowMoreGames runs whether or not debugging is on; only the log depends on it.
+			bool shown = mgs != null && mgs.ShowMoreGames();
 			if (mgs != null && Logging.Logging.IsDebugging)
 			{
-				Logging.Logging.Log(this, "playNextMoreGames result: " + mgs.ShowMoreGames());
+				Logging.Logging.Log(this, "playNextMoreGames result: " + shown);
 			}
 		}
 

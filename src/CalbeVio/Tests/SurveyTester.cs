@@ -82,11 +82,10 @@ namespace CalbeVio.Tests
             }
             if (survey != null)
             {
+                bool shown = survey.ShowSurvey();
                 if (Logging.Logging.IsDebugging)
                 {
-                    // ShowSurvey is called inside the debug check, so with debugging off no survey
-                    // is shown.
-                    Logging.Logging.Log(this, "showSurvey result: " + survey.ShowSurvey());
+                    Logging.Logging.Log(this, "showSurvey result: " + shown);
                 }
             }
         }
@@ -105,10 +104,10 @@ namespace CalbeVio.Tests
             }
             if (result != null)
             {
+                bool shown = result.ShowSurvey();
                 if (Logging.Logging.IsDebugging)
                 {
-                    // As above, the survey is shown only when debugging is on.
-                    Logging.Logging.Log(this, "showSurvey result: " + result.ShowSurvey());
+                    Logging.Logging.Log(this, "showSurvey result: " + shown);
                 }
             }
         }

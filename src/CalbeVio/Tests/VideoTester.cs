@@ -78,11 +78,10 @@ namespace CalbeVio.Tests
             }
             if (video != null)
             {
+                bool shown = video.ShowVideo();
                 if (Logging.Logging.IsDebugging)
                 {
-                    // ShowVideo is called inside the debug check, so with debugging off no video
-                    // plays.
-                    Logging.Logging.Log(this, "playVideo result: " + video.ShowVideo());
+                    Logging.Logging.Log(this, "playVideo result: " + shown);
                 }
             }
         }
@@ -101,10 +100,10 @@ namespace CalbeVio.Tests
             }
             if (result != null)
             {
+                bool shown = result.ShowVideo();
                 if (Logging.Logging.IsDebugging)
                 {
-                    // As above, the video plays only when debugging is on.
-                    Logging.Logging.Log(this, "playVideo result: " + result.ShowVideo());
+                    Logging.Logging.Log(this, "playVideo result: " + shown);
                 }
             }
         }
