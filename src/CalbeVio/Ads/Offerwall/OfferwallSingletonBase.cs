@@ -54,9 +54,9 @@ namespace CalbeVio.Ads.Offerwall
 		{
 			if ( Logging.Logging.IsDebugging )
 				Logging.Logging.Info( this , "OnApplicationPause: " + pauseStatus );
-			if ( !pauseStatus )
+			// Without registered settings a resume has nothing to recompute.
+			if ( !pauseStatus && Settings != null )
 			{
-				// Throws if no settings were registered before the first resume.
 				Settings.RecomputePriorities();
 			}
 		}
