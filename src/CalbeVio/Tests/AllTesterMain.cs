@@ -46,9 +46,10 @@ namespace CalbeVio.Tests
             {
                 Logging.Logging.Log(this, "playInterstitial result: HasInterstitial: " + _hasInterstitial + "/" + (interstitial != null ? interstitial.ToString() : "null"));
             }
+            bool shown = interstitial != null && interstitial.ShowFullscreen();
             if (interstitial != null && Logging.Logging.IsDebugging)
             {
-                Logging.Logging.Log(this, "playInterstitial result: " + interstitial.ShowFullscreen());
+                Logging.Logging.Log(this, "playInterstitial result: " + shown);
             }
         }
 
@@ -66,9 +67,10 @@ namespace CalbeVio.Tests
             {
                 Logging.Logging.Log(this, "playNextInterstitial result: " + (interstitial != null ? interstitial.ToString() : "null"));
             }
+            bool shown = interstitial != null && interstitial.ShowFullscreen();
             if (interstitial != null && Logging.Logging.IsDebugging)
             {
-                Logging.Logging.Log(this, "playInterstitial result: " + interstitial.ShowFullscreen());
+                Logging.Logging.Log(this, "playInterstitial result: " + shown);
             }
         }
 
@@ -85,9 +87,10 @@ namespace CalbeVio.Tests
             {
                 Logging.Logging.Log(this, "playRandomInterstitial result: " + (interstitial != null ? interstitial.ToString() : "null"));
             }
+            bool shown = interstitial != null && interstitial.ShowFullscreen();
             if (interstitial != null && Logging.Logging.IsDebugging)
             {
-                Logging.Logging.Log(this, "playRandomInterstitial result: " + interstitial.ShowFullscreen());
+                Logging.Logging.Log(this, "playRandomInterstitial result: " + shown);
             }
         }
 
@@ -104,9 +107,10 @@ namespace CalbeVio.Tests
             {
                 Logging.Logging.Log(this, "playNextMoreGames result: " + (interstitial != null ? interstitial.ToString() : "null"));
             }
+            bool shown = interstitial != null && interstitial.ShowMoreGames();
             if (interstitial != null && Logging.Logging.IsDebugging)
             {
-                Logging.Logging.Log(this, "playNextMoreGames result: " + interstitial.ShowMoreGames());
+                Logging.Logging.Log(this, "playNextMoreGames result: " + shown);
             }
         }
 
@@ -123,9 +127,10 @@ namespace CalbeVio.Tests
             {
                 Logging.Logging.Log(this, "playNextVideo result: " + (video != null ? video.ToString() : "null"));
             }
+            bool shown = video != null && video.ShowVideo();
             if (video != null && Logging.Logging.IsDebugging)
             {
-                Logging.Logging.Log(this, "playVideo result: " + video.ShowVideo());
+                Logging.Logging.Log(this, "playVideo result: " + shown);
             }
         }
 
@@ -142,9 +147,10 @@ namespace CalbeVio.Tests
             {
                 Logging.Logging.Log(this, "playRandomVideo result: " + (video != null ? video.ToString() : "null"));
             }
+            bool shown = video != null && video.ShowVideo();
             if (video != null && Logging.Logging.IsDebugging)
             {
-                Logging.Logging.Log(this, "playRandomVideo result: " + video.ShowVideo());
+                Logging.Logging.Log(this, "playRandomVideo result: " + shown);
             }
         }
 
@@ -163,9 +169,10 @@ namespace CalbeVio.Tests
             {
                 Logging.Logging.Log(this, "playVideo result: HasVideo: " + _hasVideo + "/" + (video != null ? video.ToString() : "null"));
             }
+            bool shown = video != null && video.ShowVideo();
             if (video != null && Logging.Logging.IsDebugging)
             {
-                Logging.Logging.Log(this, "playVideo result: " + video.ShowVideo());
+                Logging.Logging.Log(this, "playVideo result: " + shown);
             }
         }
 
@@ -182,9 +189,10 @@ namespace CalbeVio.Tests
             {
                 Logging.Logging.Log(this, "showNextSurvey result: " + (survey != null ? survey.ToString() : "null"));
             }
+            bool shown = survey != null && survey.ShowSurvey();
             if (survey != null && Logging.Logging.IsDebugging)
             {
-                Logging.Logging.Log(this, "showSurvey result: " + survey.ShowSurvey());
+                Logging.Logging.Log(this, "showSurvey result: " + shown);
             }
         }
 
