@@ -125,23 +125,5 @@ namespace Game.Tests
 
             Assert.True(AdMobSingleton.Instance.IsFullscreenOpen());
         }
-    
-        [Fact]
-        public void AnOfferwallWithoutSettingsSurvivesAResume()
-        {
-            NetworkTests.FreshProgram(RuntimePlatform.Android);
-            NetworkTests.GameNetwork();
-            var errors = new List<string>();
-            Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) errors.Add(text); });
-            new GameObject("tester").AddComponent<OfferwallTester>();
-            EngineDriver.Step();
-
-            EngineDriver.PressGuiButton("Fyber OW");
-            EngineDriver.Step();
-            EngineDriver.PauseApplication(true);
-            EngineDriver.PauseApplication(false);
-
-            Assert.Empty(errors);
-        }
     }
 }

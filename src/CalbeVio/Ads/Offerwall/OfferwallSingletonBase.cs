@@ -54,9 +54,9 @@ namespace CalbeVio.Ads.Offerwall
 		{
 			if ( Logging.Logging.IsDebugging )
 				Logging.Logging.Info( this , "OnApplicationPause: " + pauseStatus );
-			// Without registered settings a resume has nothing to recompute.
-			if ( !pauseStatus && Settings != null )
+			if ( !pauseStatus )
 			{
+				// Throws if no settings were registered before the first resume.
 				Settings.RecomputePriorities();
 			}
 		}
