@@ -7,9 +7,6 @@ public class AudioController : MonoBehaviour
 {
     private static AudioController instance;
 
-    private float globalVolume = 1f;
-    private Dictionary<string, float> categoryVolumes = new Dictionary<string, float>();
-
     // The ids played since this controller was made, in order (for tests).
     public readonly List<string> playedIds = new List<string>();
 
@@ -41,26 +38,5 @@ public class AudioController : MonoBehaviour
         var audio = go.AddComponent<AudioObject>();
         audio.audioID = audioID;
         return audio;
-    }
-
-    public static void SetGlobalVolume(float volume)
-    {
-        Instance.globalVolume = volume;
-    }
-
-    public static float GetGlobalVolume()
-    {
-        return Instance.globalVolume;
-    }
-
-    public static void SetCategoryVolume(string name, float volume)
-    {
-        Instance.categoryVolumes[name] = volume;
-    }
-
-    public static float GetCategoryVolume(string name)
-    {
-        float volume;
-        return Instance.categoryVolumes.TryGetValue(name, out volume) ? volume : 1f;
     }
 }
