@@ -1,14 +1,10 @@
 // Stand-in for the ClockStone Audio Toolkit's AudioController: playing a sound id gives an AudioObject on a
 // new object (under the given transform, else under the controller's own kept object); nothing is heard.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class AudioController : MonoBehaviour
 {
     private static AudioController instance;
-
-    // The ids played since this controller was made, in order (for tests).
-    public readonly List<string> playedIds = new List<string>();
 
     public static AudioController Instance
     {
@@ -32,7 +28,6 @@ public class AudioController : MonoBehaviour
 
     public static AudioObject Play(string audioID, Transform parentObj)
     {
-        Instance.playedIds.Add(audioID);
         var go = new GameObject("AudioObject " + audioID);
         go.transform.SetParent(parentObj, false);
         var audio = go.AddComponent<AudioObject>();

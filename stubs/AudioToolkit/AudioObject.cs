@@ -1,12 +1,9 @@
 // Stand-in for the ClockStone Audio Toolkit's AudioObject: one playing sound with its id, volume and
-// playing/paused/stopped state. Unpaused it plays for ClipLength seconds, then ends like a one-shot clip.
+// playing/paused/stopped state; nothing is heard, and it plays until it is stopped.
 using UnityEngine;
 
 public class AudioObject : MonoBehaviour
 {
-    public const float ClipLength = 1f;
-
-    private float playedTime;
     private bool paused;
     private bool stopped;
 
@@ -47,14 +44,6 @@ public class AudioObject : MonoBehaviour
             stopped = true;
             paused = false;
             Destroy(gameObject, fadeOutLength);
-        }
-    }
-
-    private void Update()
-    {
-        if (IsPlaying() && (playedTime += Time.deltaTime) >= ClipLength)
-        {
-            Stop();
         }
     }
 }

@@ -111,14 +111,6 @@ namespace GooglePlayGames
             PlayGamesPlatform.Instance.Authenticate(callback, false);
         }
 
-        public void LoadFriends(Action<bool> callback)
-        {
-            if (callback != null)
-            {
-                callback(false);
-            }
-        }
-
         public IUserProfile[] friends
         {
             get { return new IUserProfile[0]; }
@@ -129,11 +121,6 @@ namespace GooglePlayGames
             get { return PlayGamesPlatform.Instance.IsAuthenticated(); }
         }
 
-        public bool underage
-        {
-            get { return false; }
-        }
-
         public string userName
         {
             get { return authenticated ? "Player" : string.Empty; }
@@ -142,16 +129,6 @@ namespace GooglePlayGames
         public string id
         {
             get { return authenticated ? "player" : string.Empty; }
-        }
-
-        public bool isFriend
-        {
-            get { return false; }
-        }
-
-        public UserState state
-        {
-            get { return default(UserState); }
         }
 
         public Texture2D image

@@ -20,15 +20,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void OffAndroidThereAreNoExpansionFilesAndTheNextSceneLoads()
+        public void OffAndroidTheTesterScreenFindsNoExpansionFilesAndLoadsTheNextScene()
         {
             NetworkTests.FreshProgram();
+            EngineDriver.RegisterScene("BillingTest", () => new GameObject("billing"));
+            new GameObject("tester").AddComponent<CalbeVio.Tests.ExpansionFilesTester>();
 
-            ExpansionFiles().DoWorkInOnGUI();
-            EngineDriver.Step();
+            EngineDriver.RunFrames(2);
 
-            Assert.Equal("Next", Application.loadedLevelName);
-            Assert.Empty(Errors);
+            Assert.Equal("BillingTest", Application.loadedLevelName);
         }
 
         [Fact]

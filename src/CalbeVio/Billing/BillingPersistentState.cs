@@ -64,13 +64,13 @@ namespace CalbeVio.Billing {
     /// Adds the entries of a saved state to those held; a null state adds nothing.
     /// </summary>
     public void injectState(List<List<string>> state) {
-      if (state == null || state.Count != 4) {
+      if (state == null) {
         return;
       }
       foreach (string transactionId in state[0]) {
         ConsumableWasPaidOut(transactionId);
       }
-      for (int i = 0; i < state[1].Count && i < state[2].Count && i < state[3].Count; i++) {
+      for (int i = 0; i < state[1].Count; i++) {
         if (!PendingTransactions.Exists(t => t.IsConsideredSame(state[1][i], state[2][i]))) {
           PendingTransactions.Add(new TransactionPersistentState(state[1][i], state[2][i], Convert.ToInt32(state[3][i])));
         }

@@ -10,7 +10,7 @@ namespace CalbeVio.Billing
     {
         protected PlatformBillingSettingsBase(Dictionary<string, string> itemMapping)
         {
-            ItemMapping = itemMapping ?? new Dictionary<string, string>();
+            ItemMapping = itemMapping;
         }
 
         protected Dictionary<string, string> ItemMapping { get; private set; }

@@ -11,7 +11,7 @@ namespace CalbeVio.Network
 	{
 		public ExternalSettingsConfiguration(Dictionary<string, string> defaultValues, Action<List<List<string>>> onPersist, int refreshIntervalInSeconds)
 		{
-			DefaultValues = defaultValues ?? new Dictionary<string, string>();
+			DefaultValues = defaultValues;
 			OnPersist = onPersist;
 			RefreshIntervalInSeconds = refreshIntervalInSeconds;
 		}

@@ -71,23 +71,20 @@ namespace CalbeVio.Network
 		/// </summary>
 		public void InjectPersistentState(List<List<string>> state)
 		{
-			if (state != null && state.Count == 3)
+			if (state != null)
 			{
 				Dictionary<string, string> values = new Dictionary<string, string>();
-				for (int i = 0; i < state[0].Count && i < state[1].Count; i++)
+				for (int i = 0; i < state[0].Count; i++)
 				{
 					values[state[0][i]] = state[1][i];
 				}
 				Values = values;
-				if (state[2].Count == 1)
-				{
-					long.TryParse(state[2][0], out LastRefresh);
-				}
+				long.TryParse(state[2][0], out LastRefresh);
 			}
 			RefreshIfRequired();
 		}
 
-		public void ExtractState(out List<List<string>> state)
+		private void ExtractState(out List<List<string>> state)
 		{
 			state = new List<List<string>>() {
 				new List<string>(Values.Keys), new List<string>(Values.Values), new List<string>() { "" + LastRefresh }

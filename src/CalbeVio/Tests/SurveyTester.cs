@@ -26,7 +26,7 @@ namespace CalbeVio.Tests
             }
 
             // Finished is passed as the first callback and receives an int amount;
-            // rewardedWaitTime is 0.5 and guaranteedReward is 20.
+            // multiplierPerCent is 0.5 and maxReward is 20.
             this.Settings = Helper.GetSurveySettings(Helper.GetNetworkSettings(), this.Finished, this.Opened, this.Closed, multiplierPerCent: 0.5f, maxReward: 20);
 
             // Only the first scene to start installs the quit handler, so moving between test

@@ -58,11 +58,6 @@ namespace CalbeVio.Network.Request
 			}
 		}
 
-		public void Send(Action<Response> callback)
-		{
-			Send(callback, GetDefaultMonoBehaviour());
-		}
-
 		public void Send(Action<Response> callback, MonoBehaviour behaviour)
 		{
 			Action<WWW> innerCallback = delegate(WWW www)
