@@ -63,9 +63,7 @@ public static class ES2
     {
         string file, tag;
         ES2File.Split(path, out file, out tag);
-        var tags = File.Exists(file) ? ES2File.Read(file, settings) : new Dictionary<string, object>();
-        tags[tag] = value;
-        ES2File.Write(file, settings, tags);
+        ES2File.Merge(file, settings, new Dictionary<string, object> { { tag, value } });
     }
 
     private static object LoadTag(string path, ES2Settings settings)
@@ -99,16 +97,9 @@ public class ES2Writer : IDisposable
         tags[tag] = ES2File.Check(new List<T>(value));
     }
 
-    // Merges the written tags into those already in the file.
     public void Save()
     {
-        var all = File.Exists(file) ? ES2File.Read(file, settings) : new Dictionary<string, object>();
-        foreach (var pair in tags)
-        {
-            all[pair.Key] = pair.Value;
-        }
-
-        ES2File.Write(file, settings, all);
+        ES2File.Merge(file, settings, tags);
     }
 
     public void Dispose()
@@ -153,6 +144,18 @@ internal static class ES2File
 {
     private static readonly Type[] Types = { typeof(int), typeof(float), typeof(bool), typeof(string) };
     private const string Marker = "ES2";
+
+    // Writes the tags over those already in the file, keeping the others.
+    public static void Merge(string file, ES2Settings settings, Dictionary<string, object> tags)
+    {
+        var all = File.Exists(file) ? Read(file, settings) : new Dictionary<string, object>();
+        foreach (var pair in tags)
+        {
+            all[pair.Key] = pair.Value;
+        }
+
+        Write(file, settings, all);
+    }
 
     public static void Split(string path, out string file, out string tag)
     {
