@@ -25,7 +25,7 @@ public class Ballista : GameEventReceiver {
 	
 	// Use this for initialization
 	void Start () {
-		creakPlayer = new SingleAudioPlayer("creakPlatformLoud");
+		creakPlayer = new SingleAudioPlayer("creakPlatformLoud", 1.5f);
 		animation[_LoadAnim].speed = 0.5f;
 		// Starts just below the reload time so the first Update reloads at once.
 		waitTimeAfterFire = _reloadTime-0.1f;

@@ -29,6 +29,7 @@ public enum CrushDirection
 	Bottom	= 1,
 	Left	= 8,
 	Right	= 4,
+	Both	= Top | Bottom,
 }
 
 public enum EnemyState

@@ -93,9 +93,9 @@ public class MenuSystem : MonoBehaviour {
     }
 
     /// <summary>
-    /// The name does not match Unity's OnDestroy, so Unity does not call it as written.
+    /// The kept instance gives up Instance when it goes.
     /// </summary>
-    void OnDestoy(){
+    void OnDestroy(){
         if ( Instance == this){
             Instance = null;
         }

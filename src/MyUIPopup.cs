@@ -51,8 +51,8 @@ public class MyUIPopup : MyUIElement
         {
             if (backKeyDelegate != null)
             {
-                // The delegate is popped before backAction runs; backAction must be set by Init,
-                // or this throws.
+                // The delegate is popped before backAction runs; backAction is set by Init (the
+                // skip button sets it in Awake).
                 Singleton<BackKeyHandler>.Instance.PopDelegate(backKeyDelegate);
                 backAction();
             }

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Skip applies to the intro when one is running, otherwise to the outro.
+/// Skip applies to the intro when one is running, otherwise to the outro; the Back key skips too.
 /// </summary>
 public class MyUISkipButton : MyUIPopup
 {
@@ -11,6 +11,8 @@ public class MyUISkipButton : MyUIPopup
     public override void Awake()
     {
         base.Awake();
+        // The Back key skips, as the button does.
+        backAction = Skip;
 
         text.text = GameManager.getLocalizedText("_ButtonSkipMovie");
     }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using SpitNRun;
 
 /// <summary>
 /// Catalogues are built on first request and then shared. Each call returns the same list

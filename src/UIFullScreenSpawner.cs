@@ -111,7 +111,7 @@ public class UIFullScreenSpawner : MonoBehaviour
 	public MyUIFullscreen.FullScreenType TopScreenType()
 	{
 		MyUIFullscreen screen = screenStack.Count > 0 ? screenStack.Peek() : null;
-		return screen == null ? MyUIFullscreen.FullScreenType.None : screen.type;
+		return screen == null ? MyUIFullscreen.FullScreenType.Undefined : screen.type;
 	}
 
 	public void PushScreen(MyUIFullscreen.FullScreenType type, int pageIdx = 0)

@@ -30,7 +30,7 @@ namespace SpitNRun
 			MyCollision();
 		}
 
-		void OntriggerStay2D() {
+		void OnTriggerStay2D() {
 			MyCollision();
 		}
 

@@ -1,5 +1,6 @@
 // Stand-in for the ClockStone Audio Toolkit's AudioController: playing a sound id gives an AudioObject on a
 // new object (under the given transform, else under the controller's own kept object); nothing is heard.
+// The global and category volumes are only held.
 using UnityEngine;
 
 public class AudioController : MonoBehaviour
@@ -21,6 +22,16 @@ public class AudioController : MonoBehaviour
         }
     }
 
+    private static float globalVolume = 1f;
+    private static readonly System.Collections.Generic.Dictionary<string, float> categoryVolumes = new System.Collections.Generic.Dictionary<string, float>();
+    public static void SetGlobalVolume(float volume)
+    {
+        globalVolume = volume;
+    }
+    public static void SetCategoryVolume(string name, float volume)
+    {
+        categoryVolumes[name] = volume;
+    }
     public static AudioObject Play(string audioID)
     {
         return Play(audioID, Instance.transform);
