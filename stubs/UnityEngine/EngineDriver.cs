@@ -39,6 +39,7 @@ public static partial class EngineDriver {
     Time.timeNow = Time.unscaled = 0; Time.delta = 0; Time.frames = 0; Time.scale = 1;
     Application.logCallback = null; Application.levelName = ""; Application.levelIndex = -1; Social.Reset();
     Platform = RuntimePlatform.WindowsPlayer; SystemLanguage = SystemLanguage.English; IsDebugBuild = false; FixedDeltaTime = 0.02f;
+    InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
     PersistentDataPath = Path.Combine(Path.GetTempPath(), "unity-standin", "persistent");
     Screen.w = 1280; Screen.h = 720;
     ResetParts();
@@ -107,6 +108,8 @@ public static partial class EngineDriver {
   public static SystemLanguage SystemLanguage { get; set; } = SystemLanguage.English;
   public static string PersistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-standin", "persistent");
   public static bool IsDebugBuild { get; set; }
+  // what Application.internetReachability answers: reachable unless the host or a test says not
+  public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
   public static void SetScreen(int width, int height) { Screen.w = width; Screen.h = height; }
   public static float FixedDeltaTime { get; set; } = 0.02f;
   public static bool QuitRequested => quit;

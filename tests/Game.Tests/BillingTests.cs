@@ -114,6 +114,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OfflineRetriesOfAPendingReceiptUseUpNoneOfItsTries()
+        {
+            NetworkTests.FreshProgram();
+            Billing(backend: false, remoteSettings: new[] { "IAPV1MaxDeliveryAttempts", "3", "IAPV1DeliveryAttemptsInterval", "10" });
+            EngineDriver.InternetReachability = NetworkReachability.NotReachable;
+
+            Unibiller.CompletePurchaseForTest(Stars, Receipt("order1"));
+            BillingHandler.Instance.InvokePendingTransactions();
+            EngineDriver.RunSeconds(31f);
+
+            Assert.Equal(new List<string> { Receipt("order1") }, Persisted[1]);
+            Assert.Equal(new List<string> { "1" }, Persisted[3]);
+        }
+
+        [Fact]
         public void SavedStateIsVerifiedWhenTheStoreIsReadyAndPaidOutOrdersAreNotPaidAgain()
         {
             NetworkTests.FreshProgram();

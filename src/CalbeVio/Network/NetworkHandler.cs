@@ -3,6 +3,7 @@ using System;
 using CalbeVio.Billing;
 using CalbeVio.Network.Request;
 using CalbeVio.Singleton;
+using UnityEngine;
 
 namespace CalbeVio.Network
 {
@@ -37,12 +38,11 @@ namespace CalbeVio.Network
 		}
 
 		/// <summary>
-		/// Reachability is not checked: the network counts as reachable, and a request without a
-		/// network ends in its error.
+		/// Asks Unity whether the internet can be reached, by any network.
 		/// </summary>
 		public bool IsNetworkReachable()
 		{
-			return true;
+			return Application.internetReachability != NetworkReachability.NotReachable;
 		}
 
 		public ICancellableRequest ExecuteTimeRequest(Action<TimeRequest.Response> callback)
