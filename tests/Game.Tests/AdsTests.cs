@@ -125,5 +125,22 @@ namespace Game.Tests
 
             Assert.True(AdMobSingleton.Instance.IsFullscreenOpen());
         }
+
+        [Fact]
+        public void TheBannerScreenAsksNoBannerOfATypeWithoutOne()
+        {
+            NetworkTests.FreshProgram(RuntimePlatform.Android);
+            NetworkTests.GameNetwork();
+            var exceptions = new List<string>();
+            Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text); });
+            new GameObject("tester").AddComponent<BannerTester>();
+            EngineDriver.Step();
+
+            EngineDriver.PressGuiButton("Amazon Banner");
+            EngineDriver.PressGuiButton("iAd Banner");
+            EngineDriver.Step();
+
+            Assert.Empty(exceptions);
+        }
     }
 }

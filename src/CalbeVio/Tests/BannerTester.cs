@@ -60,10 +60,8 @@ namespace CalbeVio.Tests
                 Logging.Logging.Log(this, "playBanner");
             }
 
-            // GetBanner is called before the null check below, so a null return for this type
-            // throws here.
-            bool _hasBanner = Settings.GetBanner(bannerType).HasBanner();
             Ads.Banner.IBannerSingleton banner = Settings.GetBanner(bannerType);
+            bool _hasBanner = banner != null && banner.HasBanner();
             if (Logging.Logging.IsDebugging)
             {
                 Logging.Logging.Log(this, "playBanner result: HasBanner: " + _hasBanner + "/" + (banner != null ? banner.ToString() : "null"));
