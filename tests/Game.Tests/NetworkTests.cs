@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Backend;
 using CalbeVio.Network;
@@ -13,11 +14,12 @@ namespace Game.Tests
 {
     public class NetworkTests
     {
-        /// <summary>A fresh program: a fresh engine, and the Helper builds its settings anew.</summary>
+        /// <summary>A fresh program: a fresh engine, and the Helpers build their settings anew.</summary>
         internal static void FreshProgram(RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
         {
             TestEngine.Reset(platform);
-            foreach (FieldInfo field in typeof(Helper).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            foreach (FieldInfo field in typeof(Helper).GetFields(BindingFlags.Static | BindingFlags.NonPublic)
+                .Concat(typeof(CalbeVio.Tanks.Helper).GetFields(BindingFlags.Static | BindingFlags.NonPublic)))
             {
                 if (!field.IsLiteral && !field.FieldType.IsValueType) field.SetValue(null, null);
             }

@@ -2,6 +2,7 @@ using CalbeVio.Extensions;
 using CalbeVio.Logging;
 using CalbeVio.Singleton;
 using CalbeVio.Text;
+using CalbeVio.Text.Crosstales;
 using CalbeVio.Threading;
 using System;
 using System.Collections.Generic;
@@ -14,9 +15,9 @@ namespace CalbeVio.Text
 	/// </summary>
 	public class TextHandler : Singleton<TextHandler>
 	{
-        private static List<string> EMPTY_LIST = new List<string>(0);
-
         protected TextSettings Settings;
+
+        protected TextHandlerCrosstales Crosstales;
 
 		void Start()
 		{
@@ -43,6 +44,8 @@ namespace CalbeVio.Text
 				Logging.Logging.Info(this, "RegisterSettings");
 			}
 			this.Settings = settings;
+			this.Crosstales = new TextHandlerCrosstales();
+			this.Crosstales.Init(this, settings);
 		}
 
 		/// <summary>
@@ -66,7 +69,7 @@ namespace CalbeVio.Text
 		}
 
 		/// <summary>
-		/// Every caller gets the same shared empty list instance.
+		/// Each call gets a new list of the words found.
 		/// </summary>
 		public void GetOffensiveWords(string text, Action<List<string>> callback, bool asynchronous = true)
 		{
@@ -84,8 +87,8 @@ namespace CalbeVio.Text
 		}
 
 		/// <summary>
-		/// Currently returns the text unchanged, so IsChanged on an OffensiveWordsAwareString is
-		/// false.
+		/// Masks each offensive word, so IsChanged on an OffensiveWordsAwareString is true only
+		/// for a text that has one.
 		/// </summary>
 		public void ReplaceOffensiveWords(string text, Action<string> callback, bool asynchronous = true)
 		{
@@ -103,40 +106,22 @@ namespace CalbeVio.Text
 		}
 
 		/// <summary>
-		/// Each GetCode method picks the check to run; all three now return the dummy versions
-		/// below.
+		/// Each GetCode method picks the check to run: the Crosstales handler's, built with the
+		/// registered settings.
 		/// </summary>
 		private Func<string, bool> GetCodeHasOffensiveWords()
 		{
-			return DummyHasOffensiveWords;
+			return Crosstales.HasOffensiveWords;
         }
 
         private Func<string, List<string>> GetCodeGetOffensiveWords()
 		{
-			return DummyGetOffensiveWords;
+			return Crosstales.GetOffensiveWords;
         }
 
 		private Func<string, string> GetCodeReplaceOffensiveWords()
 		{
-			return DummyReplaceOffensiveWords;
-		}
-
-		/// <summary>
-		/// Placeholder checks: nothing is flagged, an empty list is returned and text is unchanged.
-		/// </summary>
-		private static bool DummyHasOffensiveWords(string text)
-		{
-			return false;
-        }
-
-        private static List<string> DummyGetOffensiveWords(string text)
-		{
-			return EMPTY_LIST;
-        }
-
-		private static string DummyReplaceOffensiveWords(string text)
-		{
-			return text;
+			return Crosstales.ReplaceOffensiveWords;
 		}
 
     }

@@ -5,23 +5,20 @@ using CalbeVio.Text;
 using CalbeVio.Text.Crosstales;
 using CalbeVio.Threading;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace CalbeVio.Text.Crosstales
 {
 	/// <summary>
-	/// Filter that finds nothing: no words flagged, an empty list returned, text handed back
-	/// unchanged.
+	/// Filter on the settings' three bad word lists: whole words in any case are flagged, listed
+	/// as found, or masked with '*'.
 	/// </summary>
 	public class TextHandlerCrosstales
 	{
-        /// <summary>
-        /// One shared list is returned to every caller, so a caller adding to it changes later
-        /// results.
-        /// </summary>
-        private static List<string> EMPTY_LIST = new List<string>(0);
-
         protected TextSettings Settings;
+
+        protected Regex BadWords;
 
 		public TextHandlerCrosstales()
 		{
@@ -29,25 +26,44 @@ namespace CalbeVio.Text.Crosstales
 
 		public bool HasOffensiveWords(string text)
 		{
-			return false;
+			return BadWords.IsMatch(text);
 		}
 
 		public List<string> GetOffensiveWords(string text)
 		{
-			return EMPTY_LIST;
+			List<string> words = new List<string>();
+			foreach (Match match in BadWords.Matches(text))
+			{
+				words.Add(match.Value);
+			}
+			return words;
 		}
 
 		public string ReplaceOffensiveWords(string text)
 		{
-			return text;
+			return BadWords.Replace(text, match => new string('*', match.Length));
 		}
 
 		/// <summary>
-		/// Only stores the settings; master is not used.
+		/// Stores the settings and loads the three lists, one word a line, from Resources text;
+		/// master is not used.
 		/// </summary>
 		public void Init(MonoBehaviour master, TextSettings settings)
 		{
 			this.Settings = settings;
+			List<string> words = new List<string>();
+			CrosstalesSettings lists = settings.CrosstalesSettings;
+			foreach (string resource in new string[] { lists.BadWordResourceLTR, lists.BadWordResourceRTL, lists.BadWordResourceGlobal })
+			{
+				foreach (string word in Resources.Load<TextAsset>(resource).text.Split('\n'))
+				{
+					if (word.Trim().Length > 0)
+					{
+						words.Add(Regex.Escape(word.Trim()));
+					}
+				}
+			}
+			BadWords = new Regex(@"\b(" + string.Join("|", words) + @")\b", RegexOptions.IgnoreCase);
 		}
 
 	}
