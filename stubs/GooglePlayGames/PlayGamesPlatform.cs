@@ -1,7 +1,12 @@
-// Stand-in for the Google Play Games Unity plugin (PlayGamesPlatform and the plugin types that the fragments in
-// src/GooglePlayGames name): Activate makes it Social.Active; sign-in is refused unless a test's own call
-// (AcceptSignInForTest) lets it succeed; reports answer false while signed out.
+// Stand-in for the Google Play Games Unity plugin (PlayGamesPlatform, its real-time multiplayer client and the
+// plugin types that the fragments in src/GooglePlayGames name): Activate makes it Social.Active; sign-in signs in
+// one local player unless a test's own call (AcceptSignInForTest) refuses it; reports answer false while signed
+// out. Real-time multiplayer stands in for the game's server: a quick game connects the signed-in player with
+// stand-in opponents on a later frame, what is sent is kept, and leaving raises left room; only a test's own
+// call delivers an opponent's message or disconnects one.
 using System;
+using System.Collections.Generic;
+using GooglePlayGames.BasicApi.Multiplayer;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
@@ -12,6 +17,8 @@ namespace GooglePlayGames
         private static PlayGamesPlatform instance;
 
         private readonly PlayGamesLocalUser user = new PlayGamesLocalUser();
+
+        private readonly RealTimeStandIn realTime = new RealTimeStandIn();
 
         public static bool DebugLogEnabled { get; set; }
 
@@ -25,9 +32,14 @@ namespace GooglePlayGames
             get { return user; }
         }
 
+        public IRealTimeMultiplayerClient RealTime
+        {
+            get { return realTime; }
+        }
+
         private class SignIn
         {
-            public bool accept;
+            public bool accept = true;
             public bool signedIn;
         }
 
@@ -41,6 +53,25 @@ namespace GooglePlayGames
         public static void AcceptSignInForTest(bool accept)
         {
             State.accept = accept;
+        }
+
+        // What the game sent to its room, in order (for tests).
+        public static List<byte[]> SentMessagesForTest()
+        {
+            return RealTimeStandIn.Room.sent;
+        }
+
+        // An opponent's message reaches the room's listener (for tests).
+        public static void DeliverMessageForTest(string senderId, bool reliable, byte[] data)
+        {
+            RealTimeStandIn.Room.listener.OnRealTimeMessageReceived(reliable, senderId, data);
+        }
+
+        // An opponent drops out of the room (for tests).
+        public static void DisconnectForTest(string participantId)
+        {
+            RealTimeStandIn.Room.connected.RemoveAll(p => p.ParticipantId == participantId);
+            RealTimeStandIn.Room.listener.OnPeersDisconnected(new[] { participantId });
         }
 
         public static PlayGamesPlatform Activate()
@@ -156,6 +187,112 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 {
     public class Invitation
     {
+    }
+
+    public interface RealTimeMultiplayerListener
+    {
+        void OnRoomSetupProgress(float percent);
+        void OnRoomConnected(bool success);
+        void OnLeftRoom();
+        void OnPeersConnected(string[] participantIds);
+        void OnPeersDisconnected(string[] participantIds);
+        void OnRealTimeMessageReceived(bool isReliable, string senderId, byte[] data);
+    }
+
+    public interface IRealTimeMultiplayerClient
+    {
+        void CreateQuickGame(uint minOpponents, uint maxOpponents, uint variant, RealTimeMultiplayerListener listener);
+        void SendMessageToAll(bool reliable, byte[] data);
+        List<Participant> GetConnectedParticipants();
+        Participant GetSelf();
+        void LeaveRoom();
+    }
+
+    public class Participant
+    {
+        internal Participant(string participantId, string displayName)
+        {
+            ParticipantId = participantId;
+            DisplayName = displayName;
+        }
+
+        public string ParticipantId { get; private set; }
+
+        public string DisplayName { get; private set; }
+    }
+
+    // The room as the game's server holds it: the signed-in player and stand-in opponents.
+    internal class RealTimeStandIn : IRealTimeMultiplayerClient
+    {
+        internal class State
+        {
+            public RealTimeMultiplayerListener listener;
+            public Participant self;
+            public readonly List<Participant> connected = new List<Participant>();
+            public readonly List<byte[]> sent = new List<byte[]>();
+        }
+
+        // Kept with the engine's state, so a reset engine has no room.
+        internal static State Room
+        {
+            get { return SdkStandIn.State<State>(); }
+        }
+
+        // On a later frame: setup progress, then the maximum of opponents join and the room connects (only
+        // with a signed-in player).
+        public void CreateQuickGame(uint minOpponents, uint maxOpponents, uint variant, RealTimeMultiplayerListener listener)
+        {
+            Room.listener = listener;
+            SdkStandIn.Later(() =>
+            {
+                listener.OnRoomSetupProgress(50f);
+                UnityEngine.SocialPlatforms.ILocalUser user = PlayGamesPlatform.Instance.localUser;
+                if (user.authenticated)
+                {
+                    Room.self = new Participant(user.id, user.userName);
+                    Room.connected.Add(Room.self);
+                    var opponents = new List<string>();
+                    for (int i = 1; i <= maxOpponents; i++)
+                    {
+                        Room.connected.Add(new Participant("opponent" + i, "Opponent " + i));
+                        opponents.Add("opponent" + i);
+                    }
+                    listener.OnPeersConnected(opponents.ToArray());
+                }
+                listener.OnRoomConnected(user.authenticated);
+            });
+        }
+
+        public void SendMessageToAll(bool reliable, byte[] data)
+        {
+            Room.sent.Add(data);
+        }
+
+        public List<Participant> GetConnectedParticipants()
+        {
+            return new List<Participant>(Room.connected);
+        }
+
+        public Participant GetSelf()
+        {
+            return Room.self;
+        }
+
+        // On a later frame the room is gone and its listener hears it.
+        public void LeaveRoom()
+        {
+            SdkStandIn.Later(() =>
+            {
+                RealTimeMultiplayerListener listener = Room.listener;
+                Room.listener = null;
+                Room.self = null;
+                Room.connected.Clear();
+                if (listener != null)
+                {
+                    listener.OnLeftRoom();
+                }
+            });
+        }
     }
 
     public class TurnBasedMatch

@@ -25,6 +25,7 @@ namespace Game.Tests
         public void SignInIsRefusedAndSignedOutReportsAnswerFalse()
         {
             NetworkTests.FreshProgram(RuntimePlatform.Android);
+            PlayGamesPlatform.AcceptSignInForTest(false);
             ISocialSingleton social = Settings().GetSocial();
 
             Assert.True(social.LogIn((ok, message) => calls.Add("login " + ok)));
@@ -41,7 +42,6 @@ namespace Game.Tests
         public void ASignedInUserGetsThePrefixedIdAndReportsGoThroughTheIdMapping()
         {
             NetworkTests.FreshProgram(RuntimePlatform.Android);
-            PlayGamesPlatform.AcceptSignInForTest(true);
             ISocialSingleton social = Settings().GetSocial(SocialFeatures.Achievements);
 
             Assert.False(social.LogIn((ok, message) => calls.Add("login " + ok)));

@@ -3,14 +3,17 @@ using System.Collections.Generic;
 using CalbeVio.Logging;
 using CalbeVio.Multiplayer.Game;
 using CalbeVio.Multiplayer.Message;
+using GooglePlayGames;
 using UnityEngine;
+using RealTime = GooglePlayGames.BasicApi.Multiplayer;
 
 namespace CalbeVio.Multiplayer.GooglePlayGames
 {
 	/// <summary>
-	/// Room callbacks map onto the base-class bookkeeping and setup or room-left events.
+	/// Listener of the plugin's real-time room: room callbacks map onto the base-class bookkeeping
+	/// and setup or room-left events.
 	/// </summary>
-	public class GooglePlayGamesMultiplayerGame : MultiplayerGameBase
+	public class GooglePlayGamesMultiplayerGame : MultiplayerGameBase, RealTime.RealTimeMultiplayerListener
 	{
 		private const string NAME_UNKNOWN = "?";
 		
@@ -29,7 +32,7 @@ namespace CalbeVio.Multiplayer.GooglePlayGames
 
 		public override void Leave()
 		{
-			OnLeftRoom();
+			PlayGamesPlatform.Instance.RealTime.LeaveRoom();
 		}
 		
 		private Dictionary<string, Participant> KnownParticipantsDictionary = new Dictionary<string, Participant>(); 
@@ -49,8 +52,19 @@ namespace CalbeVio.Multiplayer.GooglePlayGames
 			return KnownParticipantsList;
 		}
 
+		/// <summary>
+		/// Refills the known participants (self included) from the room's connected ones.
+		/// </summary>
 		protected void RepopulateParticipants()
 		{
+			KnownParticipantsDictionary.Clear();
+			KnownParticipantsList.Clear();
+			foreach (RealTime.Participant p in PlayGamesPlatform.Instance.RealTime.GetConnectedParticipants())
+			{
+				Participant participant = new Participant(p.ParticipantId, p.DisplayName);
+				KnownParticipantsDictionary[p.ParticipantId] = participant;
+				KnownParticipantsList.Add(participant);
+			}
 		}
 		
 		/// <summary>
@@ -75,11 +89,12 @@ namespace CalbeVio.Multiplayer.GooglePlayGames
 		
 		public override Participant GetMyselfAsParticipent()
 		{
-			return null;
+			return GetParticipant(PlayGamesPlatform.Instance.RealTime.GetSelf().ParticipantId);
 		}
 		
 		protected override void SendMessageToAll(bool reliable, byte[] data)
 		{
+			PlayGamesPlatform.Instance.RealTime.SendMessageToAll(reliable, data);
 			// Records our own send time, which Update uses to decide whether a heartbeat is due.
 			StoreLastMessageTime(GetMyselfAsParticipent());
 		}

@@ -1,6 +1,7 @@
 using System;
 using CalbeVio.Logging;
 using CalbeVio.Multiplayer.Game;
+using GooglePlayGames;
 using UnityEngine;
 
 namespace CalbeVio.Multiplayer.GooglePlayGames
@@ -31,6 +32,15 @@ namespace CalbeVio.Multiplayer.GooglePlayGames
 				{
 					Settings.GooglePlayGamesMultiplayerSettings.InvokeCallbackAutoSignIn(true, string.Empty);
 				}
+				else
+				{
+					// The plugin's second argument is its silent flag: a loud sign-in may show UI.
+					bool interactive = Settings.GooglePlayGamesMultiplayerSettings.AutoSignInLoudly;
+					PlayGamesPlatform.Instance.Authenticate((obj) =>
+					{
+						Settings.GooglePlayGamesMultiplayerSettings.InvokeCallbackAutoSignIn(obj, string.Empty);
+					}, !interactive);
+				}
 			}
 		}
 		
@@ -45,24 +55,50 @@ namespace CalbeVio.Multiplayer.GooglePlayGames
 			AttemptAutoLogInIfRequired();
 		}
 
+		/// <summary>
+		/// Returns false without calling back when already signed in; the plugin gives no error
+		/// text, so the callback's message is empty.
+		/// </summary>
 		public override bool LogIn(Action<bool, string> callback)
 		{
-			return false;
+			if (IsLoggedIn())
+			{
+				return false;
+			}
+			PlayGamesPlatform.Instance.Authenticate((obj) => callback(obj, string.Empty), false);
+			return true;
 		}
 		
+		/// <summary>
+		/// Leaves the started games' rooms before signing out.
+		/// </summary>
 		public override bool LogOut()
 		{
+			if (IsLoggedIn())
+			{
+				base.LogOut();
+				PlayGamesPlatform.Instance.SignOut();
+				return true;
+			}
 			return false;
 		}
 		
 		public override bool IsLoggedIn()
 		{
-			return false;
+			return PlayGamesPlatform.Instance.IsAuthenticated();
 		}
 		
+		/// <summary>
+		/// Starts a quick game with the settings' opponent counts and variant; the game is the
+		/// room's listener and reports setup through its settings.
+		/// </summary>
 		public override IMultiplayerGame StartMultiplayerGame(MultiplayerGameSettings multiplayerGameSettings)
 		{
-			return null;
+			GooglePlayGamesMultiplayerGame game = new GooglePlayGamesMultiplayerGame(Settings, multiplayerGameSettings);
+			game.SetMatchMakeTimeout();
+			AddStartedGame(game);
+			PlayGamesPlatform.Instance.RealTime.CreateQuickGame((uint)multiplayerGameSettings.MinOpponents, (uint)multiplayerGameSettings.MaxOpponents, (uint)multiplayerGameSettings.GameVariant, game);
+			return game;
 		}
 	}
 }
