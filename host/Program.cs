@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Backend;
+using CalbeVio.SpitAndRun;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Host
+{
+	/// <summary>
+	/// Does Unity's part: sets the engine's paths and platform, registers the backend stand-in and
+	/// the scene builders, loads the first scene (or the one named), and runs frames until the game
+	/// quits or the frame limit, printing each scene change and the texts the game shows. Plain
+	/// lines on standard input are Unity's input.
+	/// </summary>
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			string scene = Scenes.First;
+			int frameLimit = 3000;
+			EngineDriver.PersistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SpitNRun");
+			for (int i = 0; i < args.Length; i++)
+			{
+				if (args[i] == "--android") EngineDriver.Platform = RuntimePlatform.Android;
+				else if (args[i] == "--frames") frameLimit = int.Parse(args[++i]);
+				else if (args[i] == "--data") EngineDriver.PersistentDataPath = args[++i];
+				else scene = args[i];
+			}
+			Directory.CreateDirectory(EngineDriver.PersistentDataPath);
+			var host = new Program.Runner();
+			host.Start(scene);
+			string line;
+			while (!EngineDriver.QuitRequested && (line = Console.In.ReadLine()) != null)
+			{
+				if (!host.Command(line.Trim())) break;
+				host.PrintShown();
+			}
+			while (!EngineDriver.QuitRequested && host.Frames < frameLimit) host.Step();
+			host.PrintShown();
+			Console.WriteLine(EngineDriver.QuitRequested ? "== quit" : "== frame limit");
+			return 0;
+		}
+
+		/// <summary>The engine driven as Unity would, with what it shows printed.</summary>
+		public class Runner
+		{
+			string lastScene;
+			string lastShown;
+			public int Frames { get; private set; }
+
+			public void Start(string scene)
+			{
+				BackendServer.Register(Helper.GetApplicationConfiguration());
+				Scenes.Register();
+				Application.LoadLevel(scene);
+				Step();
+			}
+
+			public void Step()
+			{
+				EngineDriver.Step();
+				Frames++;
+				if (Application.loadedLevelName != lastScene)
+				{
+					lastScene = Application.loadedLevelName;
+					Console.WriteLine("== scene " + lastScene);
+				}
+			}
+
+			public void RunSeconds(float seconds)
+			{
+				for (int i = (int)Math.Round(seconds / EngineDriver.FixedDeltaTime); i > 0 && !EngineDriver.QuitRequested; i--) Step();
+			}
+
+			public void PrintShown()
+			{
+				string shown = string.Join(" | ", EngineDriver.DrawnTexts);
+				if (shown != lastShown)
+				{
+					lastShown = shown;
+					Console.WriteLine("-- " + shown);
+				}
+			}
+
+			/// <summary>
+			/// press TEXT, key NAME down|up (Escape is Android's Back), hold|release
+			/// left|right|jump|spit|pull, run SECONDS, quit. Each runs a few frames after.
+			/// </summary>
+			public bool Command(string line)
+			{
+				string[] words = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+				if (words.Length == 0) return true;
+				string rest = words.Length > 1 ? words[1] : "";
+				switch (words[0])
+				{
+					case "quit":
+						return false;
+					case "run":
+						RunSeconds(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
+						return true;
+					case "press":
+						Press(rest);
+						break;
+					case "key":
+						string[] key = rest.Split(' ');
+						EngineDriver.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), key[0], true), key.Length < 2 || key[1] != "up");
+						break;
+					case "hold":
+					case "release":
+						Touch(rest, words[0] == "hold");
+						break;
+					default:
+						Console.WriteLine("?? press TEXT | key NAME down|up | hold|release left|right|jump|spit|pull | run SECONDS | quit");
+						return true;
+				}
+				RunSeconds(0.1f);
+				return true;
+			}
+
+			/// <summary>An active, interactable button showing the text, else a GUI button with that label.</summary>
+			public void Press(string text)
+			{
+				foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
+				{
+					Text label = b.GetComponentInChildren<Text>();
+					if (b.isActiveAndEnabled && b.interactable && label != null && label.text == text)
+					{
+						b.onClick.Invoke();
+						return;
+					}
+				}
+				EngineDriver.PressGuiButton(text);
+			}
+
+			/// <summary>A finger down on (or up from) a HUD control.</summary>
+			public void Touch(string control, bool down)
+			{
+				UIHUDRefresh hud = GameManager.hud;
+				if (!hud) return;
+				var controls = new Dictionary<string, Component> {
+					{ "left", hud.butLeft }, { "right", hud.butRight }, { "jump", hud.butJump }, { "spit", hud.butFire }, { "pull", hud.butPull } };
+				Component target;
+				if (!controls.TryGetValue(control, out target)) return;
+				ExecuteEvents.Execute<MyHUDTouchHandler>(target.gameObject, null, (handler, data) => {
+					if (down) handler.OnMyTouchStart(); else handler.OnMyTouchEnd();
+				});
+			}
+		}
+	}
+}
