@@ -33,13 +33,15 @@ namespace Host
 			Directory.CreateDirectory(EngineDriver.PersistentDataPath);
 			var host = new Program.Runner();
 			host.Start(scene);
+			host.PrintShown();
 			string line;
+			bool quit = false;
 			while (!EngineDriver.QuitRequested && (line = Console.In.ReadLine()) != null)
 			{
-				if (!host.Command(line.Trim())) break;
+				if (quit = !host.Command(line.Trim())) break;
 				host.PrintShown();
 			}
-			while (!EngineDriver.QuitRequested && host.Frames < frameLimit) host.Step();
+			while (!quit && !EngineDriver.QuitRequested && host.Frames < frameLimit) host.Step();
 			host.PrintShown();
 			Console.WriteLine(EngineDriver.QuitRequested ? "== quit" : "== frame limit");
 			return 0;
@@ -129,7 +131,8 @@ namespace Host
 					Text label = b.GetComponentInChildren<Text>();
 					if (b.isActiveAndEnabled && b.interactable && label != null && label.text == text)
 					{
-						b.onClick.Invoke();
+						// as in Unity, a script's exception is logged and the game goes on
+						try { b.onClick.Invoke(); } catch (Exception e) { Debug.LogException(e); }
 						return;
 					}
 				}

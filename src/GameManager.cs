@@ -720,9 +720,10 @@ public class GameManager : MonoBehaviour
 		return gameData == null ? getDefaultJoystickScale() : gameData.joystickScale;
 	}
 
+	/// <summary>Also called by the game data as it loads, before it is the game's.</summary>
 	public static void setJoystickScale(float v)
 	{
-		gameData.joystickScale = v;
+		if (gameData != null) gameData.joystickScale = v;
 		if (hud) hud.SetScale(v);
 	}
 
