@@ -64,6 +64,12 @@ namespace Host
 			return t;
 		}
 
+		/// <summary>The label Build.Button gave the button, found also while it is inactive.</summary>
+		public static Text Label(Button button)
+		{
+			return button.transform.GetChild(0).GetComponent<Text>();
+		}
+
 		/// <summary>A button with its label as a child Text.</summary>
 		public static Button Button(string name, Transform parent, string label = "")
 		{

@@ -78,7 +78,7 @@ namespace Host
 		static GameObject Hat(string name)
 		{
 			GameObject hat = Build.Inactive(name);
-			Build.Object(name + "Model", hat.transform, typeof(MeshRenderer));
+			Build.Object(name + "Model", hat.transform, typeof(MeshRenderer)).GetComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
 			return Build.Prefab(hat);
 		}
 
@@ -130,21 +130,21 @@ namespace Host
 			skill.headline = Build.Text("Headline", skill.transform);
 			skill.text = Build.Text("Text", skill.transform);
 			skill.okButton = Build.Button("Ok", skill.transform);
-			skill.okButtonText = skill.okButton.GetComponentInChildren<Text>();
+			skill.okButtonText = Build.Label(skill.okButton);
 			skill.bar = Bar<MyUISkillBar>("SkillBar", skill.transform);
 			popups.skillPopupPrefab = Build.Prefab(skill);
 			MyUIPopupInfo info = Element<MyUIPopupInfo>("InfoPopup");
 			info.text = Build.Text("Text", info.transform);
 			info.okButton = Build.Button("Ok", info.transform);
-			info.okButtonText = info.okButton.GetComponentInChildren<Text>();
+			info.okButtonText = Build.Label(info.okButton);
 			popups.popupInfoPrefab = Build.Prefab(info);
 			MyUIPopupYesNo yesNo = Element<MyUIPopupYesNo>("YesNoPopup");
 			yesNo.headline = Build.Text("Headline", yesNo.transform);
 			yesNo.text = Build.Text("Text", yesNo.transform);
 			yesNo.buttonA = Build.Button("A", yesNo.transform);
-			yesNo.buttonAText = yesNo.buttonA.GetComponentInChildren<Text>();
+			yesNo.buttonAText = Build.Label(yesNo.buttonA);
 			yesNo.buttonB = Build.Button("B", yesNo.transform);
-			yesNo.buttonBText = yesNo.buttonB.GetComponentInChildren<Text>();
+			yesNo.buttonBText = Build.Label(yesNo.buttonB);
 			yesNo.starDeco = Build.UI("StarDeco", yesNo.transform);
 			yesNo.deadDeco = Build.UI("DeadDeco", yesNo.transform);
 			popups.popupYesNoPrefab = Build.Prefab(yesNo);
@@ -160,6 +160,12 @@ namespace Host
 			T element = go.AddComponent<T>();
 			if (element is MyUIPopup popup) popup.toColorize = new Image[0];
 			return element;
+		}
+
+		/// <summary>A blank sprite named for what it shows; the host shows a button's icon as [name].</summary>
+		static Sprite Icon(string name)
+		{
+			return new Sprite { name = name };
 		}
 
 		static T Bar<T>(string name, Transform parent) where T : HudElementBar
@@ -187,7 +193,7 @@ namespace Host
 		static StageObject StagePrefab(string name)
 		{
 			GameObject go = Build.Inactive(name);
-			Build.Object("Model", go.transform, typeof(MeshRenderer));
+			Build.Object("Model", go.transform, typeof(MeshRenderer)).GetComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
 			return Build.Prefab(go.AddComponent<StageObject>());
 		}
 
@@ -216,7 +222,7 @@ namespace Host
 			hud.butJump = Build.UI("Jump", buttons.transform, typeof(Animator)).AddComponent<HudButtonJump>();
 			hud.butFire = Build.UI("Spit", buttons.transform, typeof(Animator)).AddComponent<HudButtonSpit>();
 			hud.butPull = Build.UI("Pull", buttons.transform, typeof(Animator)).AddComponent<HudButtonPull>();
-			Build.Button("Pause", t, "Pause").onClick.AddListener(root.AddComponent<UIActionManager>().PauseGame);
+			Build.Button("Pause", buttons.transform, "Pause").onClick.AddListener(root.AddComponent<UIActionManager>().PauseGame);
 			return Build.Prefab(hud);
 		}
 
@@ -232,6 +238,8 @@ namespace Host
 			MyUIFullscreen screen = Element<MyUIFullscreen>("Fullscreen");
 			MyUIPageNavigationButton navigation = Element<MyUIPageNavigationButton>("PageNavigation", typeof(Button));
 			navigation.image = Build.UI("Image", navigation.transform).AddComponent<Image>();
+			navigation.leftSprite = Icon("<");
+			navigation.rightSprite = Icon(">");
 			screen.pageNaviButtonPrefab = Build.Prefab(navigation);
 			screen.headlinePrefab = Build.Prefab(Element<Text>("Headline"));
 			Button exit = Element<Button>("Exit");
@@ -257,6 +265,24 @@ namespace Host
 		{
 			MyUIRoundButton button = Element<MyUIRoundButton>("RoundButton", typeof(Button));
 			button.iconImage = Build.UI("Icon", button.transform).AddComponent<Image>();
+			button.achievementsSprite = Icon("Achievements");
+			button.shopSprite = Icon("Shop");
+			button.settingsSprite = Icon("Settings");
+			button.skillSprite = Icon("Skills");
+			button.lifesSprite = Icon("Lives");
+			button.keySprite = Icon("Keys");
+			button.clockSprite = Icon("Clock");
+			button.starSprite = Icon("Stars");
+			button.startSprite = Icon("Start");
+			button.moreGamesSprite = Icon("More games");
+			button.restartSprite = Icon("Restart");
+			button.quitSprite = Icon("Quit");
+			button.checkpointSprite = Icon("Checkpoint");
+			button.hatSprite = Icon("Hat");
+			button.hairSprite = Icon("Hair");
+			button.clothSprite = Icon("Cloth");
+			button.handSprite = Icon("Hand");
+			button.shoeSprite = Icon("Shoe");
 			button.bgImage = Build.UI("Background", button.transform).AddComponent<Image>();
 			return Build.Prefab(button);
 		}
@@ -288,6 +314,8 @@ namespace Host
 			page.roundButtonPrefab = RoundButtonPrefab();
 			MyUIGenderButton gender = Element<MyUIGenderButton>("GenderButton", typeof(Button));
 			gender.iconImage = Build.UI("Icon", gender.transform).AddComponent<Image>();
+			gender.maleSprite = Icon("Boy");
+			gender.femaleSprite = Icon("Girl");
 			page.genderButtonPrefab = Build.Prefab(gender);
 			MyUICheckbox checkbox = Element<MyUICheckbox>("Checkbox", typeof(Toggle));
 			Build.Text("Text", checkbox.transform);
@@ -298,15 +326,15 @@ namespace Host
 			MyUIIAPButtons iap = Element<MyUIIAPButtons>("IAPButtons");
 			iap.button = Build.Button("Buy", iap.transform);
 			iap.buttonImage = iap.button.gameObject.AddComponent<Image>();
-			iap.text = iap.button.GetComponentInChildren<Text>();
+			iap.text = Build.Label(iap.button);
 			iap.starButtonGameObject = Build.UI("StarBuy", iap.transform);
 			iap.starButton = Build.Button("Button", iap.starButtonGameObject.transform);
 			iap.starButtonImage = iap.starButton.gameObject.AddComponent<Image>();
-			iap.starText = iap.starButton.GetComponentInChildren<Text>();
+			iap.starText = Build.Label(iap.starButton);
 			iap.orText = Build.Text("Or", iap.transform);
 			iap.restoreButtonGameObject = Build.UI("Restore", iap.transform);
 			iap.restoreButton = Build.Button("Button", iap.restoreButtonGameObject.transform);
-			iap.restoreText = iap.restoreButton.GetComponentInChildren<Text>();
+			iap.restoreText = Build.Label(iap.restoreButton);
 			page.iapButtonPrefab = Build.Prefab(iap);
 			MyUISocialButton social = Element<MyUISocialButton>("SocialButton");
 			social.apple = Build.Button("Apple", social.transform, "Game Center");
@@ -315,13 +343,13 @@ namespace Host
 			page.socialButtonPrefab = Build.Prefab(social);
 			MyUIFreeStarSystem stars = Element<MyUIFreeStarSystem>("FreeStars", typeof(CanvasGroup));
 			stars.butOfferwall = Build.Button("Offerwall", stars.transform);
-			stars.textOfferwall = stars.butOfferwall.GetComponentInChildren<Text>();
+			stars.textOfferwall = Build.Label(stars.butOfferwall);
 			stars.rewardOfferwall = Build.Text("Reward", stars.butOfferwall.transform);
 			stars.butVideo = Build.Button("Video", stars.transform);
-			stars.textVideo = stars.butVideo.GetComponentInChildren<Text>();
+			stars.textVideo = Build.Label(stars.butVideo);
 			stars.rewardVideo = Build.Text("Reward", stars.butVideo.transform);
 			stars.butSurvey = Build.Button("Survey", stars.transform);
-			stars.textSurvey = stars.butSurvey.GetComponentInChildren<Text>();
+			stars.textSurvey = Build.Label(stars.butSurvey);
 			stars.rewardSurvey = Build.Text("Reward", stars.butSurvey.transform);
 			stars.textOffline = Build.Text("Offline", stars.transform);
 			page.freeStarPrefab = Build.Prefab(stars);

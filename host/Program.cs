@@ -43,7 +43,7 @@ namespace Host
 			}
 			while (!quit && !EngineDriver.QuitRequested && host.Frames < frameLimit) host.Step();
 			host.PrintShown();
-			Console.WriteLine(EngineDriver.QuitRequested ? "== quit" : "== frame limit");
+			Console.WriteLine(quit || EngineDriver.QuitRequested ? "== quit" : "== frame limit");
 			return 0;
 		}
 
@@ -59,7 +59,7 @@ namespace Host
 				BackendServer.Register(Helper.GetApplicationConfiguration());
 				Scenes.Register();
 				Application.LoadLevel(scene);
-				Step();
+				RunSeconds(1f);
 			}
 
 			public void Step()
@@ -78,9 +78,27 @@ namespace Host
 				for (int i = (int)Math.Round(seconds / EngineDriver.FixedDeltaTime); i > 0 && !EngineDriver.QuitRequested; i--) Step();
 			}
 
+			/// <summary>The texts shown, then each active button's icon as [name].</summary>
+			public List<string> Shown()
+			{
+				List<string> shown = EngineDriver.DrawnTexts.ToList();
+				foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
+				{
+					string icon = Icon(b);
+					if (b.isActiveAndEnabled && icon != null) shown.Add("[" + icon + "]");
+				}
+				return shown;
+			}
+
+			static string Icon(Button b)
+			{
+				Image image = b.GetComponentsInChildren<Image>().FirstOrDefault(i => i.sprite != null);
+				return image == null ? null : image.sprite.name;
+			}
+
 			public void PrintShown()
 			{
-				string shown = string.Join(" | ", EngineDriver.DrawnTexts);
+				string shown = string.Join(" | ", Shown());
 				if (shown != lastShown)
 				{
 					lastShown = shown;
@@ -89,7 +107,7 @@ namespace Host
 			}
 
 			/// <summary>
-			/// press TEXT, key NAME down|up (Escape is Android's Back), hold|release
+			/// press TEXT (or [icon]), key NAME down|up (Escape is Android's Back), hold|release
 			/// left|right|jump|spit|pull, run SECONDS, quit. Each runs a few frames after.
 			/// </summary>
 			public bool Command(string line)
@@ -123,13 +141,13 @@ namespace Host
 				return true;
 			}
 
-			/// <summary>An active, interactable button showing the text, else a GUI button with that label.</summary>
+			/// <summary>An active, interactable button showing the text (or [icon]), else a GUI button with that label.</summary>
 			public void Press(string text)
 			{
 				foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
 				{
 					Text label = b.GetComponentInChildren<Text>();
-					if (b.isActiveAndEnabled && b.interactable && label != null && label.text == text)
+					if (b.isActiveAndEnabled && b.interactable && (label != null && label.text == text || "[" + Icon(b) + "]" == text))
 					{
 						// as in Unity, a script's exception is logged and the game goes on
 						try { b.onClick.Invoke(); } catch (Exception e) { Debug.LogException(e); }
