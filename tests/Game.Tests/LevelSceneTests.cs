@@ -1,0 +1,287 @@
+using System.IO;
+using System.Linq;
+using SpitNRun;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The level select, a level, the intro and the outro as the host builds them, played through.</summary>
+	public class LevelSceneTests
+	{
+		static Host.Program.Runner Start(string scene)
+		{
+			NetworkTests.FreshProgram();
+			var host = new Host.Program.Runner();
+			host.Start(scene);
+			MendMenuLabels();
+			host.RunSeconds(0.2f);
+			return host;
+		}
+
+		/// <summary>
+		/// Works around a fault of host/MenuScenes.cs: it takes the labels of the popup, shop and
+		/// free-star buttons with GetComponentInChildren while their prefab is still inactive, which
+		/// finds nothing, so the popups throw as they set them. Each is set to its button's label.
+		/// </summary>
+		static void MendMenuLabels()
+		{
+			UIPopupSpawner popups = MenuSystem.Instance.popupSpawner;
+			popups.skillPopupPrefab.okButtonText = Label(popups.skillPopupPrefab.okButton);
+			popups.popupInfoPrefab.okButtonText = Label(popups.popupInfoPrefab.okButton);
+			popups.popupYesNoPrefab.buttonAText = Label(popups.popupYesNoPrefab.buttonA);
+			popups.popupYesNoPrefab.buttonBText = Label(popups.popupYesNoPrefab.buttonB);
+			MyUIPageBase page = ((GameObject)Resources.Load("MyUIPageBase")).GetComponent<MyUIPageBase>();
+			page.iapButtonPrefab.text = Label(page.iapButtonPrefab.button);
+			page.iapButtonPrefab.starText = Label(page.iapButtonPrefab.starButton);
+			page.iapButtonPrefab.restoreText = Label(page.iapButtonPrefab.restoreButton);
+			page.freeStarPrefab.textOfferwall = Label(page.freeStarPrefab.butOfferwall);
+			page.freeStarPrefab.textVideo = Label(page.freeStarPrefab.butVideo);
+			page.freeStarPrefab.textSurvey = Label(page.freeStarPrefab.butSurvey);
+		}
+
+		static UnityEngine.UI.Text Label(UnityEngine.UI.Button button)
+		{
+			return button.transform.GetChild(0).GetComponent<UnityEngine.UI.Text>();
+		}
+
+		/// <summary>From the level select into a level, as its portal loads it.</summary>
+		static Host.Program.Runner InLevel(LevelType level)
+		{
+			Host.Program.Runner host = Start("SelectLevel");
+			GameManager.LoadLevel(level);
+			host.RunSeconds(0.2f);
+			return host;
+		}
+
+		static T Find<T>(System.Func<T, bool> which = null) where T : Object
+		{
+			return Object.FindObjectsOfType<T>().First(which ?? (x => true));
+		}
+
+		/// <summary>The player walks into a trigger.</summary>
+		static void Enter(Component trigger)
+		{
+			EngineDriver.DeliverTrigger("OnTriggerEnter2D", trigger.GetComponent<Collider2D>(), GameManager.player.GetComponentInChildren<Collider2D>());
+		}
+
+		/// <summary>The player runs into the skeleton from the side.</summary>
+		static void RunIntoSkeleton()
+		{
+			GameObject skeleton = Find<DeadZone>(d => d.GetComponentInParent<Enemy>()).gameObject;
+			EngineDriver.DeliverCollision("OnCollisionEnter2D", GameManager.player.gameObject, skeleton, Vector2.zero, -Vector2.right);
+		}
+
+		static MyUIFullscreen.FullScreenType TopScreen()
+		{
+			return MenuSystem.Instance.fullScreenSpawner.TopScreenType();
+		}
+
+		[Fact]
+		public void PortalUnlocksWithKeysAsksForTheGemAndEntersTheLevel()
+		{
+			Host.Program.Runner host = Start("SelectLevel");
+			GameData data = GameManager.gameData;
+			data.DidCollectKey(1);
+			Enter(Find<KeyPowerup>());
+			LevelPortal portal = Find<LevelPortal>(p => p.targetLevel == LevelType.LevelForrest_B);
+			Enter(portal);
+			host.RunSeconds(1f);
+			GatePanel panel = Find<GatePanel>(g => g.nameText.text == "Forest 2");
+			Assert.Equal(2, data.getAllAvailableKeys());
+			Assert.Equal("\nYou need 2 keys to unlock this level", panel.infoText.text);
+
+			panel.unlockButton.onClick.Invoke();
+			host.RunSeconds(0.5f);
+			Assert.Equal(MyUIFullscreen.FullScreenType.Shop, TopScreen());
+			Assert.True(GameManager.isPaused);
+			MenuSystem.Instance.fullScreenSpawner.PopScreen();
+			data.BuyLevelGemWithIAP();   // as the shop does once the gem is paid
+			panel.unlockButton.onClick.Invoke();
+			host.RunSeconds(0.5f);
+			Assert.Equal(0, data.getAllAvailableKeys());
+			Assert.True(new LevelData(LevelType.LevelForrest_B, 3).unlocked);
+			Assert.True(panel.enterButton.gameObject.activeSelf);
+
+			panel.enterButton.onClick.Invoke();
+			host.RunSeconds(1f);
+			Assert.Equal("LevelForrestB", Application.loadedLevelName);
+			Assert.Equal(Checkpoint.startCheckpoint.transform.position, GameManager.player.transform.position);
+		}
+
+		[Fact]
+		public void TouchesAndKeysMoveJumpSpitAndPull()
+		{
+			Host.Program.Runner host = InLevel(LevelType.LevelForrest_B);
+			Player player = GameManager.player;
+			Rigidbody2D body = player.GetComponent<Rigidbody2D>();
+
+			host.Touch("left", true);
+			host.Step();
+			Assert.Equal(-player.speed, body.velocity.x);
+			host.Touch("left", false);
+			EngineDriver.SetKey(KeyCode.RightArrow, true);
+			host.RunSeconds(0.1f);
+			Assert.Equal(player.speed, body.velocity.x);
+			EngineDriver.SetKey(KeyCode.RightArrow, false);
+			host.Touch("jump", true);
+			host.Step();
+			Assert.True(body.velocity.y > 10f);
+
+			float saliva = GameManager.runData.saliva;
+			host.Touch("spit", true);
+			host.RunSeconds(0.2f);
+			host.Touch("spit", false);
+			host.Step();
+			Shot shot = Find<Shot>(s => s.gameObject.activeInHierarchy);
+			Assert.True(shot.GetComponent<Rigidbody2D>().velocity.x > 0f);
+			Assert.InRange(GameManager.runData.saliva, saliva - 1f, saliva - 0.9f);
+
+			// the crate stands in front at the start: pulled, the player walks back at half speed still facing it
+			EngineDriver.SetKey(KeyCode.LeftShift, true);
+			EngineDriver.SetKey(KeyCode.LeftArrow, true);
+			host.RunSeconds(0.1f);
+			Assert.Equal(-player.speed / 2f, body.velocity.x);
+			Assert.True(player.isLookingToTheRight);
+		}
+
+		[Fact]
+		public void PickupsReachTheRunTheGameAndTheHud()
+		{
+			Host.Program.Runner host = InLevel(LevelType.LevelForrest_B);
+			CurrentRunData run = GameManager.runData;
+			GameData data = GameManager.gameData;
+			UIHUDRefresh hud = GameManager.hud;
+			RunIntoSkeleton();
+			host.Step();
+			host.Touch("spit", true);
+			host.Touch("spit", false);
+			Assert.Equal(1, run.energy);
+			Assert.True(run.saliva < run.maxSaliva);
+
+			Powerup[] pickups = Object.FindObjectsOfType<Powerup>().Where(p => !(p is SkillPowerup)).ToArray();
+			foreach (Powerup pickup in pickups)
+			{
+				Enter(pickup);
+			}
+			host.Step();
+			Assert.Equal(1, run.getCollectedStarsCount());
+			Assert.Equal(1, data.allAvailableStars);
+			Assert.Equal("1", hud.starText.text.text);
+			Assert.Equal(1, GameManager.getCurrentLevelData().getCollectedKeyCount());
+			Assert.Equal(1, data.getAllAvailableKeys());
+			Assert.Equal("1", hud.keyText.text.text);
+			Assert.Equal(4, run.lifes);
+			Assert.Equal("4", hud.livesText.text.text);
+			Assert.Equal(run.maxEnergy, run.energy);
+			Assert.Equal(run.maxSaliva, run.saliva);
+			Assert.All(pickups, p => Assert.False(p.gameObject.activeSelf));
+
+			Enter(Find<SkillPowerup>());
+			host.RunSeconds(0.5f);
+			Assert.Equal(1, data.skillData.getLevel(SkillType.Health));
+			Assert.Equal(1, GameManager.getCurrentLevelData().getCollectedSkillCount());
+			Assert.True(GameManager.isPaused);
+		}
+
+		[Fact]
+		public void CheckpointSavesHitsCostEnergyAndALostLifeContinuesHereOrAtTheCheckpoint()
+		{
+			Host.Program.Runner host = InLevel(LevelType.LevelForrest_B);
+			CurrentRunData run = GameManager.runData;
+			Checkpoint checkpoint = Find<Checkpoint>(c => c.type == CheckpointType.Default);
+			Enter(checkpoint);
+			Assert.Same(checkpoint, run.lastCheckpoint);
+			Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Run.sav")));
+
+			RunIntoSkeleton();
+			host.Step();
+			Assert.Equal(1, run.energy);
+			host.RunSeconds(2.1f);
+			RunIntoSkeleton();
+			host.RunSeconds(2.5f);
+			Assert.Equal(2, run.lifes);
+			Assert.True(GameManager.player.isDead);
+			Assert.Contains("Life lost", EngineDriver.DrawnTexts);
+
+			host.Press("Here");
+			host.RunSeconds(0.5f);
+			Assert.Equal(MyUIFullscreen.FullScreenType.Shop, TopScreen());
+			MenuSystem.Instance.fullScreenSpawner.PopScreen();
+			host.Press("Checkpoint");
+			host.RunSeconds(1f);
+			Assert.Equal(checkpoint.transform.position, GameManager.player.transform.position);
+			Assert.Equal(PlayerState.Immune, GameManager.player.status);
+			Assert.Equal(run.maxEnergy, run.energy);
+
+			GameManager.gameData.DidCollectStar(GameManager.getCurrentLevelData().getAtPlaceContinueStarCost());
+			host.RunSeconds(2.1f);
+			RunIntoSkeleton();
+			host.RunSeconds(2.1f);
+			RunIntoSkeleton();
+			host.RunSeconds(2.5f);
+			host.Press("Here");
+			host.RunSeconds(0.2f);
+			Assert.Equal(PlayerState.Immune, GameManager.player.status);
+			Assert.Equal(0, GameManager.gameData.allAvailableStars);
+		}
+
+		[Fact]
+		public void GameOverAfterTheLastLifeAndRestartStartsTheLevelAgain()
+		{
+			Host.Program.Runner host = InLevel(LevelType.LevelForrest_B);
+			DeadZone pit = Find<DeadZone>(d => d.instantDead);
+			for (int life = 0; life < 3; life++)
+			{
+				Enter(pit);
+				host.RunSeconds(3f);
+			}
+			Assert.Equal(0, GameManager.runData.lifes);
+			Assert.Contains("Game over", EngineDriver.DrawnTexts);
+
+			host.Press("Restart level");
+			host.RunSeconds(1f);
+			Assert.Equal("LevelForrestB", Application.loadedLevelName);
+			Assert.Equal(3, GameManager.runData.lifes);
+			Assert.False(GameManager.player.isDead);
+			Assert.Equal(Checkpoint.startCheckpoint.transform.position, GameManager.player.transform.position);
+		}
+
+		[Fact]
+		public void EndCheckpointWinsTheLevelAndKeepsTheBestResults()
+		{
+			Host.Program.Runner host = InLevel(LevelType.LevelForrest_A);
+			Enter(Find<StarPowerup>());
+			host.RunSeconds(3f);
+			Enter(Checkpoint.endCheckpoint);
+			host.RunSeconds(0.5f);
+
+			Assert.Equal(MyUIFullscreen.FullScreenType.LevelWon, TopScreen());
+			LevelData saved = new LevelData(LevelType.LevelForrest_A, 2);
+			Assert.True(saved.hasBeenWon);
+			Assert.Equal(Achievement.Rating.Gold, saved.bestRating);
+			Assert.Equal(1, saved.bestStars);
+			Assert.InRange(saved.bestTime, 2.9f, 3.5f);
+		}
+
+		[Fact]
+		public void IntroSkipsToTheLevelSelectAndBackEndsTheOutroInTheMainMenu()
+		{
+			Host.Program.Runner host = Start(GameManager.introSceneName);
+			Assert.Contains("Skip", EngineDriver.DrawnTexts);
+			// the skip button of host/MenuScenes.cs calls nothing when pressed: its Skip is called as the button would
+			Object.FindObjectOfType<MyUISkipButton>().Skip();
+			host.RunSeconds(1f);
+			Assert.Equal("SelectLevel", Application.loadedLevelName);
+
+			GameManager.LoadOutro();
+			host.RunSeconds(1f);
+			Assert.Equal(GameManager.outroSceneName, Application.loadedLevelName);
+			EngineDriver.SetKey(KeyCode.Escape, true);
+			host.Step();
+			EngineDriver.SetKey(KeyCode.Escape, false);
+			host.RunSeconds(1f);
+			Assert.Equal(GameManager.mainMenuSceneName, Application.loadedLevelName);
+		}
+	}
+}
