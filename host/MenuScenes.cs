@@ -125,6 +125,7 @@ namespace Host
 			popups.helpPrefab = Build.Prefab(help);
 			MyUISkipButton skip = Element<MyUISkipButton>("SkipButton", typeof(Button));
 			skip.text = Build.Text("Text", skip.transform);
+			skip.GetComponent<Button>().onClick.AddListener(skip.Skip);
 			popups.skipButtonPrefab = Build.Prefab(skip);
 			MyUIPopupSkill skill = Element<MyUIPopupSkill>("SkillPopup");
 			skill.headline = Build.Text("Headline", skill.transform);

@@ -72,7 +72,6 @@ public class GameManager : MonoBehaviour
 	static OfferwallSettings __offerwalls;
 	static Dictionary<LevelType, LevelData> __levels;
 	static LevelType __currentLevel;
-	static LevelType __loadingLevel;
 	static Dictionary<string, ObjectPreloadCacher> __effects;
 	static bool __fireHeld;
 	static float __fireHeldTime;
@@ -142,6 +141,14 @@ public class GameManager : MonoBehaviour
 		}
 	}
 
+	void OnApplicationQuit()
+	{
+		if (Instance == this)
+		{
+			gameData.Save();
+		}
+	}
+
 	void Update()
 	{
 		if (Input.GetKeyDown(KeyCode.LeftArrow)) touchScreenLeftPressed();
@@ -188,7 +195,11 @@ public class GameManager : MonoBehaviour
 		}
 		else
 		{
-			__currentLevel = __loadingLevel != LevelType.Uninitialized ? __loadingLevel : LevelType.SelectLevel;
+			__currentLevel = LevelType.SelectLevel;
+			foreach (LevelType t in System.Enum.GetValues(typeof(LevelType)))
+			{
+				if (LevelData.getSceneName(t) == scene) __currentLevel = t;
+			}
 			LevelData level = getCurrentLevelData();
 			level.RefreshPowerupsAfterLevelLoad();
 			if (runData.isContinued)
@@ -223,17 +234,15 @@ public class GameManager : MonoBehaviour
 				player.MoveToCheckpoint(runData.lastCheckpoint);
 			}
 		}
-		__loadingLevel = LevelType.Uninitialized;
 		isPaused = false;
 		isLevelLoading = false;
 		if (menu) menu.loader.Hide();
 	}
 
-	static void LoadScene(string sceneName, LevelType level, bool showLoader = true)
+	static void LoadScene(string sceneName, bool showLoader = true)
 	{
 		gameData.Save();
 		isLevelLoading = true;
-		__loadingLevel = level;
 		MenuSystem menu = MenuSystem.Instance;
 		if (menu)
 		{
@@ -255,7 +264,7 @@ public class GameManager : MonoBehaviour
 			if (__currentLevel == LevelType.Uninitialized && ExistRunData())
 			{
 				t = runData.LoadBeforeLevelLoaded();
-				LoadScene(LevelData.getSceneName(t), t);
+				LoadScene(LevelData.getSceneName(t));
 				return;
 			}
 			if (__currentLevel > LevelType.SelectLevel)
@@ -264,24 +273,24 @@ public class GameManager : MonoBehaviour
 			}
 		}
 		EraseRunData();
-		LoadScene(LevelData.getSceneName(t), t);
+		LoadScene(LevelData.getSceneName(t));
 	}
 
 	public static void LoadMainMenu(bool showLoader)
 	{
-		LoadScene(mainMenuSceneName, LevelType.Uninitialized, showLoader);
+		LoadScene(mainMenuSceneName, showLoader);
 	}
 
 	/// <summary>Saves the chosen gender before the intro starts.</summary>
 	public static void LoadIntro()
 	{
-		LoadScene(introSceneName, LevelType.Uninitialized);
+		LoadScene(introSceneName);
 	}
 
 	public static void LoadOutro()
 	{
 		EraseRunData();
-		LoadScene(outroSceneName, LevelType.Uninitialized);
+		LoadScene(outroSceneName);
 	}
 
 	public static LevelData getLevelData(LevelType t)

@@ -296,7 +296,12 @@ internal static class Cloner {
   static void CopyFields(Component from, Component to, Dictionary<object, object> map) {
     for (Type t = from.GetType(); !engineBases.Contains(t); t = t.BaseType)
       foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-        if (typeof(Delegate).IsAssignableFrom(f.FieldType) || typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType)) continue;   // listeners stay with their object
+        if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;   // listeners stay with their object
+        if (f.GetValue(from) is Events.UnityEventBase e) {   // but a persistent one, on a component of the tree, calls the copy
+          var copy = (Events.UnityEventBase)f.GetValue(to);
+          foreach (Delegate d in e.m_Calls) if (d.Target is Component c && map.TryGetValue(c, out object target)) copy.m_Calls.Add(Delegate.CreateDelegate(d.GetType(), target, d.Method));
+          continue;
+        }
         f.SetValue(to, Map(f.GetValue(from), map));
       }
     if (from is Behaviour b) ((Behaviour)to).enabled = b.enabled;

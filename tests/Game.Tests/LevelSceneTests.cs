@@ -11,42 +11,13 @@ namespace Game.Tests
 	{
 		static Host.Program.Runner Start(string scene)
 		{
-			NetworkTests.FreshProgram();
-			var host = new Host.Program.Runner();
-			host.Start(scene);
-			MendMenuLabels();
+			Host.Program.Runner host = GameTests.Start(scene);
 			host.RunSeconds(0.2f);
 			return host;
 		}
 
-		/// <summary>
-		/// Works around a fault of host/MenuScenes.cs: it takes the labels of the popup, shop and
-		/// free-star buttons with GetComponentInChildren while their prefab is still inactive, which
-		/// finds nothing, so the popups throw as they set them. Each is set to its button's label.
-		/// </summary>
-		static void MendMenuLabels()
-		{
-			UIPopupSpawner popups = MenuSystem.Instance.popupSpawner;
-			popups.skillPopupPrefab.okButtonText = Label(popups.skillPopupPrefab.okButton);
-			popups.popupInfoPrefab.okButtonText = Label(popups.popupInfoPrefab.okButton);
-			popups.popupYesNoPrefab.buttonAText = Label(popups.popupYesNoPrefab.buttonA);
-			popups.popupYesNoPrefab.buttonBText = Label(popups.popupYesNoPrefab.buttonB);
-			MyUIPageBase page = ((GameObject)Resources.Load("MyUIPageBase")).GetComponent<MyUIPageBase>();
-			page.iapButtonPrefab.text = Label(page.iapButtonPrefab.button);
-			page.iapButtonPrefab.starText = Label(page.iapButtonPrefab.starButton);
-			page.iapButtonPrefab.restoreText = Label(page.iapButtonPrefab.restoreButton);
-			page.freeStarPrefab.textOfferwall = Label(page.freeStarPrefab.butOfferwall);
-			page.freeStarPrefab.textVideo = Label(page.freeStarPrefab.butVideo);
-			page.freeStarPrefab.textSurvey = Label(page.freeStarPrefab.butSurvey);
-		}
-
-		static UnityEngine.UI.Text Label(UnityEngine.UI.Button button)
-		{
-			return button.transform.GetChild(0).GetComponent<UnityEngine.UI.Text>();
-		}
-
 		/// <summary>From the level select into a level, as its portal loads it.</summary>
-		static Host.Program.Runner InLevel(LevelType level)
+		internal static Host.Program.Runner InLevel(LevelType level)
 		{
 			Host.Program.Runner host = Start("SelectLevel");
 			GameManager.LoadLevel(level);
@@ -54,19 +25,19 @@ namespace Game.Tests
 			return host;
 		}
 
-		static T Find<T>(System.Func<T, bool> which = null) where T : Object
+		internal static T Find<T>(System.Func<T, bool> which = null) where T : Object
 		{
 			return Object.FindObjectsOfType<T>().First(which ?? (x => true));
 		}
 
 		/// <summary>The player walks into a trigger.</summary>
-		static void Enter(Component trigger)
+		internal static void Enter(Component trigger)
 		{
 			EngineDriver.DeliverTrigger("OnTriggerEnter2D", trigger.GetComponent<Collider2D>(), GameManager.player.GetComponentInChildren<Collider2D>());
 		}
 
 		/// <summary>The player runs into the skeleton from the side.</summary>
-		static void RunIntoSkeleton()
+		internal static void RunIntoSkeleton()
 		{
 			GameObject skeleton = Find<DeadZone>(d => d.GetComponentInParent<Enemy>()).gameObject;
 			EngineDriver.DeliverCollision("OnCollisionEnter2D", GameManager.player.gameObject, skeleton, Vector2.zero, -Vector2.right);
@@ -269,8 +240,7 @@ namespace Game.Tests
 		{
 			Host.Program.Runner host = Start(GameManager.introSceneName);
 			Assert.Contains("Skip", EngineDriver.DrawnTexts);
-			// the skip button of host/MenuScenes.cs calls nothing when pressed: its Skip is called as the button would
-			Object.FindObjectOfType<MyUISkipButton>().Skip();
+			host.Press("Skip");
 			host.RunSeconds(1f);
 			Assert.Equal("SelectLevel", Application.loadedLevelName);
 

@@ -15,9 +15,9 @@ namespace Game.Tests
     public class NetworkTests
     {
         /// <summary>A fresh program: a fresh engine, and the Helpers build their settings anew.</summary>
-        internal static void FreshProgram(RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
+        internal static void FreshProgram(RuntimePlatform platform = RuntimePlatform.WindowsPlayer, bool keepSaves = false)
         {
-            TestEngine.Reset(platform);
+            TestEngine.Reset(platform, keepSaves);
             foreach (FieldInfo field in typeof(Helper).GetFields(BindingFlags.Static | BindingFlags.NonPublic)
                 .Concat(typeof(CalbeVio.Tanks.Helper).GetFields(BindingFlags.Static | BindingFlags.NonPublic)))
             {

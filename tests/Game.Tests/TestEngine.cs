@@ -4,23 +4,26 @@ using UnityEngine;
 
 namespace Game.Tests
 {
-    /// <summary>A fresh engine for each test: nothing left from the last, its own persistentDataPath.</summary>
+    /// <summary>A fresh engine for each test: nothing left from the last, its own persistentDataPath (or the last one's saves, for a program started again).</summary>
     public static class TestEngine
     {
         private static string lastPath;
 
-        public static string Reset(RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
+        public static string Reset(RuntimePlatform platform = RuntimePlatform.WindowsPlayer, bool keepSaves = false)
         {
             EngineDriver.Reset();
-            if (lastPath != null && Directory.Exists(lastPath))
+            if (!keepSaves)
             {
-                Directory.Delete(lastPath, true);
+                if (lastPath != null && Directory.Exists(lastPath))
+                {
+                    Directory.Delete(lastPath, true);
+                }
+                lastPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(lastPath);
             }
-            string path = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(path);
-            EngineDriver.PersistentDataPath = path;
+            EngineDriver.PersistentDataPath = lastPath;
             EngineDriver.Platform = platform;
-            return lastPath = path;
+            return lastPath;
         }
     }
 }

@@ -1,0 +1,110 @@
+using System.Linq;
+using System.Reflection;
+using SpitNRun;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The game core through GameManager, as the game's own screens and objects call it.</summary>
+    public class GameTests
+    {
+        /// <summary>The program started on a scene; again: a new start on the last one's saves.</summary>
+        internal static Host.Program.Runner Start(string scene = GameManager.mainMenuSceneName, bool again = false)
+        {
+            NetworkTests.FreshProgram(RuntimePlatform.WindowsPlayer, again);
+            typeof(Achievement).GetField("__achievementsToSent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            var host = new Host.Program.Runner();
+            host.Start(scene);
+            Achievement.ResetAllAchievements();
+            return host;
+        }
+
+        /// <summary>Unity's quit: the game saves as it goes.</summary>
+        internal static void Quit(Host.Program.Runner host)
+        {
+            Application.Quit();
+            host.Step();
+        }
+
+        [Fact]
+        public void AnUnlockedLevelKeepsItsSpentKeysAndStaysUnlockedAfterARestart()
+        {
+            Host.Program.Runner host = Start();
+            GameManager.gameData.DidCollectKey(3);
+            GameManager.getLevelData(LevelType.LevelHorror_A).Unlock();
+            GameManager.getLevelData(LevelType.LevelHorror_B).Unlock();
+            Quit(host);
+
+            Start(again: true);
+            Assert.True(GameManager.getLevelData(LevelType.LevelHorror_A).unlocked);
+            Assert.False(GameManager.getLevelData(LevelType.LevelHorror_B).unlocked);
+            Assert.Equal(2, GameManager.gameData.getAllAvailableKeys());
+        }
+
+        [Fact]
+        public void VolumesAndJoystickSizeSetOnTheSettingsScreenAreSavedAndReadBack()
+        {
+            Host.Program.Runner host = Start();
+            host.Command("press [Settings]");
+            foreach (MyUISlider slider in Object.FindObjectsOfType<MyUISlider>())
+            {
+                slider.GetComponent<Slider>().value = slider.type == MyUISlider.SliderType.JoystickSize ? 1.3f : 0.25f;
+            }
+            Assert.Equal(new Vector3(1.3f, 1.3f, 1f), GameManager.hud.butLeft.transform.localScale);
+            Quit(host);
+
+            host = Start(again: true);
+            host.Command("press [Settings]");
+            Assert.Equal(0.25f, GameManager.getGlobalVolume());
+            Assert.Equal(0.25f, GameManager.getMusicVolume());
+            Assert.Equal(1.3f, Object.FindObjectsOfType<MyUISlider>().Single(s => s.type == MyUISlider.SliderType.JoystickSize).GetComponent<Slider>().value);
+        }
+
+        [Fact]
+        public void LocalisedTextTakesItsArguments()
+        {
+            Start();
+            Assert.Equal("Continue here for 30 stars, or go back to the last checkpoint?", GameManager.getLocalizedText("_PopupPlayerDead", 30));
+        }
+
+        [Fact]
+        public void TheGemIsBoughtWithStarsAndAStarPackPurchaseFailsUnpaid()
+        {
+            Host.Program.Runner host = Start();
+            GameManager.gameData.DidCollectStar(5100);
+            host.Command("press [Shop]");
+            host.Command("press 5000");
+            Assert.True(GameManager.gameData.levelGemPurchased);
+            Assert.Equal(100, GameManager.gameData.allAvailableStars);
+
+            host.Command("press [>]");
+            host.Command("press 1.99");
+            InAppPurchase barrel = InAppPurchase.allInAppPurchases.Single(iap => iap.type == InAppPurchase.Type.Star5000);
+            Assert.False(barrel.puchaseInProgress);
+            Assert.Equal(100, GameManager.gameData.allAvailableStars);
+            Assert.Contains("1.99", host.Shown());
+        }
+
+        [Fact]
+        public void ACustomisationItemIsBoughtWithStarsWornAndKeptAfterARestart()
+        {
+            Host.Program.Runner host = Start();
+            GameManager.gameData.DidCollectStar(600);
+            MenuSystem.Instance.fullScreenSpawner.PushScreen(MyUIFullscreen.FullScreenType.Customize);
+            host.Command("press [Hair]");
+            host.Command("press 500");
+            host.Command("press Yes");
+            host.Command("press Use");
+            Assert.Equal(100, GameManager.gameData.allAvailableStars);
+            CustomHair hair = GameManager.gameData.getCurrentPlayerCustomization().hairConfig;
+            Assert.True(GameManager.gameData.IsPlayerCustomizationPurchased(hair));
+            Quit(host);
+
+            Start(again: true);
+            Assert.True(GameManager.gameData.IsPlayerCustomizationPurchased(hair));
+            Assert.Equal(hair.uniqueID, GameManager.gameData.getCurrentPlayerCustomization().hairConfig.uniqueID);
+        }
+    }
+}
