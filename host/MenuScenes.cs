@@ -71,6 +71,8 @@ namespace Host
 			notifier.front = Front(models.transform);
 			notifier.back = Build.Prefab(Build.Inactive("FullscreenBack").AddComponent<MyUIFullscreenBack>());
 			models.SetActive(true);
+			// the front bar's animator starts in its hidden state; without one it hides at once
+			MenuSystem.Instance.fullScreenSpawner.front.Hide();
 
 			Build.Object("BbTime", null, typeof(BbTime));
 		}

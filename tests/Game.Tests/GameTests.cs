@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using SpitNRun;
@@ -11,9 +12,10 @@ namespace Game.Tests
     public class GameTests
     {
         /// <summary>The program started on a scene; again: a new start on the last one's saves.</summary>
-        internal static Host.Program.Runner Start(string scene = GameManager.mainMenuSceneName, bool again = false)
+        internal static Host.Program.Runner Start(string scene = GameManager.mainMenuSceneName, bool again = false, bool signIn = true)
         {
             NetworkTests.FreshProgram(RuntimePlatform.WindowsPlayer, again);
+            GooglePlayGames.PlayGamesPlatform.AcceptSignInForTest(signIn);
             typeof(Achievement).GetField("__achievementsToSent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             var host = new Host.Program.Runner();
             host.Start(scene);
@@ -105,6 +107,96 @@ namespace Game.Tests
             Start(again: true);
             Assert.True(GameManager.gameData.IsPlayerCustomizationPurchased(hair));
             Assert.Equal(hair.uniqueID, GameManager.gameData.getCurrentPlayerCustomization().hairConfig.uniqueID);
+        }
+
+        [Fact]
+        public void ProgressIsSavedAtACheckpointAndTheRunContinuesThereAfterARestart()
+        {
+            Host.Program.Runner host = LevelSceneTests.InLevel(LevelType.LevelForrest_B);
+            LevelSceneTests.Enter(LevelSceneTests.Find<StarPowerup>());
+            LevelSceneTests.Enter(LevelSceneTests.Find<KeyPowerup>());
+            Vector3 checkpoint = LevelSceneTests.Find<Checkpoint>(c => c.type == CheckpointType.Default).transform.position;
+            LevelSceneTests.Enter(LevelSceneTests.Find<Checkpoint>(c => c.type == CheckpointType.Default));
+            Quit(host);
+
+            host = Start(again: true);
+            host.Command("press Continue game");
+            host.RunSeconds(0.5f);
+            Assert.Equal("LevelForrestB", Application.loadedLevelName);
+            Assert.Equal(checkpoint, GameManager.player.transform.position);
+            Assert.Equal(1, GameManager.runData.getCollectedStarsCount());
+            Assert.False(StarPowerup.all[0].gameObject.activeSelf);
+            Assert.False(KeyPowerup.all[0].gameObject.activeSelf);
+            Assert.Equal(1, GameManager.getCurrentLevelData().getCollectedKeyCount());
+            Assert.Equal(1, GameManager.gameData.allAvailableStars);
+        }
+
+        [Fact]
+        public void RatingsTheSocialBackendDidNotTakeWaitInAchSavUntilASignedInStart()
+        {
+            Host.Program.Runner host = Start("SelectLevel", signIn: false);
+            GameManager.LoadLevel(LevelType.LevelForrest_A);
+            host.RunSeconds(0.5f);
+            LevelSceneTests.Enter(LevelSceneTests.Find<StarPowerup>());
+            LevelSceneTests.Enter(Checkpoint.endCheckpoint);
+            Quit(host);
+            List<string> pending;
+            GameManager.loadStringList("Ach.sav", SaveKey.keyAchievementData, out pending);
+            Assert.Equal(new[] { "achLvl2bronze", "achLvl2gold", "achLvl2silver" }, pending.OrderBy(id => id));
+
+            host = Start(again: true);
+            host.RunSeconds(0.5f);
+            Quit(host);
+            GameManager.loadStringList("Ach.sav", SaveKey.keyAchievementData, out pending);
+            Assert.Empty(pending);
+        }
+
+        [Fact]
+        public void TheFirstLevelRefillsEnergyInsteadOfTakingALife()
+        {
+            Host.Program.Runner host = LevelSceneTests.InLevel(LevelType.LevelForrest_A);
+            for (int hit = 0; hit < 3; hit++)
+            {
+                LevelSceneTests.RunIntoSkeleton();
+                host.RunSeconds(2.1f);
+            }
+            Assert.Equal(3, GameManager.runData.lifes);
+            Assert.Equal(1, GameManager.runData.energy);
+            Assert.False(GameManager.player.isDead);
+        }
+
+        [Fact]
+        public void GoldNeedsEveryStarAndAWorseRunKeepsTheBestResults()
+        {
+            Host.Program.Runner host = LevelSceneTests.InLevel(LevelType.LevelForrest_A);
+            LevelSceneTests.Enter(LevelSceneTests.Find<StarPowerup>());
+            host.RunSeconds(2f);
+            LevelSceneTests.Enter(Checkpoint.endCheckpoint);
+            Assert.Equal(Achievement.Rating.Gold, GameManager.runData.rating);
+
+            GameManager.LoadLevel(LevelType.LevelForrest_A);
+            host.RunSeconds(4f);
+            LevelSceneTests.Enter(Checkpoint.endCheckpoint);
+            Assert.Equal(Achievement.Rating.Silver, GameManager.runData.rating);
+            LevelData best = GameManager.getCurrentLevelData();
+            Assert.Equal(Achievement.Rating.Gold, best.bestRating);
+            Assert.Equal(1, best.bestStars);
+            Assert.InRange(best.bestTime, 1.9f, 2.5f);
+        }
+
+        [Fact]
+        public void AHealthSkillRaisesAndRefillsEnergyAndIsKept()
+        {
+            Host.Program.Runner host = LevelSceneTests.InLevel(LevelType.LevelForrest_B);
+            LevelSceneTests.Enter(LevelSceneTests.Find<SkillPowerup>());
+            host.Command("press OK");
+            Assert.False(GameManager.isPaused);
+            Assert.Equal(3, GameManager.runData.maxEnergy);
+            Assert.Equal(3, GameManager.runData.energy);
+            Quit(host);
+
+            Start(again: true);
+            Assert.Equal(1, GameManager.gameData.skillData.getLevel(SkillType.Health));
         }
     }
 }
