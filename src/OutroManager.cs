@@ -1,46 +1,8 @@
-using System.Collections;
-using UnityEngine;
-
-/// <summary>
-/// Runs the outro scene for its length with the skip button shown; when it ends or is skipped
-/// the game goes back to the main menu.
-/// </summary>
-public class OutroManager : MonoBehaviour
+/// <summary>The outro scene: when it ends or is skipped, the game goes back to the main menu.</summary>
+public class OutroManager : CutsceneManager<OutroManager>
 {
-	public static OutroManager Instance { get; private set; }
-
-	public float length = 20f;
-
-	bool _done;
-
-	void Awake()
+	protected override void GoOn()
 	{
-		Instance = this;
-	}
-
-	IEnumerator Start()
-	{
-		MenuSystem.Instance.popupSpawner.PushSkipButton();
-		yield return new WaitForSeconds(length);
-		Skip();
-	}
-
-	public void Skip()
-	{
-		if (_done)
-		{
-			return;
-		}
-		_done = true;
-		MenuSystem.Instance.popupSpawner.PopSkipButton();
 		GameManager.LoadMainMenu(true);
-	}
-
-	void OnDestroy()
-	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
 	}
 }

@@ -134,8 +134,8 @@ namespace SpitNRun
 				amazon[iap.identifier] = iap.amazonIdentifier;
 				ios[iap.identifier] = iap.iosIdentifier;
 			}
-			__billing = Helper.GetBillingSettings(network, definitions, googlePlay, amazon, ios, Initialized, Succeeded, (item, result) => Ended(item),
-				Ended, Ended, Refunded, null, (item, message, first) => Ended(item), onPersist);
+			__billing = Helper.GetBillingSettings(network, definitions, googlePlay, amazon, ios, Initialized, item => Deliver(item, true), (item, result) => Ended(item),
+				Ended, Ended, item => Deliver(item, false), null, (item, message, first) => Ended(item), onPersist);
 			return __billing;
 		}
 
@@ -167,31 +167,21 @@ namespace SpitNRun
 			}
 		}
 
-		static void Succeeded(Item item)
+		/// <summary>A purchase delivers its item (the gem, or the pack's stars); a refund takes it back.</summary>
+		static void Deliver(Item item, bool bought)
 		{
 			InAppPurchase iap = Find(item);
-			if (iap.type == Type.Gem)
+			if (iap.type != Type.Gem)
+			{
+				GameManager.gameData.DidPuchaseStars(bought ? iap.stars : -iap.stars);
+			}
+			else if (bought)
 			{
 				GameManager.gameData.BuyLevelGemWithIAP();
 			}
 			else
 			{
-				GameManager.gameData.DidPuchaseStars(iap.stars);
-			}
-			GameManager.gameData.Save();
-			Ended(item);
-		}
-
-		static void Refunded(Item item)
-		{
-			InAppPurchase iap = Find(item);
-			if (iap.type == Type.Gem)
-			{
 				GameManager.gameData.RefundLevelGem();
-			}
-			else
-			{
-				GameManager.gameData.DidPuchaseStars(-iap.stars);
 			}
 			GameManager.gameData.Save();
 			Ended(item);

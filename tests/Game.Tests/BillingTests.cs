@@ -19,7 +19,7 @@ namespace Game.Tests
         private readonly List<string> Log = new List<string>();
         private List<List<string>> Persisted;
 
-        private static string Receipt(string orderId)
+        internal static string Receipt(string orderId)
         {
             return "{\"json\":\"{\\\"orderId\\\":\\\"" + orderId + "\\\",\\\"purchaseState\\\":0}\",\"signature\":\"S\"}";
         }

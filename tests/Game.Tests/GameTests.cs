@@ -72,7 +72,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheGemIsBoughtWithStarsAndAStarPackPurchaseFailsUnpaid()
+        public void TheGemIsBoughtWithStarsAndAStarPackFailsUnpaidUnlessTheStoreCompletesIt()
         {
             Host.Program.Runner host = Start();
             GameManager.gameData.DidCollectStar(5100);
@@ -87,6 +87,12 @@ namespace Game.Tests
             Assert.False(barrel.puchaseInProgress);
             Assert.Equal(100, GameManager.gameData.allAvailableStars);
             Assert.Contains("1.99", host.Shown());
+
+            // a purchase the store completes and the backend verifies pays the pack's stars
+            Backend.BackendServer.SetVerificationResult("order1", "OK");
+            Unibill.Unibiller.CompletePurchaseForTest("com.calbevio.spitandrun.android.googleplay.starsbarrel", BillingTests.Receipt("order1"));
+            host.RunSeconds(0.2f);
+            Assert.Equal(5100, GameManager.gameData.allAvailableStars);
         }
 
         [Fact]
