@@ -200,10 +200,17 @@ namespace Host
 			panel.canvas = go.GetComponent<CanvasGroup>();
 			panel.infoText = Build.Text("InfoText", go.transform);
 			panel.nameText = Build.Text("NameText", go.transform);
-			panel.unlockButton = Build.Button("UnlockButton", go.transform);
-			panel.enterButton = Build.Button("EnterButton", go.transform);
-			panel.additionalButton = Build.Button("DoorButton", go.transform);
+			panel.unlockButton = IconButton("Unlock", go.transform);
+			panel.enterButton = IconButton("Enter", go.transform);
+			panel.additionalButton = IconButton("Door", go.transform);
 			return Build.Prefab(panel);
+		}
+
+		static UnityEngine.UI.Button IconButton(string icon, Transform parent)
+		{
+			UnityEngine.UI.Button button = Build.Button(icon + "Button", parent);
+			button.gameObject.AddComponent<UnityEngine.UI.Image>().sprite = Icon(icon);
+			return button;
 		}
 
 		/// <summary>A Resources prefab under its name, its components awake only in its copies.</summary>

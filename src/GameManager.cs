@@ -81,7 +81,7 @@ public class GameManager : MonoBehaviour
 	{
 		if (Instance)
 		{
-			Destroy(gameObject);
+			DestroyImmediate(gameObject);
 			return;
 		}
 		Instance = this;
@@ -127,10 +127,7 @@ public class GameManager : MonoBehaviour
 
 	void OnLevelWasLoaded(int level)
 	{
-		if (Instance == this)
-		{
-			StartCoroutine(__sceneDidLoad());
-		}
+		StartCoroutine(__sceneDidLoad());
 	}
 
 	void OnApplicationPause(bool paused)
@@ -143,10 +140,7 @@ public class GameManager : MonoBehaviour
 
 	void OnApplicationQuit()
 	{
-		if (Instance == this)
-		{
-			gameData.Save();
-		}
+		gameData.Save();
 	}
 
 	void Update()
@@ -167,7 +161,7 @@ public class GameManager : MonoBehaviour
 			__fireHeldTime += Time.deltaTime;
 			__shotAngle = Mathf.PingPong(__fireHeldTime * shotAngleSpeed, shotMaxAngle);
 		}
-		if (__currentLevel != LevelType.Uninitialized && !isLevelLoading && !isPaused)
+		if (__currentLevel > LevelType.SelectLevel && !isLevelLoading && !isPaused)
 		{
 			runData.addTime(Time.deltaTime);
 		}
