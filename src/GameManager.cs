@@ -228,7 +228,7 @@ public class GameManager : MonoBehaviour
 				player.MoveToCheckpoint(runData.lastCheckpoint);
 			}
 		}
-		isPaused = false;
+		setPaused(false);
 		isLevelLoading = false;
 		if (menu) menu.loader.Hide();
 	}
@@ -236,6 +236,8 @@ public class GameManager : MonoBehaviour
 	static void LoadScene(string sceneName, bool showLoader = true)
 	{
 		gameData.Save();
+		LevelData level = getCurrentLevelData();
+		if (level != null) level.Save();
 		isLevelLoading = true;
 		MenuSystem menu = MenuSystem.Instance;
 		if (menu)
@@ -493,7 +495,10 @@ public class GameManager : MonoBehaviour
 		});
 	}
 
-	/// <summary>The account's backup replaces the levels; purchases made here are kept.</summary>
+	/// <summary>
+	/// The account's backup replaces the game data (stars found, bought and spent, keys, skills) and
+	/// the levels; only the gem and the items bought here are kept.
+	/// </summary>
 	public static void RestoreGame()
 	{
 		WithAccount(user => {
@@ -612,7 +617,8 @@ public class GameManager : MonoBehaviour
 	#endregion
 
 	#region effects
-	static GameObject Effect(string resourceName, Vector3 position, int slots = 5)
+	/// <summary>A pooled copy at the position, turned as the given transform when there is one.</summary>
+	static GameObject Effect(string resourceName, Vector3 position, int slots = 5, Transform turned = null)
 	{
 		ObjectPreloadCacher cacher;
 		if (!__effects.TryGetValue(resourceName, out cacher))
@@ -620,7 +626,7 @@ public class GameManager : MonoBehaviour
 			cacher = new ObjectPreloadCacher(resourceName, "Default", slots);
 			__effects[resourceName] = cacher;
 		}
-		return cacher.createOnPosition(position);
+		return turned ? cacher.createOnPositionAndRotation(position, turned.eulerAngles) : cacher.createOnPosition(position);
 	}
 
 	public static void createGetPowerupEffect(Vector3 p) { Effect("GetPowerupEffect", p); }
@@ -633,7 +639,7 @@ public class GameManager : MonoBehaviour
 	public static void createWaterSplashSmallAtPosition(Vector3 p) { Effect("WaterSplashSmall", p); }
 	public static GameObject createWaterCheckpointAtPosition(Vector3 p) { return Effect("WaterCheckpoint", p, 2); }
 	public static void createCannonBallExplosion(Vector3 p) { Effect("CannonBallExplosion", p); }
-	public static CannonBall createCannonBall(Transform t) { return Effect("CannonBall", t.position).GetComponent<CannonBall>(); }
+	public static CannonBall createCannonBall(Transform t) { return Effect("CannonBall", t.position, 5, t).GetComponent<CannonBall>(); }
 	public static void createSpiderSpitAtPosition(Vector3 p, bool right) { Effect("SpiderSpit", p).transform.eulerAngles = new Vector3(0f, right ? 0f : 180f, 0f); }
 
 	public static void createIceCrack(Vector3 p, float zAngle)
@@ -744,7 +750,8 @@ public class GameManager : MonoBehaviour
 
 	public static bool hasOfferwall()
 	{
-		return __offerwalls.GetOfferwall() != null;
+		IOfferwallSingleton offerwall = __offerwalls.GetOfferwall();
+		return offerwall != null && offerwall.IsSupportedPlatformOrEditor();
 	}
 
 	public static bool hasVideo(out int stars)

@@ -118,7 +118,11 @@ namespace Game.Tests
         [Fact]
         public void ProgressIsSavedAtACheckpointAndTheRunContinuesThereAfterARestart()
         {
-            Host.Program.Runner host = LevelSceneTests.InLevel(LevelType.LevelForrest_B);
+            Host.Program.Runner host = Start("SelectLevel");
+            host.RunSeconds(0.2f);
+            LevelSceneTests.Enter(LevelSceneTests.Find<KeyPowerup>());
+            GameManager.LoadLevel(LevelType.LevelForrest_B);
+            host.RunSeconds(0.2f);
             LevelSceneTests.Enter(LevelSceneTests.Find<StarPowerup>());
             LevelSceneTests.Enter(LevelSceneTests.Find<KeyPowerup>());
             Vector3 checkpoint = LevelSceneTests.Find<Checkpoint>(c => c.type == CheckpointType.Default).transform.position;
@@ -135,6 +139,8 @@ namespace Game.Tests
             Assert.False(KeyPowerup.all[0].gameObject.activeSelf);
             Assert.Equal(1, GameManager.getCurrentLevelData().getCollectedKeyCount());
             Assert.Equal(1, GameManager.gameData.allAvailableStars);
+            Assert.Equal(1, GameManager.getLevelData(LevelType.SelectLevel).getCollectedKeyCount());
+            Assert.Equal(2, GameManager.gameData.getAllAvailableKeys());
         }
 
         [Fact]

@@ -86,6 +86,7 @@ namespace Game.Tests
 			Host.Program.Runner host = InLevel(LevelType.LevelForrest_B);
 			Player player = GameManager.player;
 			Rigidbody2D body = player.GetComponent<Rigidbody2D>();
+			Assert.False(body.isKinematic);
 
 			host.Touch("left", true);
 			host.Step();
@@ -97,7 +98,10 @@ namespace Game.Tests
 			EngineDriver.SetKey(KeyCode.RightArrow, false);
 			host.Touch("jump", true);
 			host.Step();
-			Assert.True(body.velocity.y > 10f);
+			float jump = body.velocity.y;
+			Assert.True(jump > 10f);
+			host.RunSeconds(0.1f);
+			Assert.True(body.velocity.y < jump);
 
 			float saliva = GameManager.runData.saliva;
 			host.Touch("spit", true);
