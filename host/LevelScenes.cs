@@ -13,7 +13,7 @@ namespace Host
 	{
 		static readonly string[] playerTextures = { "pTex_boy_base", "pTex_boy_overlay", "pTex_girl_base", "pTex_girl_overlay" };
 		static readonly string[] blankEffects = { "GetPowerupEffect", "EnemyDead", "PlayerDead", "PlayerHit", "ShotHit", "WaterSplash",
-			"WaterSplashBarrel", "WaterSplashSmall", "WaterCheckpoint", "CannonBallExplosion", "IceCrack", "SpiderSpit" };
+			"WaterSplashBarrel", "WaterSplashSmall", "WaterCheckpoint", "CannonBallExplosion", "IceCrack" };
 		static readonly string[] playerBones = { "rootHead", "rootShoulder", "rootBreast", "rootLeftArm", "rootRightArm", "rootUpperJar", "rootLowerJar", "animationRoot" };
 		static readonly string[] playerClips = { "PlayerWalkCycle", "PlayerPushCycle", "PlayerPullCycle", "PlayerJumpUpCycle", "PlayerJumpDownCycle",
 			"PlayerIdle", "PlayerDamage", "PlayerDead", "PlayerDeadBack", "PlayerWalkCycleWater", "PlayerSpit", "PlayerSpitCollect", "PlayerIdleQuestion",
@@ -41,11 +41,16 @@ namespace Host
 			}
 			MeshModel(Resource("PlayerShot", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(ParticleSystem), typeof(Shot)).transform);
 			MeshModel(Resource("CannonBall", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(CannonBall)).transform);
+			// the spit's collider is off until its clip's event turns it on
+			CircleCollider2D spit = Resource("SpiderSpit", typeof(ParticleSystem), typeof(CircleCollider2D), typeof(DeadZone), typeof(SpiderSpit)).GetComponent<CircleCollider2D>();
+			spit.isTrigger = true;
+			spit.enabled = false;
 
 			EngineDriver.RegisterScene(LevelData.getSceneName(LevelType.SelectLevel), BuildSelectLevel);
 			for (LevelType t = LevelType.LevelForrest_A; t <= LevelType.LevelEnd_A; t++)
 			{
-				EngineDriver.RegisterScene(LevelData.getSceneName(t), BuildLevel);
+				LevelType level = t;
+				EngineDriver.RegisterScene(LevelData.getSceneName(t), () => BuildLevel(level));
 			}
 			EngineDriver.RegisterScene(GameManager.introSceneName, BuildIntro);
 			EngineDriver.RegisterScene(GameManager.outroSceneName, BuildOutro);
@@ -84,9 +89,10 @@ namespace Host
 
 		/// <summary>
 		/// The placeholder level along the floor: start (x 0), a crate (1.2), the pickups (4 to 14),
-		/// a checkpoint (20), a skeleton (30), a deadly pit (50) and the end (60).
+		/// a checkpoint (20), a skeleton (30), a deadly pit (50) and the end (60). The skill pickup
+		/// holds the four skills in turn from level to level (Refill in the first, Health in the second).
 		/// </summary>
-		static void BuildLevel()
+		static void BuildLevel(LevelType level)
 		{
 			AddWorld();
 			AddCheckpoint(CheckpointType.Start, 0f);
@@ -94,7 +100,7 @@ namespace Host
 			AddCheckpoint(CheckpointType.End, 60f);
 			for (int i = 0; i < levelPickups.Length; i++)
 			{
-				AddPickup(levelPickups[i], 4f + 2f * i, i + 1);
+				AddPickup(levelPickups[i], 4f + 2f * i, i + 1, (SkillType)(((int)level + 1) % 4));
 			}
 
 			GameObject crate = Dormant("Crate", new Vector3(1.2f, 0.5f, 0f), typeof(Rigidbody2D), typeof(BoxCollider2D));
@@ -183,12 +189,13 @@ namespace Host
 			return c;
 		}
 
-		static void AddPickup(Type type, float x, int id)
+		static void AddPickup(Type type, float x, int id, SkillType skill = SkillType.Health)
 		{
 			GameObject go = Dormant(type.Name, new Vector3(x, 1f, 0f));
 			MeshModel(go.transform);
 			Trigger(go, Vector2.one);
 			((Powerup)go.AddComponent(type)).uniqueId = id;
+			if (go.GetComponent<SkillPowerup>()) go.GetComponent<SkillPowerup>().skillType = skill;
 			go.SetActive(true);
 		}
 

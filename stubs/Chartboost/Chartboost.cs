@@ -1,5 +1,5 @@
 // Stand-in for the Chartboost Unity SDK (ChartboostSDK: Chartboost, CBLocation, CBImpressionError, CBSettings):
-// a cache request makes the ad ready on a later frame; a show displays it, then completes, dismisses and closes it.
+// a cache request makes the ad ready on a later frame; a show displays it, then completes, dismisses and closes it, and caches it again.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -79,7 +79,7 @@ namespace ChartboostSDK
 
         public static void showInterstitial(CBLocation location)
         {
-            Show("interstitial/" + location, () => didDisplayInterstitial?.Invoke(location), () =>
+            Show("interstitial/" + location, () => didDisplayInterstitial?.Invoke(location), () => didCacheInterstitial?.Invoke(location), () =>
             {
                 didDismissInterstitial?.Invoke(location);
                 didCloseInterstitial?.Invoke(location);
@@ -98,7 +98,7 @@ namespace ChartboostSDK
 
         public static void showMoreApps(CBLocation location)
         {
-            Show("moreapps/" + location, () => didDisplayMoreApps?.Invoke(location), () =>
+            Show("moreapps/" + location, () => didDisplayMoreApps?.Invoke(location), () => didCacheMoreApps?.Invoke(location), () =>
             {
                 didDismissMoreApps?.Invoke(location);
                 didCloseMoreApps?.Invoke(location);
@@ -117,7 +117,7 @@ namespace ChartboostSDK
 
         public static void showRewardedVideo(CBLocation location)
         {
-            Show("video/" + location, () => didDisplayRewardedVideo?.Invoke(location), () =>
+            Show("video/" + location, () => didDisplayRewardedVideo?.Invoke(location), () => didCacheRewardedVideo?.Invoke(location), () =>
             {
                 didCompleteRewardedVideo?.Invoke(location, RewardAmount);
                 didDismissRewardedVideo?.Invoke(location);
@@ -143,15 +143,19 @@ namespace ChartboostSDK
             });
         }
 
-        // An ad that is not cached is not shown.
-        private static void Show(string key, Action didDisplay, Action didEnd)
+        // An ad that is not cached is not shown; after a show the location is cached again, as the SDK does by default.
+        private static void Show(string key, Action didDisplay, Action didCache, Action didEnd)
         {
             if (Cached().Remove(key))
             {
                 SdkStandIn.Later(() =>
                 {
                     didDisplay();
-                    SdkStandIn.Later(didEnd);
+                    SdkStandIn.Later(() =>
+                    {
+                        didEnd();
+                        Cache(key, didCache);
+                    });
                 });
             }
         }

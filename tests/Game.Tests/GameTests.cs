@@ -23,11 +23,10 @@ namespace Game.Tests
             return host;
         }
 
-        /// <summary>Unity's quit: the game saves as it goes.</summary>
+        /// <summary>The host's quit line: the game saves as it goes.</summary>
         internal static void Quit(Host.Program.Runner host)
         {
-            Application.Quit();
-            host.Step();
+            host.Command("quit");
         }
 
         [Fact]
@@ -50,12 +49,16 @@ namespace Game.Tests
         {
             Host.Program.Runner host = Start();
             host.Command("press [Settings]");
-            foreach (MyUISlider slider in Object.FindObjectsOfType<MyUISlider>())
-            {
-                slider.GetComponent<Slider>().value = slider.type == MyUISlider.SliderType.JoystickSize ? 1.3f : 0.25f;
-            }
+            host.Command("set Sound volume 0.25");
+            host.Command("set Music volume 0.25");
+            host.Command("set Joystick size 1.3");
             Assert.Equal(new Vector3(1.3f, 1.3f, 1f), GameManager.hud.butLeft.transform.localScale);
-            Quit(host);
+            // quit as the main menu asks: Back closes the screen, Back again asks, Yes
+            host.Command("key Escape");
+            host.Command("key Escape up");
+            host.Command("key Escape");
+            host.Command("key Escape up");
+            host.Command("press Yes");
 
             host = Start(again: true);
             host.Command("press [Settings]");

@@ -119,6 +119,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void MoreGamesInThePauseMenuShowsItsPageAtEachPress()
+        {
+            NetworkTests.FreshProgram(RuntimePlatform.Android);
+            var host = new Host.Program.Runner();
+            host.Start("SelectLevel");
+            host.RunSeconds(3f);
+            int shown = 0;
+            ChartboostSDK.Chartboost.didDisplayMoreApps += location => shown++;
+            host.Command("press Pause");
+            for (int press = 0; press < 3; press++)
+            {
+                host.Command("press More games");
+                host.RunSeconds(1f);
+            }
+            Assert.Equal(3, shown);
+        }
+
+        [Fact]
         public void SettingsTurnShadowsOffBackUpAndRestoreTheAccountAndResetTheGame()
         {
             NetworkTests.FreshProgram(RuntimePlatform.Android);
@@ -128,7 +146,7 @@ namespace Game.Tests
             GameManager.gameData.DidCollectStar(10);
             host.Command("press [Settings]");
             host.Command("press [>]");
-            Object.FindObjectOfType<MyUICheckbox>().GetComponent<UnityEngine.UI.Toggle>().isOn = false;
+            host.Command("set Player shadow off");
             Assert.False(GameManager.gameData.showShadowPlayer);
 
             host.Command("press [>]");
