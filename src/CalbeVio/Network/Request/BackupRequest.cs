@@ -24,66 +24,14 @@ namespace CalbeVio.Network.Request
 			Data = data;
 		}
 
-		protected void parseResult(string serverResponseText, Response response)
-		{
-			try
-			{
-				Dictionary<string, object> resultObject = MiniJSON.Json.Deserialize(serverResponseText) as Dictionary<string, object>;
-
-				if (ResultCodeOkayInResponse.Equals(resultObject[ResultCodeFieldInResponse]))
-				{
-					if (HasCorrectHash(serverResponseText, resultObject))
-					{
-						response.Success = true;
-					}
-					else
-					{
-						PopulateWithWrongHashError(response);
-					}
-				}
-				else
-				{
-					PopulateWithErrorFromServer(response, resultObject);
-				}
-			}
-			catch (Exception e)
-			{
-				if (Logging.Logging.IsDebugging)
-				{
-					Logging.Logging.Log(this, "Exception in BackupRequest.parseResult: " + e.Message);
-				}
-
-				response.Clear();
-				response.Error = new ErrorResponse(e);
-			}
-		}
-
 		public void Send(Action<Response> callback, MonoBehaviour behaviour)
 		{
-			Action<WWW> innerCallback = delegate(WWW www)
-			{
-				Response response = new Response();
-
-				if (!HasError(www))
-				{
-					parseResult(www.text, response);
-				}
-				else
-				{
-					PopulateWithError(response, www);
-				}
-
-				if (!Cancelled)
-				{
-					callback(response);
-				}
-			};
-
 			string url = string.Format(BackupFunctionTemplate
 			                           , NetworkingHelper.EncodeUrl(NetworkSettings.ApplicationConfiguration.AppName, true)
 			                           , NetworkingHelper.EncodeUrl(UserId, true));
 
-			SendInternal(url, behaviour, Data, innerCallback);
+			SendInternal(url, behaviour, Data, Answer<Response>(callback, (text, response) =>
+				ParseSigned(text, response, result => response.Success = true)));
 		}
 
 		public class Response : ResponseBase

@@ -20,43 +20,6 @@ namespace CalbeVio.Network.Request
 		{
 		}
 
-		protected void parseResult(string serverResponseText, Response response)
-		{
-			try
-			{
-				Dictionary<string, object> resultObject = MiniJSON.Json.Deserialize(serverResponseText) as Dictionary<string, object>;
-
-				if (ResultCodeOkayInResponse.Equals(resultObject[ResultCodeFieldInResponse]))
-				{
-					if (HasCorrectHash(serverResponseText, resultObject))
-					{
-						foreach (KeyValuePair<string, object> setting in (Dictionary<string, object>)resultObject[SettingsFieldInResponse])
-						{
-							response.Values[setting.Key] = Convert.ToString(setting.Value);
-						}
-					}
-					else
-					{
-						PopulateWithWrongHashError(response);
-					}
-				}
-				else
-				{
-					PopulateWithErrorFromServer(response, resultObject);
-				}
-			}
-			catch (Exception e)
-			{
-				if (Logging.Logging.IsDebugging)
-				{
-					Logging.Logging.Log(this, "Exception in ExternalSettingsRequest.parseResult: " + e.Message);
-				}
-
-				response.Clear();
-				response.Error = new ErrorResponse(e);
-			}
-		}
-
 		public void Send(Action<Response> callback)
 		{
 			Send(callback, GetDefaultMonoBehaviour());
@@ -64,26 +27,13 @@ namespace CalbeVio.Network.Request
 
 		public void Send(Action<Response> callback, MonoBehaviour behaviour)
 		{
-			Action<WWW> innerCallback = delegate(WWW www)
-			{
-				Response response = new Response();
-
-				if (!HasError(www))
-				{
-					parseResult(www.text, response);
-				}
-				else
-				{
-					PopulateWithError(response, www);
-				}
-
-				if (!Cancelled)
-				{
-					callback(response);
-				}
-			};
-
-			SendInternal(string.Format(SettingsFunctionTemplate, NetworkingHelper.EncodeUrl(NetworkSettings.ApplicationConfiguration.AppName, true)), behaviour, innerCallback);
+			SendInternal(string.Format(SettingsFunctionTemplate, NetworkingHelper.EncodeUrl(NetworkSettings.ApplicationConfiguration.AppName, true)), behaviour,
+				Answer<Response>(callback, (text, response) => ParseSigned(text, response, result => {
+					foreach (KeyValuePair<string, object> setting in (Dictionary<string, object>)result[SettingsFieldInResponse])
+					{
+						response.Values[setting.Key] = Convert.ToString(setting.Value);
+					}
+				})));
 		}
 
 		public class Response : ResponseBase

@@ -35,70 +35,20 @@ namespace CalbeVio.Network.Request
 			Sandbox = sandbox;
 		}
 
-		protected void parseResult(string serverResponseText, Response response)
-		{
-			try
-			{
-				Dictionary<string, object> resultObject = MiniJSON.Json.Deserialize(serverResponseText) as Dictionary<string, object>;
-
-				if (ResultCodeOkayInResponse.Equals(resultObject[ResultCodeFieldInResponse]))
-				{
-					if (HasCorrectHash(serverResponseText, resultObject))
-					{
-						response.TransactionId = (string)resultObject[TransactionIdFieldInResponse];
-						response.VerificationResult = (string)resultObject[VerificationResultFieldInResponse];
-						response.BillingSystem = (BillingSystems)Convert.ToInt32(resultObject[BillingSystemFieldInResponse]);
-					}
-					else
-					{
-						PopulateWithWrongHashError(response);
-					}
-				}
-				else
-				{
-					PopulateWithErrorFromServer(response, resultObject);
-				}
-			}
-			catch (Exception e)
-			{
-				if (Logging.Logging.IsDebugging)
-				{
-					Logging.Logging.Log(this, "Exception in IAPVerificationRequest.parseResult: " + e.Message);
-				}
-
-				response.Clear();
-				response.Error = new ErrorResponse(e);
-			}
-		}
-
 		public void Send(Action<Response> callback, MonoBehaviour behaviour)
 		{
-			Action<WWW> innerCallback = delegate(WWW www)
-			{
-				Response response = new Response();
-
-				if (!HasError(www))
-				{
-					parseResult(www.text, response);
-				}
-				else
-				{
-					PopulateWithError(response, www);
-				}
-
-				if (!Cancelled)
-				{
-					callback(response);
-				}
-			};
-
 			string url = string.Format(VerificationFunctionTemplate
 			                           , NetworkingHelper.EncodeUrl(NetworkSettings.ApplicationConfiguration.AppName, true)
 			                           , (int)BillingSystem
 			                           , NetworkingHelper.EncodeUrl(TransactionId, true)
 			                           , Sandbox ? "1" : "0");
 
-			SendInternal(url, behaviour, Encoding.UTF8.GetBytes(Receipt), innerCallback);
+			SendInternal(url, behaviour, Encoding.UTF8.GetBytes(Receipt), Answer<Response>(callback, (text, response) =>
+				ParseSigned(text, response, result => {
+					response.TransactionId = (string)result[TransactionIdFieldInResponse];
+					response.VerificationResult = (string)result[VerificationResultFieldInResponse];
+					response.BillingSystem = (BillingSystems)Convert.ToInt32(result[BillingSystemFieldInResponse]);
+				})));
 		}
 
 		public class Response : ResponseBase

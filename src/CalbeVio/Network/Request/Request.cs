@@ -111,6 +111,67 @@ namespace CalbeVio.Network.Request
 			return Singleton<NetworkHandler>.Instance;
 		}
 
+		/// <summary>
+		/// A signed answer: with the okay result code and the right hash, read takes its fields;
+		/// otherwise the server's error or the wrong hash goes into the response, as does an exception.
+		/// </summary>
+		protected void ParseSigned(string serverResponseText, ResponseBase response, Action<Dictionary<string, object>> read)
+		{
+			try
+			{
+				Dictionary<string, object> resultObject = MiniJSON.Json.Deserialize(serverResponseText) as Dictionary<string, object>;
+
+				if (ResultCodeOkayInResponse.Equals(resultObject[ResultCodeFieldInResponse]))
+				{
+					if (HasCorrectHash(serverResponseText, resultObject))
+					{
+						read(resultObject);
+					}
+					else
+					{
+						PopulateWithWrongHashError(response);
+					}
+				}
+				else
+				{
+					PopulateWithErrorFromServer(response, resultObject);
+				}
+			}
+			catch (Exception e)
+			{
+				if (Logging.Logging.IsDebugging)
+				{
+					Logging.Logging.Log(this, "Exception in " + GetType().Name + ".parseResult: " + e.Message);
+				}
+
+				response.Clear();
+				response.Error = new ErrorResponse(e);
+			}
+		}
+
+		/// <summary>The request's answer parsed into a new response, or its error, handed to the callback unless cancelled.</summary>
+		protected Action<WWW> Answer<TResponse>(Action<TResponse> callback, Action<string, TResponse> parse) where TResponse : ResponseBase, new()
+		{
+			return delegate(WWW www)
+			{
+				TResponse response = new TResponse();
+
+				if (!HasError(www))
+				{
+					parse(www.text, response);
+				}
+				else
+				{
+					PopulateWithError(response, www);
+				}
+
+				if (!Cancelled)
+				{
+					callback(response);
+				}
+			};
+		}
+
 		public abstract class ResponseBase
 		{
 			protected ResponseBase()
