@@ -194,8 +194,9 @@ namespace Host
 			GameObject go = Dormant(type.Name, new Vector3(x, 1f, 0f));
 			MeshModel(go.transform);
 			Trigger(go, Vector2.one);
-			((Powerup)go.AddComponent(type)).uniqueId = id;
-			if (go.GetComponent<SkillPowerup>()) go.GetComponent<SkillPowerup>().skillType = skill;
+			Powerup pickup = (Powerup)go.AddComponent(type);
+			pickup.uniqueId = id;
+			if (pickup is SkillPowerup skillPickup) skillPickup.skillType = skill;
 			go.SetActive(true);
 		}
 
