@@ -298,24 +298,7 @@ namespace CalbeVio.Network.Request
 
 		public void Send(Action<Response> callback, MonoBehaviour behaviour)
 		{
-			Action<WWW> innerCallback = delegate(WWW www)
-			{
-				Response response = new Response();
-
-				if (!HasError(www))
-				{
-					parseResult(www.text, response);
-				}
-				else
-				{
-					PopulateWithError(response, www);
-				}
-
-				if (!Cancelled)
-				{
-					callback(response);
-				}
-			};
+			Action<WWW> innerCallback = Answer<Response>(callback, parseResult);
 
 			string url = string.Format(RestoreFunctionTemplate
 			                           , NetworkingHelper.EncodeUrl(NetworkSettings.ApplicationConfiguration.AppName, true)
@@ -431,24 +414,7 @@ namespace CalbeVio.Network.Request
 
 		public void Send(Action<Response> callback, MonoBehaviour behaviour)
 		{
-			Action<WWW> innerCallback = delegate(WWW www)
-			{
-				Response response = new Response();
-
-				if (!HasError(www))
-				{
-					parseTime(www.text, response);
-				}
-				else
-				{
-					PopulateWithError(response, www);
-				}
-
-				if (!Cancelled)
-				{
-					callback(response);
-				}
-			};
+			Action<WWW> innerCallback = Answer<Response>(callback, parseTime);
 
 			SendInternal(TimeFunctionTemplate, behaviour, innerCallback);
 		}
