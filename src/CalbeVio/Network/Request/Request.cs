@@ -235,57 +235,30 @@ namespace CalbeVio.Network.Request
 
 		protected void parseResult(string serverResponseText, Response response)
 		{
-			try
+			ParseSigned(serverResponseText, response, resultObject =>
 			{
-				Dictionary<string, object> resultObject = MiniJSON.Json.Deserialize(serverResponseText) as Dictionary<string, object>;
-
-				if (ResultCodeOkayInResponse.Equals(resultObject[ResultCodeFieldInResponse]))
+				List<object> results = (List<object>)resultObject[ResultsFieldInResponse];
+				if (results.Count == 1)
 				{
-					if (HasCorrectHash(serverResponseText, resultObject))
+					Dictionary<string, object> result = results[0] as Dictionary<string, object>;
+					string data = (string)result[DataFieldInResponse];
+					long creationTime = (long)result[PrimaryTimeFieldInResponse];
+
+					long alterationTime = UnknownTime;
+					if (result.ContainsKey(SecondaryTimeFieldInResponse))
 					{
-
-						List<object> results = (List<object>)resultObject[ResultsFieldInResponse];
-						if (results.Count == 1)
-						{
-							Dictionary<string, object> result = results[0] as Dictionary<string, object>;
-							string data = (string)result[DataFieldInResponse];
-							long creationTime = (long)result[PrimaryTimeFieldInResponse];
-
-							long alterationTime = UnknownTime;
-							if (result.ContainsKey(SecondaryTimeFieldInResponse))
-							{
-							    alterationTime = (long)result[SecondaryTimeFieldInResponse];
-							}
-
-							response.Result = Convert.FromBase64String(data);
-							response.CreationTime = creationTime;
-							response.AlterationTime = alterationTime;
-						}
-						else if (results.Count > 1)
-						{
-							response.Error = new Request.ErrorResponse("Found " + results.Count + " results.");
-						}
+					    alterationTime = (long)result[SecondaryTimeFieldInResponse];
 					}
-					else
-					{
-						PopulateWithWrongHashError(response);
-					}
-				}
-				else
-				{
-					PopulateWithErrorFromServer(response, resultObject);
-				}
-			}
-			catch (Exception e)
-			{
-				if (Logging.Logging.IsDebugging)
-				{
-					Logging.Logging.Log(this, "Exception in RestoreRequest.parseResult: " + e.Message);
-				}
 
-				response.Clear();
-				response.Error = new ErrorResponse(e);
-			}
+					response.Result = Convert.FromBase64String(data);
+					response.CreationTime = creationTime;
+					response.AlterationTime = alterationTime;
+				}
+				else if (results.Count > 1)
+				{
+					response.Error = new Request.ErrorResponse("Found " + results.Count + " results.");
+				}
+			});
 		}
 
 		private static long UnknownTime = -1;
