@@ -235,30 +235,57 @@ namespace CalbeVio.Network.Request
 
 		protected void parseResult(string serverResponseText, Response response)
 		{
-			ParseSigned(serverResponseText, response, resultObject =>
+			try
 			{
-				List<object> results = (List<object>)resultObject[ResultsFieldInResponse];
-				if (results.Count == 1)
-				{
-					Dictionary<string, object> result = results[0] as Dictionary<string, object>;
-					string data = (string)result[DataFieldInResponse];
-					long creationTime = (long)result[PrimaryTimeFieldInResponse];
+				Dictionary<string, object> resultObject = MiniJSON.Json.Deserialize(serverResponseText) as Dictionary<string, object>;
 
-					long alterationTime = UnknownTime;
-					if (result.ContainsKey(SecondaryTimeFieldInResponse))
+				if (ResultCodeOkayInResponse.Equals(resultObject[ResultCodeFieldInResponse]))
+				{
+					if (HasCorrectHash(serverResponseText, resultObject))
 					{
-					    alterationTime = (long)result[SecondaryTimeFieldInResponse];
-					}
 
-					response.Result = Convert.FromBase64String(data);
-					response.CreationTime = creationTime;
-					response.AlterationTime = alterationTime;
+						List<object> results = (List<object>)resultObject[ResultsFieldInResponse];
+						if (results.Count == 1)
+						{
+							Dictionary<string, object> result = results[0] as Dictionary<string, object>;
+							string data = (string)result[DataFieldInResponse];
+							long creationTime = (long)result[PrimaryTimeFieldInResponse];
+
+							long alterationTime = UnknownTime;
+							if (result.ContainsKey(SecondaryTimeFieldInResponse))
+							{
+							    alterationTime = (long)result[SecondaryTimeFieldInResponse];
+							}
+
+							response.Result = Convert.FromBase64String(data);
+							response.CreationTime = creationTime;
+							response.AlterationTime = alterationTime;
+						}
+						else if (results.Count > 1)
+						{
+							response.Error = new Request.ErrorResponse("Found " + results.Count + " results.");
+						}
+					}
+					else
+					{
+						PopulateWithWrongHashError(response);
+					}
 				}
-				else if (results.Count > 1)
+				else
 				{
-					response.Error = new Request.ErrorResponse("Found " + results.Count + " results.");
+					PopulateWithErrorFromServer(response, resultObject);
 				}
-			});
+			}
+			catch (Exception e)
+			{
+				if (Logging.Logging.IsDebugging)
+				{
+					Logging.Logging.Log(this, "Exception in RestoreRequest.parseResult: " + e.Message);
+				}
+
+				response.Clear();
+				response.Error = new ErrorResponse(e);
+			}
 		}
 
 		private static long UnknownTime = -1;
