@@ -298,7 +298,24 @@ namespace CalbeVio.Network.Request
 
 		public void Send(Action<Response> callback, MonoBehaviour behaviour)
 		{
-			Action<WWW> innerCallback = Answer<Response>(callback, parseResult);
+			Action<WWW> innerCallback = delegate(WWW www)
+			{
+				Response response = new Response();
+
+				if (!HasError(www))
+				{
+					parseResult(www.text, response);
+				}
+				else
+				{
+					PopulateWithError(response, www);
+				}
+
+				if (!Cancelled)
+				{
+					callback(response);
+				}
+			};
 
 			string url = string.Format(RestoreFunctionTemplate
 			                           , NetworkingHelper.EncodeUrl(NetworkSettings.ApplicationConfiguration.AppName, true)
@@ -414,7 +431,24 @@ namespace CalbeVio.Network.Request
 
 		public void Send(Action<Response> callback, MonoBehaviour behaviour)
 		{
-			Action<WWW> innerCallback = Answer<Response>(callback, parseTime);
+			Action<WWW> innerCallback = delegate(WWW www)
+			{
+				Response response = new Response();
+
+				if (!HasError(www))
+				{
+					parseTime(www.text, response);
+				}
+				else
+				{
+					PopulateWithError(response, www);
+				}
+
+				if (!Cancelled)
+				{
+					callback(response);
+				}
+			};
 
 			SendInternal(TimeFunctionTemplate, behaviour, innerCallback);
 		}
