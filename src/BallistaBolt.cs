@@ -84,6 +84,8 @@ public class BallistaBolt : MonoBehaviour {
 	public void Show() {
 		gameObject.SetActive(true);
 		myRigidbody2D.isKinematic = true;
+		// Start the next step's ray from where the bolt was placed.
+		previousPosition = transform.position;
 		
 		dragonHit = false;
 	}
