@@ -65,7 +65,7 @@ public class BossDragon : Boss {
 		destroyedPlanks.SetActive(false);
 		
 		// Slowed hit animation also sets the length of the fly-up before death, since that phase
-		// divides length by speed.
+		// follows the clip's progress.
 		animation[_HitAnim].speed = 0.45f;
 	}
 	
@@ -94,7 +94,7 @@ public class BossDragon : Boss {
 				
 				// Progress 0..1 through the slowed hit clip; e.g. a 1 s clip at speed 0.45 lasts
 				// about 2.22 s, so at 1.11 s the dragon is halfway up.
-				float newFac = animation[_HitAnim].time / (animation[_HitAnim].length / animation[_HitAnim].speed);
+				float newFac = animation[_HitAnim].time / animation[_HitAnim].length;
 				newPos.y = _attackYPos + newFac * _moveUpAmount;
 				myTransform.position = newPos;
 

@@ -293,6 +293,59 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheSpitSwitchFiresTheBallistaWhoseBoltKillsTheDragonThatFliesUpFallsAndLoadsTheOutro()
+		{
+			Host.Program.Runner host = InLevel(LevelType.LevelEnd_A);
+			// the dragon, the ballista with its bolt, switch and aiming plate, as the last level's scene would hold them
+			GameObject go = Host.Build.Inactive("BossDragon");
+			Animation clips = Host.Build.Clips(go, "bossF_Hit", "bossF_Fly", "bossF_FlyFire");
+			clips.AddClip(new AnimationClip { length = 2f }, "bossF_Death");
+			BossDragon dragon = go.AddComponent<BossDragon>();
+			dragon.energy = 1;
+			dragon.simulateAlways = true;
+			dragon.fireParticles = Host.Build.Add<ParticleSystem>("Fire", go.transform);
+			dragon.plankSmoke = Host.Build.Add<ParticleSystem>("PlankSmoke");
+			dragon.completePlanks = Host.Build.Object("Planks");
+			dragon.destroyedPlanks = Host.Build.Object("DestroyedPlanks");
+			go.SetActive(true);
+
+			BallistaBolt bolt = Host.Build.Object("Bolt", null, typeof(Rigidbody2D)).AddComponent<BallistaBolt>();
+			bolt.boss = dragon;
+			GameObject ballistaObject = Host.Build.Inactive("Ballista");
+			Host.Build.Clips(ballistaObject, "Ballista_loading", "Ballista_shot");
+			Ballista ballista = ballistaObject.AddComponent<Ballista>();
+			ballista.bolts = new[] { bolt };
+			ballista.rotationTransform = Host.Build.Object("Rotation", ballistaObject.transform).transform;
+			ballista.arrowTransform = Host.Build.Object("Arrow", ballista.rotationTransform).transform;
+			ballista.button = Host.Build.Add<ButtonPlate>("AimPlate");
+			ballista.button.eventReceivers = new GameEventReceiver[0];
+			GameObject switchObject = Host.Build.Inactive("SpitSwitch");
+			switchObject.AddComponent<BoxCollider2D>();
+			SpitSwitch spitSwitch = switchObject.AddComponent<SpitSwitch>();
+			spitSwitch.switchTransform = Host.Build.Object("Lever", switchObject.transform).transform;
+			spitSwitch.direction = SpitSwitchDirection.Right;
+			spitSwitch.eventReceivers = new GameEventReceiver[] { ballista };
+			ballista.fireSwitch = spitSwitch;
+			switchObject.SetActive(true);
+			ballistaObject.SetActive(true);
+			host.RunSeconds(0.2f);
+
+			host.Touch("spit", true);
+			host.Touch("spit", false);
+			host.Step();
+			Shot shot = Find<Shot>(s => s.gameObject.activeInHierarchy);
+			EngineDriver.DeliverCollision("OnCollisionEnter2D", shot.gameObject, switchObject, switchObject.transform.position, -Vector2.right);
+			Assert.True(spitSwitch.isActivated);
+			Assert.False(bolt.GetComponent<Rigidbody2D>().isKinematic);   // fired
+			EngineDriver.DeliverCollision("OnCollisionEnter2D", bolt.gameObject, go, go.transform.position, Vector2.right);
+			Assert.True(dragon.isDead);
+			Assert.True(bolt.isHidden());
+
+			host.RunSeconds(7f);   // the slowed hit clip's fly-up, the 1.33 s fall, then two seconds
+			Assert.Equal(GameManager.outroSceneName, Application.loadedLevelName);
+		}
+
+		[Fact]
 		public void IntroSkipsToTheLevelSelectAndBackEndsTheOutroInTheMainMenu()
 		{
 			Host.Program.Runner host = Start(GameManager.introSceneName);
