@@ -349,7 +349,7 @@ public class BossZombie : Boss
 	private bool isLookingAtPlayer(){
 		// Treats the boss as facing right when its y angle is within 90 degrees of the right
 		// angle.
-		if ( Mathf.DeltaAngle(myTransform.eulerAngles.y,_rightAngle)<90 ) {
+		if ( Mathf.Abs(Mathf.DeltaAngle(myTransform.eulerAngles.y,_rightAngle))<90 ) {
 			if ( myTransform.position.x<GameManager.player.myTransform.position.x ) {
 				return true;
 			}
