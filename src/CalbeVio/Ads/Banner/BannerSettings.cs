@@ -66,7 +66,7 @@ namespace CalbeVio.Ads.Banner {
             var oldPriorities = (newPriorities != null)
                 ? new List<BannerTypes>(newPriorities)
                 : new List<BannerTypes>(0);
-            var currentPriorities = (ComputePrioritiesBanner != null)
+            var currentPriorities = (PrioritiesBanner != null)
                 ? new List<BannerTypes>(PrioritiesBanner)
                 : new List<BannerTypes>(0);
             // Remove all current ones from old priorities,
@@ -87,7 +87,7 @@ namespace CalbeVio.Ads.Banner {
                 }
             }
             // store new priorities
-            PrioritiesBanner = newPriorities;
+            PrioritiesBanner = newPriorities ?? new List<BannerTypes>(0);
         }
 
         /// <summary>
