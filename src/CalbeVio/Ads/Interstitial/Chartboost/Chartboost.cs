@@ -108,10 +108,11 @@ namespace CalbeVio.Ads.Interstitial.Chartboost
             {
                 Logging.Logging.Log(this, "ShowMoreGamesInternal: " + (MoreGamesAvailable + "/" + ChartboostSDK.Chartboost.hasMoreApps(Location)));
             }
-            // Unlike the fullscreen path, MoreGamesAvailable stays true after showing. It is
-            // cleared only by a load failure.
+            // Like the fullscreen path, MoreGamesAvailable is cleared before showing, so the next
+            // dismiss or close requests a new cache.
             if (IsSupportedPlatform() && MoreGamesAvailable && ChartboostSDK.Chartboost.hasMoreApps(Location))
             {
+                MoreGamesAvailable = false;
                 ChartboostSDK.Chartboost.showMoreApps(Location);
                 return true;
             }
