@@ -83,8 +83,8 @@ namespace CalbeVio.Ads.Interstitial
             if (DateTime.Now.ToUniversalTime().Subtract(LastRecompute).TotalMinutes > MINUTES_RECOMPUTE)
             {
                 LastRecompute = DateTime.Now.ToUniversalTime();
-                // This delegate may return null. The new list then becomes PrioritiesFullscreen,
-                // and Init or GetNextAvailableFullscreen would throw when iterating it.
+                // This delegate may return null. An empty list is then stored as PrioritiesFullscreen,
+                // so Init and GetNextAvailableFullscreen can still iterate it.
                 var newPriorities = ComputePrioritiesFullscreen();
                 var prioritiesNew = newPriorities != null ? new List<InterstitialTypes>(newPriorities) : new List<InterstitialTypes>(0);
                 var prioritiesOld = PrioritiesFullscreen != null ? new List<InterstitialTypes>(PrioritiesFullscreen) : new List<InterstitialTypes>(0);
@@ -100,7 +100,7 @@ namespace CalbeVio.Ads.Interstitial
                         fullscreen.RegisterSettings(this);
                     }
                 }
-                PrioritiesFullscreen = newPriorities;
+                PrioritiesFullscreen = newPriorities ?? new List<InterstitialTypes>(0);
             }
         }
 
