@@ -69,6 +69,7 @@ namespace CalbeVio.Ads.Offerwall.Tapjoy
 					if ( Logging.Logging.IsDebugging )
 						Logging.Logging.Log( this , "connectCallFailed" );
 					Connected = false;
+					ExecuteOnConnectSuccess = null;
 				};
 				TapjoyPlugin.viewClosed += ( TapjoyViewType obj ) =>
 				{
