@@ -121,8 +121,8 @@ namespace CalbeVio.Ads.Survey
             }
 
 
-            // The raw result is stored as is, so Priorities can become null here and later loops
-            // over it would throw.
+            // The raw result is stored as is, so Priorities can become null here; later loops
+            // treat null as an empty list.
             Priorities = priorities;
         }
 
@@ -137,7 +137,7 @@ namespace CalbeVio.Ads.Survey
             
             Initialized = true;
 
-            foreach(SurveyTypes vt in Priorities)
+            foreach(SurveyTypes vt in Priorities ?? new List<SurveyTypes>(0))
             {
                 ISurveySingleton vv = GetSurvey(vt);
                 if(vv != null)
@@ -152,7 +152,7 @@ namespace CalbeVio.Ads.Survey
         /// </summary>
         public ISurveySingleton GetNextAvailableSurvey ()
         {
-            foreach(SurveyTypes surveyType in Priorities)
+            foreach(SurveyTypes surveyType in Priorities ?? new List<SurveyTypes>(0))
             {
                 ISurveySingleton survey = GetSurvey(surveyType);
                 if (survey != null && survey.HasSurvey())
@@ -161,7 +161,7 @@ namespace CalbeVio.Ads.Survey
 
             // Recomputing only happens when the list is empty. A non-empty list where no provider
             // has a survey just returns null.
-            if (Priorities.Count == 0)
+            if (Priorities == null || Priorities.Count == 0)
             {
                 //we should be running out of survey options, try to recompute
                 //however this should only happen, if the determination circumstances get changed i.e. new revenue data
