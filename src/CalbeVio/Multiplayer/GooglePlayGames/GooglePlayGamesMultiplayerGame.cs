@@ -112,7 +112,7 @@ namespace CalbeVio.Multiplayer.GooglePlayGames
 		{
 			RepopulateParticipants();
 			// Seeds last-heard times so peers are not timed out before their first message.
-			foreach (var p in GetParticipants())
+			foreach (var p in KnownParticipantsList)
 			{
 				StoreLastMessageTime(p);
 			}
