@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Unity.IO.Compression;
 
@@ -28,6 +29,31 @@ namespace CalbeVio.Persistence
       {
          Environment.SetEnvironmentVariable("MONO_REFLECTION_SERIALIZER", "yes");
       }
+
+      private sealed class SaveDataBinder : SerializationBinder
+      {
+         private static readonly HashSet<Type> AllowedTypes = new HashSet<Type>
+         {
+            typeof(List<KeyValuePair<string, List<KeyValuePair<string, object>>>>),
+            typeof(KeyValuePair<string, List<KeyValuePair<string, object>>>),
+            typeof(List<KeyValuePair<string, object>>),
+            typeof(KeyValuePair<string, object>),
+            typeof(int), typeof(bool), typeof(float), typeof(string),
+            typeof(List<int>), typeof(List<bool>), typeof(List<float>), typeof(List<string>)
+         };
+
+         public override Type BindToType(string assemblyName, string typeName)
+         {
+            var resolved = Type.GetType(typeName + ", " + assemblyName);
+            var check = resolved;
+            while (check != null && check.IsArray) check = check.GetElementType();
+            if (check == null || !AllowedTypes.Contains(check))
+            {
+               throw new SerializationException("Unexpected type in data: " + typeName);
+            }
+            return resolved;
+         }
+      }
       
       protected void InjectBytesInternal(byte[] bytes)
       {
@@ -39,6 +65,7 @@ namespace CalbeVio.Persistence
          using (var ms = new MemoryStream(bytes))
          {
             var formatter = new BinaryFormatter();
+            formatter.Binder = new SaveDataBinder();
             HackMono();
             if (formatter.Deserialize(ms) is List<KeyValuePair<string, List<KeyValuePair<string, object>>>> list)
             {
