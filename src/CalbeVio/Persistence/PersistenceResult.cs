@@ -60,7 +60,7 @@ namespace CalbeVio.Persistence
             // Writes only while debugging. Otherwise it does nothing.
             if (Logging.IsDebugging)
             {
-                Logging.Log(this, "PersistenceResult: " + this.IsSuccess + "/" + this.Path + "/" + this.Error.Message);
+                Logging.Log(this, "PersistenceResult: " + this.IsSuccess + "/" + this.Path + "/" + (this.Error != null ? this.Error.Message : string.Empty));
             }
         }
     }
