@@ -211,7 +211,7 @@ public abstract class Enemy : DynamicObject
         base.ResetToInitialValues();
 
         //states
-        setStatus(EnemyState.Undefined, false, false);
+        setStatus(EnemyState.Undefined, false, true);
         for (int i = 0; i < __lastStatusChangeTime.Length; i++)
         {
             __lastStatusChangeTime[i] = -9999f;
