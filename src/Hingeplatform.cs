@@ -126,6 +126,7 @@ public class HingePlatform : DynamicObject {
 	private void comeUp()
 	{
 		_isFalling = false;
+		StopCoroutine("AnimateDown");
 		GameManager.Play3DSound("hingePFOut", transform, false);
 		StartCoroutine("AnimateUp");
 	}
