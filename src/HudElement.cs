@@ -25,6 +25,7 @@ public class HudElement : MyUIElement {
         // element starts invisible and Start fades it in.
         canvasGroup = GetComponent<CanvasGroup>();
         isAutoHidden = false;
+        autohideIn = autohideAfterSeconds;
         if (canvasGroup){
             canvasGroup.alpha = 0f;
         }else{
