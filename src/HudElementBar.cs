@@ -46,6 +46,7 @@ public class HudElementBar : HudElement {
                 elements[i].Hide(true);
             }
             elements.RemoveRange(count, (elements.Count - count));
+            activeAmount = Mathf.Min(activeAmount, count);
 
         }
     }
