@@ -86,6 +86,7 @@ public class InOutPlatform : DynamicObject
 		if (isInside)
 			return;
 		isInside = true;
+		StopCoroutine("AnimateOut");
 		StartCoroutine("AnimateIn");
 		GameManager.Play3DSound("inoutPlatform", transform, false);
 	}
@@ -95,6 +96,7 @@ public class InOutPlatform : DynamicObject
 		if (!isInside)
 			return;
 		isInside = false;
+		StopCoroutine("AnimateIn");
 		StartCoroutine("AnimateOut");
 		GameManager.Play3DSound("inoutPlatform", transform, false);
 	}
