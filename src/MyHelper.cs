@@ -86,6 +86,12 @@ public static class MyHelper
 	
 	public static void RandomShuffleList<T>(List<T> list)
 	{
-		list.Sort( (x, y) => UnityEngine.Random.Range(-1, 2)); 
+		for(int i = list.Count - 1; i > 0; i--)
+		{
+			int j = UnityEngine.Random.Range(0, i + 1);
+			T tmp = list[i];
+			list[i] = list[j];
+			list[j] = tmp;
+		}
 	}
 }
