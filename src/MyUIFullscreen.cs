@@ -25,6 +25,7 @@ public class MyUIFullscreen : MyUIElement {
 	public MyUIFullscreenBack background { get; private set; }
 	public Transform stage;
 	MyUIPageNavigationButton nextButton, prevButton;
+	Button exitButton;
 	List<MyUIPageBase> pages;
 	int currentPageIndex;
 	StageObject stageObject;
@@ -101,6 +102,12 @@ public class MyUIFullscreen : MyUIElement {
 	public void RefreshContent() {
 		HidePage(this.currentPageIndex, true);
 		this.pages.Clear();
+		if(this.exitButton)
+			Destroy(this.exitButton.gameObject);
+		if(this.nextButton)
+			Destroy(this.nextButton.gameObject);
+		if(this.prevButton)
+			Destroy(this.prevButton.gameObject);
 		this._initPages();
 		ShowPageIdx(this.currentPageIndex);
 	}
@@ -300,7 +307,7 @@ public class MyUIFullscreen : MyUIElement {
 		default:
 			// MainMenu and LevelWon get no exit button. Back on these screens is handled by the
 			// delegate in _Show.
-			Button exit = (Button)Instantiate(this.exitButtonPrefab);
+			Button exit = this.exitButton = (Button)Instantiate(this.exitButtonPrefab);
 			exit.transform.SetParent(this.myTransform, false);
 			exit.transform.localPosition = new Vector2(37, 93);
 			exit.onClick.AddListener(MenuSystem.Instance.fullScreenSpawner.PopScreen);
