@@ -639,7 +639,7 @@ public class GameManager : MonoBehaviour
 	public static void createWaterSplashSmallAtPosition(Vector3 p) { Effect("WaterSplashSmall", p); }
 	public static GameObject createWaterCheckpointAtPosition(Vector3 p) { return Effect("WaterCheckpoint", p, 2); }
 	public static void createCannonBallExplosion(Vector3 p) { Effect("CannonBallExplosion", p); }
-	public static CannonBall createCannonBall(Transform t) { return Effect("CannonBall", t.position, 5, t).GetComponent<CannonBall>(); }
+	public static CannonBall createCannonBall(Transform t) { GameObject ball = Effect("CannonBall", t.position, 5, t); return ball ? ball.GetComponent<CannonBall>() : null; }
 	public static void createSpiderSpitAtPosition(Vector3 p, bool right) { Effect("SpiderSpit", p).transform.eulerAngles = new Vector3(0f, right ? 0f : 180f, 0f); }
 
 	public static void createIceCrack(Vector3 p, float zAngle)

@@ -117,9 +117,9 @@ public class ObjectPreloadCacher
         UnityEngine.ParticleSystem particles = this._objectsArray[this._currentSlot].particleSystem;
         if (particles != null)
         {
-            // Here the check is inverted from createOnPosition: passing true refuses a slot with
-            // live particles, and the default false always reuses it.
-            if (force && this._objectsArray[this._currentSlot].particleSystem.IsAlive())
+            // As in createOnPosition: with force false, a slot whose particles are still playing is
+            // not reused and null is returned; passing true always reuses it.
+            if (!force && this._objectsArray[this._currentSlot].particleSystem.IsAlive())
             {
                 return null;
             }
