@@ -21,11 +21,12 @@ public class PlayerMesh : MonoBehaviour {
 
     public void setBoy()
     {
-        // Instantiates the prefab only to read its mesh. The instantiated copy is left in the
-        // scene.
+        // Instantiates the prefab only to read its mesh. The instantiated copy is destroyed
+        // afterwards.
         MeshFilter meFilt = (MeshFilter)Instantiate(boyMeshPrefab);
 
         SetMesh(meFilt.sharedMesh);
+        Destroy(meFilt.gameObject);
     }
 
     public void setGirl()
@@ -33,6 +34,7 @@ public class PlayerMesh : MonoBehaviour {
         MeshFilter meFilt = (MeshFilter)Instantiate(girlMeshPrefab);
 
         SetMesh(meFilt.sharedMesh);
+        Destroy(meFilt.gameObject);
     }
 
 }
