@@ -86,6 +86,7 @@ public class SimpleMovePlatform : SpitNRun.Platform {
 			__moveDir.y = myTransform.position.y - __moveDir.y;
 			yield return null;
 		}
+		__moveDir = Vector2.zero;
 	}
 	
 	IEnumerator AnimateIn()
@@ -99,6 +100,7 @@ public class SimpleMovePlatform : SpitNRun.Platform {
 			__moveDir.y = myTransform.position.y - __moveDir.y;
 			yield return null;
 		}
+		__moveDir = Vector2.zero;
 	}
 
 	public override Vector2 moveDirection()
