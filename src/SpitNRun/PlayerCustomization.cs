@@ -55,6 +55,8 @@ namespace SpitNRun {
 		{
 			if(obj.Count == 6){
 				
+				_cachedId = long.MaxValue;
+				
 				// 1 is Boy. Every other value, including the 2 that is written, is Girl.
 				gender = ( obj[0] == 1? Gender.Boy : Gender.Girl );
 				
