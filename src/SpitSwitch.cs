@@ -67,6 +67,7 @@ public class SpitSwitch : DynamicObject {
 		isActivated = false;
 		// Deactivate has no isActivated guard, so each call restarts the animation and notifies
 		// the receivers again. The collider is only turned back on when the animation finishes.
+		StopCoroutine("AnimateActivate" + getCoroutineSuffix());
 		StartCoroutine("AnimateDeactivate" + getCoroutineSuffix());
 		foreach(GameEventReceiver receiver in eventReceivers) {
 			receiver.ActiveGameEventReceived(false, this.gameObject);
