@@ -88,7 +88,7 @@ public class StagePlayer : StageObject {
 		// Use current customization automatically if null is given.
 		if(cust == null){
 			cust = GameManager.gameData.getCurrentPlayerCustomization();
-			customizer.SetCustomization(cust); // set it instantly, without animation
+			_customizeAction(cust); // set it instantly, without animation
 			return;
 		}
 		else{
