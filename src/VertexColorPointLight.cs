@@ -85,8 +85,8 @@ public class VertexColorPointLight : MonoBehaviour {
 		
 		fac = dist / this.radius;
 		// Full strength up to 87.5% of the radius, then a linear drop to 0 at the edge; for
-		// example 0.95 gives 0.25, squared 0.0625.
-		fac = fac < 0.875f ? 1 : 5 - fac * 5;
+		// example 0.95 gives 0.4, squared 0.16.
+		fac = fac < 0.875f ? 1 : 8 - fac * 8;
 
         if (isQuadratic)
         {
@@ -104,7 +104,7 @@ public class VertexColorPointLight : MonoBehaviour {
         {
             shadVal = Mathf.Min(shadowValue / fac, 1);
         }
-		fac *= this.intensity * 0.5f * myDot;
+		fac *= this.intensity * 0.5f * myDot * downShrinker;
 		
 		return new Color(
 			this.color.r * fac,
