@@ -73,7 +73,10 @@ public class VignetteFilter : MonoBehaviour
 		__upperBorder = 1.0f;
 		__lowerBorder = 0.0f;
 		fadeOutAlpha = 1.0f;
-		currentAlpha = 1.0f;
+		if (mesh != null)
+			SetAlpha(1.0f);
+		else
+			currentAlpha = 1.0f;
 	}
 
 
