@@ -186,9 +186,10 @@ public class WaterSurface : MonoBehaviour {
 			float t1 = w2.y - w1.y;
 			float t2 = w3.y - w1.y;
 			
-			// Zero UV area gives infinity; the back-row vertices all share UV (0,0), so front-face
-			// triangles contribute non-finite values.
-			float r = 1.0f / (s1 * t2 - s2 * t1);
+			// The back-row vertices all share UV (0,0), so front-face triangles can have zero UV
+			// area; those contribute no tangent direction.
+			float uvArea = s1 * t2 - s2 * t1;
+			float r = (uvArea == 0.0f) ? 0.0f : 1.0f / uvArea;
 			
 			Vector3 sdir = new Vector3((t2 * x1 - t1 * x2) * r, (t2 * y1 - t1 * y2) * r, (t2 * z1 - t1 * z2) * r);
 			Vector3 tdir = new Vector3((s1 * x2 - s2 * x1) * r, (s1 * y2 - s2 * y1) * r, (s1 * z2 - s2 * z1) * r);
@@ -220,9 +221,10 @@ public class WaterSurface : MonoBehaviour {
 
 	void Awake() {
 		DoInits();
-		// Ripples start stopped. This throws if waterRipplePrefab is unset, because waterRipples
-		// stays null.
-		waterRipples.Stop(true);
+		// Ripples start stopped. waterRipples stays null if waterRipplePrefab is unset.
+		if (waterRipples != null) {
+			waterRipples.Stop(true);
+		}
 	}
 
 	void Update () {
@@ -264,7 +266,7 @@ public class WaterSurface : MonoBehaviour {
 	void OnTriggerEnter2D (Collider2D other) {
 		_triggerAction(other);
 		SpitNRun.Player player = other.GetComponentInParent<SpitNRun.Player>();
-		if (player) {
+		if (player && this.waterRipples != null) {
 			Vector3 pos = player.transform.position;
 			// Ripples sit half a wave amplitude above the rest surface.
 			pos.y = this.transform.position.y + strength * 0.5f;
@@ -307,9 +309,11 @@ public class WaterSurface : MonoBehaviour {
 		if (player) {
 			Vector3 pos = player.transform.position;
 			pos.y = this.transform.position.y + strength * 0.5f;
-			this.waterRipples.transform.position = pos;
-			if (!this.waterRipples.isPlaying) {
-				this.waterRipples.Play(true);
+			if (this.waterRipples != null) {
+				this.waterRipples.transform.position = pos;
+				if (!this.waterRipples.isPlaying) {
+					this.waterRipples.Play(true);
+				}
 			}
 			player.isInWater = true;
 		}
@@ -320,8 +324,10 @@ public class WaterSurface : MonoBehaviour {
 		_triggerAction(other);
 		SpitNRun.Player player = other.GetComponentInParent<SpitNRun.Player>();
 		if (player) {
-			this.waterRipples.Stop(true);
-			this.waterRipples.Clear();
+			if (this.waterRipples != null) {
+				this.waterRipples.Stop(true);
+				this.waterRipples.Clear();
+			}
 			player.isInWater = false;
 		}
 	}
