@@ -14,7 +14,7 @@ public class Wheel : DynamicObject {
 		// With no connected body the anchor is the wheel's own world position, which pins it in
 		// place.
 		Transform attachPos = hinge.connectedBody != null ? hinge.connectedBody.transform : this.myTransform;
-		hinge.connectedAnchor = new Vector2(attachPos.position.x, attachPos.position.y);
+		hinge.connectedAnchor = hinge.connectedBody != null ? Vector2.zero : new Vector2(attachPos.position.x, attachPos.position.y);
 		// Creak player used for slow rotation between 10 and 50 degrees per second.
 		creakPlayer = new SingleAudioPlayer("platformCreakSingle", 1.5f);
 	}
