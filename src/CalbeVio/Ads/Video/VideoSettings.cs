@@ -104,8 +104,8 @@ namespace CalbeVio.Ads.Video
             LastRecompute = DateTime.Now.ToUniversalTime();
             var now = ComputePriorities();
 
-            // A null result becomes an empty list here, but Priorities is still set to that null
-            // at the end.
+            // A null result becomes an empty list here, and an empty list is stored as Priorities
+            // at the end, so Init and GetNextAvailableVideo can still iterate it.
             var nowList = now != null ? new List<VideoTypes>(now) : new List<VideoTypes>(0);
             var prevList = Priorities != null ? new List<VideoTypes>(Priorities) : new List<VideoTypes>(0);
 
@@ -125,7 +125,7 @@ namespace CalbeVio.Ads.Video
 
             // The original returned list is kept, not the copy, so later changes to it by the
             // caller show up in the priorities.
-            Priorities = now;
+            Priorities = now ?? new List<VideoTypes>(0);
         }
 
         public void Init()
