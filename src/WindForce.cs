@@ -76,10 +76,10 @@ public class WindForce : MonoBehaviour {
 				}
 				rb.AddForce(direction * getPower(rb.transform));
 			}
-			// The list is rebuilt every physics step from OnTriggerStay2D, so a body that leaves
-			// the trigger stops getting force on the next step.
-			affectedRigidBodies.Clear();
 		}
+		// The list is rebuilt every physics step from OnTriggerStay2D, also while the zone is off,
+		// so a body that leaves the trigger stops getting force on the next step.
+		affectedRigidBodies.Clear();
 	}
 	
 	private void __SetActive(bool value) {

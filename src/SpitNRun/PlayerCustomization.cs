@@ -372,16 +372,16 @@ namespace SpitNRun {
         public long GetId()
         {
 			if(_cachedId == long.MaxValue){
-				// Packs the outfit into one number: girls add 10,000,000, and each slot adds its
-				// ID times a power of ten. Example: a boy with hair 12 and shorts 91 gives 12 +
-				// 910 = 922.
-				long reg = (gender==Gender.Boy)? 0: (10*1000*1000);
+				// Packs the outfit into one number: each slot takes three digits of its own (IDs
+				// run up to 106) and girls add 1000 to the fifth power. Example: a boy with hair 12
+				// and shorts 91 gives 12 + 91,000 = 91,012.
+				long reg = (gender==Gender.Boy)? 0: (1000L*1000*1000*1000*1000);
 	
 				reg += (hairConfig != null)? hairConfig.uniqueID: 0;
-				reg += (shortConfig != null)? shortConfig.uniqueID*10: 0;
-				reg += (shoeConfig != null)? shoeConfig.uniqueID*100: 0;
-				reg += (handConfig != null)? handConfig.uniqueID*1000: 0;
-				reg += (hatConfig != null)? hatConfig.uniqueID*10000: 0;
+				reg += (shortConfig != null)? shortConfig.uniqueID*1000L: 0;
+				reg += (shoeConfig != null)? shoeConfig.uniqueID*1000L*1000: 0;
+				reg += (handConfig != null)? handConfig.uniqueID*1000L*1000*1000: 0;
+				reg += (hatConfig != null)? hatConfig.uniqueID*1000L*1000*1000*1000: 0;
 				
 				_cachedId = reg;
 			}

@@ -111,6 +111,13 @@ namespace Game.Tests
             Assert.Equal(100, GameManager.gameData.allAvailableStars);
             CustomHair hair = GameManager.gameData.getCurrentPlayerCustomization().hairConfig;
             Assert.True(GameManager.gameData.IsPlayerCustomizationPurchased(hair));
+            // an outfit two items apart from the one worn is not taken for it (hair 21 with shorts 91, hair 11 with shorts 92)
+            System.Func<int, int, PlayerCustomization> outfit = (hairId, shortsId) => new PlayerCustomization(Gender.Boy,
+                PlayerCustomizationItems.getHairs(Gender.Boy).Find(h => h.uniqueID == hairId),
+                PlayerCustomizationItems.getShorts(Gender.Boy).Find(s => s.uniqueID == shortsId));
+            PlayerCustomizer figure = LevelSceneTests.Find<PlayerCustomizer>();
+            figure.SetCustomization(outfit(21, 91));
+            Assert.False(figure.alreadySet(outfit(11, 92)));
             Quit(host);
 
             Start(again: true);

@@ -121,6 +121,34 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AToggledWindZonePushesOnlyTheBodiesThatStayInIt()
+		{
+			Host.Program.Runner host = InLevel(LevelType.LevelForrest_B);
+			// a wind zone that blows for 0.2 s and rests for 0.2 s, as a level's scene would hold it, and a crate at its source
+			GameObject go = Host.Build.Inactive("Wind");
+			Host.Build.Object("Sound", go.transform, typeof(SoundLoopPlayer));
+			Collider2D zone = go.AddComponent<BoxCollider2D>();
+			WindForce wind = go.AddComponent<WindForce>();
+			wind.isToggle = true;
+			wind.timeOn = wind.timeOff = 0.2f;
+			go.SetActive(true);
+			Collider2D crate = Host.Build.Object("Crate", null, typeof(Rigidbody2D), typeof(BoxCollider2D)).GetComponent<Collider2D>();
+			host.Step();
+			while (wind.isActive)
+			{
+				EngineDriver.DeliverTrigger("OnTriggerStay2D", zone, crate);
+				host.Step();
+			}
+			Vector2 pushed = crate.attachedRigidbody.velocity;
+			Assert.True(pushed.y > 0f);
+
+			// the crate has left before the wind blows again
+			host.RunSeconds(0.3f);
+			Assert.True(wind.isActive);
+			Assert.Equal(pushed, crate.attachedRigidbody.velocity);
+		}
+
+		[Fact]
 		public void PickupsReachTheRunTheGameAndTheHud()
 		{
 			Host.Program.Runner host = InLevel(LevelType.LevelForrest_B);

@@ -50,6 +50,8 @@ namespace Game.Tests
 
             Assert.Equal(new[] { "auto True", "report True" }, calls);
             Assert.Equal("GoPlGa:player", social.GetUserId());
+            Assert.True(social.SupportsLogout());
+            Assert.Contains(SocialFeatures.Leaderboards, social.GetSupportedFeatures());
             Assert.Throws<KeyNotFoundException>(() => social.ReportAchievementObtained("TA9", null));
         }
     }

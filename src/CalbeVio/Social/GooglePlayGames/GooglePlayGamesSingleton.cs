@@ -13,7 +13,7 @@ namespace CalbeVio.Social.GooglePlayGames
   public class GooglePlayGamesSingleton : SocialSingletonBase<GooglePlayGamesSingleton>
   {
     private bool AttemptedAutoLogin;
-    private List<SocialFeatures> Features = new List<SocialFeatures>(0);
+    private List<SocialFeatures> Features = new List<SocialFeatures> { SocialFeatures.Logout, SocialFeatures.Achievements, SocialFeatures.Leaderboards };
     
     protected override void InitOnStart ()
     {
